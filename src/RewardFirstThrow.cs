@@ -1,0 +1,12 @@
+using UnityEngine;
+using ObveZa.MonoBehaviour.WWW.Json;
+
+public class RewardFirstThrow : MonoBehaviour
+{
+	public const string URL_INSERT_CF_APP_INSTALL_DATA = "http://203.0.113.10:8080/RewardService/rest/user/insert_install_info";
+	
+	public const string INSERT_CF_APP_INSTALL_KEY = "com.obveza.firstlogin";
+
+	private JsonOperation  operation;
+
+}
