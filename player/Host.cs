@@ -22,6 +22,12 @@ public sealed class Host : IDisposable
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
 		Directory.CreateDirectory(data);
 		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_COUNTRY"))) Environment.SetEnvironmentVariable("GAME_COUNTRY", "US");
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER")))
+		{
+			GameServerStub.GameServer server = GameServerStub.GameServer.Start(Environment.GetEnvironmentVariable("GAME_SERVER_DATA") ?? Path.Combine(data, "server"));
+			host.server = server;
+			Environment.SetEnvironmentVariable("GAME_SERVER", server.Url);
+		}
 		Time.step = DefaultStep;
 		SceneTable.Register();
 		Engine.LoadScene("Start", false);
@@ -30,7 +36,9 @@ public sealed class Host : IDisposable
 
 	public void Dispose()
 	{
-		if (server != null) server.Dispose();
+		if (server == null) return;
+		server.Dispose();
+		Environment.SetEnvironmentVariable("GAME_SERVER", null);
 	}
 
 	public void Frames(int n) { for (int i = 0; i < n; i++) Engine.Frame(); }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cross;
 using System.Collections.Generic;
 
 /// <summary>

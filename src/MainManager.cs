@@ -364,7 +364,7 @@ public class MainManager : MonoBehaviour
             // Cancels everything scheduled at pause, so the reminders only fire while the app is
             // away.
             InitNotification();
-            TapjoyPlugin.GetTapPoints();
+            Cross.TapjoyPlugin.GetTapPoints();
         }
     }
 
@@ -1123,7 +1123,7 @@ public class MainManager : MonoBehaviour
                 SaveData.instance.JoinEventStageStars(),
                 SaveData.instance.JoinUserItems(),
                 SaveData.instance.data.notificationFlag,
-                Utility.CountryCodeSim
+                Cross.Utility.CountryCodeSim
             );
             UpdateCatStatus();
         }
@@ -2021,7 +2021,7 @@ public class MainManager : MonoBehaviour
     /// <summary>
     /// 現在設定されている言語的に日本語ならTrueを返す
     /// </summary>
-    public bool GetLanguageIsJapanese(bool buttonCheckFlag)
+    public bool GetLanguageIsJapanese(bool buttonCheckFlag = false)
     {
         if (buttonCheckFlag)
             return PlayerPrefs.GetInt(settingButtonLanguageKey) == languageJapanese;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using ObveZa.Utility;
 using ObveZa.MonoBehaviour.WWW.Json;
 using ObveZa.Basic;
-using ObveZa.iOS;
 using GameObject = UnityEngine.GameObject;
 
 /// <summary>
@@ -183,7 +181,7 @@ public class RankingManager : MonoBehaviour
     private void SetRankList(RankList rankList)
     {
         // Only Main and Event1 have a cache slot; other modes leave both fields as they were.
-        if (WorldManager.worldMode == WorldManager.Mode.Main)
+        if (WorldManager.worldMode == WorldManager.Mode.Normal)
         {
             normalRankList = rankList;
             tempRankList = rankList;
@@ -197,7 +195,7 @@ public class RankingManager : MonoBehaviour
 
     private RankList GetRankList()
     {
-        if (WorldManager.worldMode == WorldManager.Mode.Main)
+        if (WorldManager.worldMode == WorldManager.Mode.Normal)
         {
             return normalRankList;
         }

@@ -358,7 +358,7 @@ namespace UnityEngine
 			{
 				ParameterInfo[] ps = x.GetParameters();
 				if (hasArg && ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { m = x; break; }
-				if (ps.Length == 0 && (m == null || !hasArg)) m = x;
+				if (ps.Length == 0 && m == null) m = x;
 			}
 			if (m == null) m = methods[0];
 			object[] args = m.GetParameters().Length == 0 ? null : new object[] { hasArg ? arg : DefaultOf(m.GetParameters()[0].ParameterType) };

@@ -64,6 +64,7 @@ namespace UnityEngine
 		public Texture mainTexture;
 		public int renderQueue = 3000;
 		public Color color = Color.white;
+		public Material() { }
 		public Material(Material source) { mainTexture = source.mainTexture; renderQueue = source.renderQueue; color = source.color; }
 	}
 

@@ -118,6 +118,10 @@ namespace UnityEngine
 		public void SendMessage(string method, object value) { Engine.SendMessage(this, method, value, true, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string method, SendMessageOptions options) { Engine.SendMessage(this, method, null, false, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { Engine.SendMessage(this, method, value, true, options); }
+		public void SendMessageUpwards(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		{
+			for (Transform t = transform; t != null; t = t.parentTransform) Engine.SendMessage(t.gameObject, method, null, false, SendMessageOptions.DontRequireReceiver);
+		}
 		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			foreach (Transform t in GetComponentsInChildren<Transform>()) Engine.SendMessage(t.gameObject, method, value, value != null, SendMessageOptions.DontRequireReceiver);
@@ -149,6 +153,7 @@ namespace UnityEngine
 		public void SendMessage(string method, SendMessageOptions options) { gameObject.SendMessage(method, options); }
 		public void SendMessage(string method, object value, SendMessageOptions options) { gameObject.SendMessage(method, value, options); }
 		public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.BroadcastMessage(method, value, options); }
+		public void SendMessageUpwards(string method, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObject.SendMessageUpwards(method, options); }
 	}
 
 	public class Behaviour : Component

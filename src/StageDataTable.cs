@@ -1,0 +1,35 @@
+/// <summary>
+/// ステージ表の列と、イベントの状態
+/// </summary>
+public partial class StageData
+{
+	/// <summary>
+	/// ステージ表(Resources/Stage/モード名)のタブ区切りの列
+	/// </summary>
+	public enum DataOffset
+	{
+		TouchTotal,
+	}
+
+	/// <summary>最後のステージ番号</summary>
+	public static int stageTotal;
+
+	public static bool EndlessEventFlag
+	{
+		get { return endlessEventFlag; }
+		set { endlessEventFlag = value; }
+	}
+
+	public static bool OldMapEventFlag
+	{
+		get { return oldMapEventFlag; }
+		set { oldMapEventFlag = value; }
+	}
+}
+
+/// <summary>
+/// チュートリアルのステージ
+/// </summary>
+public class TutorialStageData
+{
+}
