@@ -24,7 +24,6 @@ namespace SimpleSQL
 			{
 				if (connection == null)
 				{
-					Directory.CreateDirectory(UnityEngine.Application.persistentDataPath);
 					connection = new SQLiteConnection(Path.Combine(UnityEngine.Application.persistentDataPath, databaseFile));
 				}
 				return connection;
