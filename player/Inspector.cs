@@ -1,7 +1,7 @@
 // Inspector defaults, filled as the engine's serializer would for a scene: strings "", lists and
 // arrays empty, [Serializable] classes created, and each reference to a component or GameObject
-// pointed at the scene's own instance of that type where there is one, else at a new child
-// object named after the field.
+// pointed at the scene's own instance of that type where the scene holds exactly one, else at a
+// new child object named after the field.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,6 +21,7 @@ static class Inspector
 	public static void Fill(List<GameObject> roots)
 	{
 		List<Component> scene = new List<Component>();
+		List<Component> built;
 		List<GameObject> objects = new List<GameObject>();
 		foreach (GameObject root in roots)
 			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
@@ -28,11 +29,12 @@ static class Inspector
 				objects.Add(t.gameObject);
 				scene.AddRange(t.gameObject.GetComponents<Component>());
 			}
+		built = new List<Component>(scene);
 		for (int i = 0; i < scene.Count; i++)
-			if (!Skipped(scene[i].GetType())) FillObject(scene[i], scene[i], scene, objects);
+			if (!Skipped(scene[i].GetType())) FillObject(scene[i], scene[i], built, scene, objects);
 	}
 
-	static void FillObject(object target, Component owner, List<Component> scene, List<GameObject> objects)
+	static void FillObject(object target, Component owner, List<Component> built, List<Component> scene, List<GameObject> objects)
 	{
 		for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -46,14 +48,16 @@ static class Inspector
 				else if (ft == typeof(GameObject) && wired) f.SetValue(target, Child(owner, f.Name, null, scene, objects).gameObject);
 				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && wired)
 				{
-					Component found = scene.FirstOrDefault(c => ft.IsInstanceOfType(c) && c != owner);
-					f.SetValue(target, found ?? Child(owner, f.Name, ft, scene, objects));
+					List<Component> found = built.Where(c => ft.IsInstanceOfType(c) && c != owner).ToList();
+					// A child made for a field does not make children of types already made: that would never end.
+					Component made = built.Contains(owner) ? null : scene.FirstOrDefault(c => ft.IsInstanceOfType(c) && !built.Contains(c));
+					f.SetValue(target, found.Count == 1 ? found[0] : made ?? Child(owner, f.Name, ft, scene, objects));
 				}
 				else if (!typeof(UnityEngine.Object).IsAssignableFrom(ft) && ft.IsClass && ft.IsSerializable && !typeof(IEnumerable).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft))
 				{
 					object value = Engine.New(ft);
 					f.SetValue(target, value);
-					FillObject(value, owner, scene, objects);
+					FillObject(value, owner, built, scene, objects);
 				}
 			}
 	}
