@@ -52,7 +52,7 @@ public class LineSendMessageButtonCustom: Cross.Android.LineSendMessageButton {
         Cross.LineService.SendMessage( Global.deviceId , type , LineSuccess , null , null );
     }
 
-    private void LineSuccess( Cross.JsonOperation jo ) {
+    private void LineSuccess( ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo ) {
         if ( jo == null ) {
             return;
         }

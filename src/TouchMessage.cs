@@ -7,6 +7,7 @@ using System.Collections.Generic;
 public class TouchMessage : MonoBehaviour
 {
 	public List<Cross.CallMethod> callMethodList = new List<Cross.CallMethod>();
+	public List<Cross.CallMethod> sendObjects { get { return callMethodList; } }
 	public string nextSceneName = "";
 	public bool nextSceneSame;
 

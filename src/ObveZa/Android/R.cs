@@ -1,5 +1,4 @@
 using UnityEngine;
-using CrossDebug = Cross.Debug;
 
 namespace ObveZa.Android {
 	/// <summary>
