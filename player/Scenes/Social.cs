@@ -1,0 +1,146 @@
+// The social and service parts: log-in buttons, push and the title ad (Title, ModeSelect), invite,
+// feed, LINE and the offer wall (StageSelect000, the no-life popup), the Facebook checkbox
+// (settings window), the result share and the ad buttons (Stage).
+using System.Collections.Generic;
+using UnityEngine;
+using Cross;
+using Cross.Android.Ad;
+
+public static partial class SceneTable
+{
+	static partial void AddSocial(string scene, Transform ui)
+	{
+		switch (scene)
+		{
+			case "Title": AddSocialTitle(ui); break;
+			case "ModeSelect": AddSocialModeSelect(); break;
+			case "StageSelect000": AddSocialStageSelect(ui); break;
+		}
+		if (Of<Setting>() != null) AddSocialSetting(Of<Setting>());
+	}
+
+	/// <summary>The title ad, push registration, the Facebook SDK object (kept through loads) and the Play Games log-in.</summary>
+	static void AddSocialTitle(Transform ui)
+	{
+		GameObject ad = Obj("titleInterstitial", ui, typeof(AdController), typeof(TitleAdOpner));
+		ad.GetComponent<AdController>().adType = AdController.AdType.Interstitial;
+		ad.GetComponent<TitleAdOpner>().adController = ad.GetComponent<AdController>();
+		GrowthPushComponent push = Obj("GrowthPush", null, typeof(GrowthPushComponent)).GetComponent<GrowthPushComponent>();
+		Set(push, "applicationId", 1);
+		Set(push, "secret", "local");
+		Set(push, "senderId", "local");
+		Obj("FacebookEventIOS", null, typeof(FacebookAccess), typeof(FacebookEventController));
+		Obj("PlayGamesLoginButton", ui, typeof(GooglePlayGamesLoginButton));
+	}
+
+	/// <summary>The Facebook log-in among the log-in buttons: hidden once logged in, a log-in goes on to the stage select.</summary>
+	static void AddSocialModeSelect()
+	{
+		ModeSelectManager mode = Of<ModeSelectManager>();
+		FacebookLoginButtonCustom login = Obj("FacebookLoginButton", mode.loginButtons.transform, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
+		login.loginActiveOffList = new List<GameObject> { mode.loginButtons };
+		login.successMethodList.Add(new CallMethod(mode.gameObject, "FacebookLoginFinish"));
+	}
+
+	/// <summary>Log-in with its bonus balloon, log-out, invite, feed, LINE talk, the offer wall, and the no-life popup's invite and tweet.</summary>
+	static void AddSocialStageSelect(Transform ui)
+	{
+		Transform social = Obj("Social", ui).transform;
+		FacebookLoginButtonCustom login = Obj("FacebookLoginButton", social, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
+		login.baloon = Obj("baloon", login, typeof(UILabel));
+		login.baloon.GetComponent<UILabel>().text = "+3";
+		login.loginActiveOffList = new List<GameObject> { login.gameObject };
+		FacebookLoginLogoutButtonCustom logout = Obj("FacebookLogoutButton", social, typeof(FacebookLoginLogoutButtonCustom)).GetComponent<FacebookLoginLogoutButtonCustom>();
+		logout.loginActiveOffList = new List<GameObject> { logout.gameObject };
+		Invite("FacebookInviteButton", social);
+		FacebookFeedButton feed = Obj("FacebookFeedButton", social, typeof(FacebookFeedButton)).GetComponent<FacebookFeedButton>();
+		feed.linkName = "Bubble Cat";
+		feed.linkDescription = "Let's play together.";
+		feed.imageUrl = "https://studio.example/game/icon.png";
+
+		MessageWindow error = Obj("socialErrorWindow", ui, typeof(MessageWindow)).GetComponent<MessageWindow>();
+		UILabel errorLabel = Obj("errorLabel", error, typeof(UILabel)).GetComponent<UILabel>();
+		error.textLabel = errorLabel;
+		Obj("closeButton", error, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(error.gameObject, "Close"));
+		LineSendMessageButtonCustom line = Obj("LineTalkButton", social, typeof(LineSendMessageButtonCustom)).GetComponent<LineSendMessageButtonCustom>();
+		line.message = "いっしょにあそぼう！！\n#bubblecat_game";
+		Set(line, "limit", 3);
+		Set(line, "type", 0);
+		line.buttonLabel = Obj("label", line, typeof(UILabel)).GetComponent<UILabel>();
+		line.errorWindow = error;
+		line.errorLabel = errorLabel;
+		error.gameObject.SetActive(false);
+
+		AddOfferWall(ui, social);
+
+		NoLifeWindow noLife = Of<NoLifeWindow>();
+		if (noLife != null)
+		{
+			noLife.facebookButtonLabel = Invite("FacebookInviteButton", noLife.noLifeWindow).GetComponent<SocialLoginButton>().facebookLabel;
+			NormalTweetButton tweet = Obj("TweetButton", noLife.noLifeWindow, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
+			tweet.InputFlag = false;
+			tweet.text = "いっしょにあそぼう！！\nLet's play together.\n#bubblecat_game";
+			tweet.errorWindow = error;
+			tweet.errorLabel = errorLabel;
+			noLife.tweetButtonLabel = Obj("label", tweet, typeof(UILabel)).GetComponent<UILabel>();
+		}
+	}
+
+	/// <summary>An invite button with its label.</summary>
+	static GameObject Invite(string name, Component parent)
+	{
+		GameObject invite = Obj(name, parent, typeof(FacebookAppRequestButtonCustom), typeof(SocialLoginButton));
+		invite.GetComponent<SocialLoginButton>().facebookLabel = Obj("label", invite.transform, typeof(UILabel)).GetComponent<UILabel>();
+		return invite;
+	}
+
+	/// <summary>The offer wall: its button with a NEW badge, the app list window with the row template, the how-to window.</summary>
+	static void AddOfferWall(Transform ui, Transform social)
+	{
+		RewardWindow wall = Obj("OfferWall", ui, typeof(RewardWindow)).GetComponent<RewardWindow>();
+		wall.uiCamera = Obj("uiCamera", wall, typeof(Camera), typeof(UICamera)).GetComponent<UICamera>();
+		wall.rewardWindow = Obj("rewardWindow", wall, typeof(MessageWindow)).GetComponent<MessageWindow>();
+		wall.messageWindow = Obj("messageWindow", wall, typeof(MessageWindow)).GetComponent<MessageWindow>();
+		Obj("closeButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.rewardWindow.gameObject, "Close"));
+		Obj("howToButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Open"));
+		wall.title = Obj("title", wall.messageWindow, typeof(UILabel)).GetComponent<UILabel>();
+		wall.title.text = "もらい方";
+		wall.description = Obj("description", wall.messageWindow, typeof(UILabel)).GetComponent<UILabel>();
+		wall.description.text = "アプリをはじめて起動してから、\nこのページのGetボタンを押すと\n報酬がもらえます。";
+		Obj("closeButton", wall.messageWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Close"));
+
+		RewardBox box = Obj("rewardBox", wall.rewardWindow, typeof(RewardBox), typeof(TouchMessage), typeof(MeshRenderer)).GetComponent<RewardBox>();
+		box.transform.localPosition = new Vector3(0, 200, 0);
+		box.name = Obj("name", box, typeof(UILabel)).GetComponent<UILabel>();
+		foreach (string label in new[] { "description", "install_Data", "rewardTitleLabel", "rewardNumLabel", "buttonTitle" })
+			Set(box, label, Obj(label, box, typeof(UILabel)).GetComponent<UILabel>());
+		box.touchMessage = box.GetComponent<TouchMessage>();
+		box.touchMessage.callMethodList.Add(new CallMethod(box.gameObject, "GoMarket"));
+		box.renderer = box.GetComponent<MeshRenderer>();
+		wall.rewardBox = box.gameObject;
+		wall.rewardBoxZero = Obj("rewardBoxZero", wall.rewardWindow);
+		wall.rewardZerotext = Obj("rewardZerotext", wall.rewardBoxZero.transform, typeof(UILabel)).GetComponent<UILabel>();
+		wall.rewardZerotext.text = "現在ご利用いただけるアプリはありません。";
+
+		wall.rewardWindow.gameObject.SetActive(false);
+		wall.messageWindow.gameObject.SetActive(false);
+		box.gameObject.SetActive(false);
+		wall.rewardBoxZero.SetActive(false);
+
+		GameObject button = Obj("OfferWallButton", social, typeof(TouchMessage));
+		button.GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.gameObject, "InitReward"));
+		wall.rewardButtonList = new List<GameObject> { button };
+		wall.newLogoList = new List<GameObject> { Obj("new", button.transform, typeof(UISprite)) };
+		wall.newLogoList[0].GetComponent<UISprite>().spriteName = "new";
+	}
+
+	/// <summary>The Facebook checkbox row of the settings window: the check shows the log-in, a tap logs in or out.</summary>
+	static void AddSocialSetting(Setting setting)
+	{
+		if (setting.window == null || setting.window.transform.Find("FacebookToggle") != null) return;
+		ToggleFacebook toggle = Obj("FacebookToggle", setting.window, typeof(ToggleFacebook), typeof(TouchMessage)).GetComponent<ToggleFacebook>();
+		toggle.FacebookCheckSprite = Obj("check", toggle, typeof(UISprite)).GetComponent<UISprite>();
+		toggle.FacebookCheckSprite.spriteName = "check";
+		toggle.GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(toggle.gameObject, "ToggleFacebookLoginCheckBox"));
+	}
+}
