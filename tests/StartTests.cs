@@ -1,17 +1,39 @@
+using System;
+using System.IO;
 using System.Linq;
+using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
 using Xunit;
 
 public class StartTests
 {
 	[Fact]
-	public void StartLoadsTitle()
+	public void StartLoadsTitleAndShowsTheLaunchAdFromTenStages()
 	{
 		using (Play play = new Play())
 		{
-			Assert.Contains("scene: Title", play.Run("wait 1"));
-			Assert.False(Object.FindObjectOfType<StartManager>());
+			var lines = play.Run("wait 1");
+			Assert.Contains("scene: Title", lines);
+			Assert.DoesNotContain(lines, l => l.StartsWith("ad: initIntersticial"));
+			Assert.False(UnityEngine.Object.FindObjectOfType<StartManager>());
 			Assert.True(MainManager.instance);
+			for (int stage = 1; stage <= 10; stage++) SaveData.instance.StageSave(0, stage, 1);
+			play.Restart();
+			Assert.Contains(play.Run("wait 1"), l => l.StartsWith("ad: initIntersticial Interstitial shown"));
+		}
+	}
+
+	[Fact]
+	public void RequestRunsSuccessWithTheReplyOrFailure()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			string seen = "";
+			JsonManager.Create(URL.LoadProductInfo, jo => seen += "ok " + jo.GetJson<DiamondShop.ProductInfo>().stageRewardStart, jo => seen += "ng", jo => seen += " fin", Post.DeviceID, Global.deviceId).Start();
+			JsonManager.Create(URL.DeviceLoadChangeCode, jo => seen += " ok", jo => seen += " ng " + jo.status, null, "unknown_field", "1").Start();
+			play.Run("frames 2");
+			Assert.Equal("ok 10 fin ng WWWError", seen);
 		}
 	}
 
@@ -30,6 +52,107 @@ public class StartTests
 			Assert.Equal(42, SaveData.instance.data.diamondPoint);
 			Assert.Equal("Tama", SaveData.instance.data.userName);
 			Assert.Equal(new[] { 3 }, SaveData.instance.data.stageStars.ToArray());
+		}
+	}
+
+	[Fact]
+	public void LivesRefillWhilePlayingAndWhileAway()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.chancePoint = 1;
+			play.Run("wait 1190 10");
+			Assert.Equal(1, SaveData.instance.data.chancePoint);
+			play.Run("wait 20 10");
+			Assert.Equal(2, SaveData.instance.data.chancePoint);
+			play.Run("pause");
+			// Away for 40 minutes: the save says the program was left that long ago.
+			SaveData.instance.oRMAccess.UpdateDataStr2(4, DateTime.Now.AddSeconds(-2400).Ticks.ToString());
+			play.Restart();
+			play.Run("wait 1");
+			Assert.Equal(4, SaveData.instance.data.chancePoint);
+			play.Run("wait 2400 10");
+			Assert.Equal(SaveData.chanceMax, SaveData.instance.data.chancePoint);
+		}
+	}
+
+	[Fact]
+	public void FirstStartRestoresTheServerCopyAndPauseUploads()
+	{
+		string server = Path.Combine(Path.GetTempPath(), "game-test-server-" + Guid.NewGuid().ToString("N"));
+		Environment.SetEnvironmentVariable("GAME_SERVER_DATA", server);
+		Environment.SetEnvironmentVariable("GAME_DEVICE_ID", "device-a");
+		try
+		{
+			using (Play play = new Play())
+			{
+				play.Run("wait 1");
+				SaveData.instance.data.stageStars.AddRange(new[] { 3, 2 });
+				SaveData.instance.data.diamondPoint = 7;
+				Assert.Contains("http: POST /bubble4_2web/rest/history/insertUserLogin 200", play.Run("pause"));
+				Assert.Contains("http: POST /bubble4_2web/rest/user/updateUserStatus 200", play.Lines);
+			}
+			using (Play other = new Play())
+			{
+				other.Run("wait 1");
+				Assert.Equal(new[] { 3, 2 }, SaveData.instance.data.stageStars.ToArray());
+				Assert.Equal(7, SaveData.instance.data.diamondPoint);
+			}
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("GAME_SERVER_DATA", null);
+			Environment.SetEnvironmentVariable("GAME_DEVICE_ID", null);
+		}
+	}
+
+	[Fact]
+	public void InformationDialogGrantsOnceAndCountsRefusals()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "server"));
+		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), "{\"incentives\":[" +
+			"{\"id\":1,\"activeFlg\":1,\"dispType\":3,\"intervalType\":47,\"isOneTimeOnly\":-1,\"incentiveType\":21,\"incentiveVolume\":5," +
+			"\"title\":\"New version\",\"message\":\"Update for 5 diamonds\",\"textOk\":\"Update\",\"textNg\":\"Later\",\"url\":\"market://update\"}]}");
+		using (Play play = new Play(dir))
+		{
+			play.Run("wait 1");
+			string shown = string.Join("\n", play.Run("show informationDialog"));
+			Assert.Contains("(open)", shown);
+			Assert.Contains("\"New version\"", shown);
+			Assert.Contains("\"Update for 5 diamonds\"", shown);
+			play.Run("click no", "wait 1");
+			Assert.False(MainManager.instance.informationDialog.gameObject.activeSelf);
+			Assert.Equal(1, SaveData.instance.GetDialogNo(1));
+			play.Run("pause");
+			play.Restart();
+			play.Run("wait 1");
+			Assert.Contains("url: market://update", play.Run("click ok"));
+			Assert.Equal(5, SaveData.instance.data.diamondPoint);
+			play.Run("pause");
+			play.Restart();
+			play.Run("wait 1");
+			Assert.False(MainManager.instance.informationDialog.gameObject.activeSelf);
+			Assert.Equal(5, SaveData.instance.data.diamondPoint);
+		}
+	}
+
+	[Fact]
+	public void PauseSchedulesNotificationsAndResumeCancelsThem()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.chancePoint = 2;
+			var paused = play.Run("pause");
+			Assert.Contains(paused, l => l.StartsWith("notification: schedule 0 in 3"));
+			Assert.Contains(paused, l => l.StartsWith("notification: schedule 2 in 604800 s"));
+			var resumed = play.Run("resume");
+			Assert.Contains("notification: cancel 0", resumed);
+			Assert.Contains("notification: cancel 2", resumed);
+			SaveData.instance.data.notificationFlag = true;
+			Assert.DoesNotContain(play.Run("pause"), l => l.StartsWith("notification: schedule"));
 		}
 	}
 }
