@@ -31,6 +31,25 @@ public static partial class SceneTable
 		Set(push, "senderId", "local");
 		Obj("FacebookEventIOS", null, typeof(FacebookAccess), typeof(FacebookEventController));
 		Obj("PlayGamesLoginButton", ui, typeof(GooglePlayGamesLoginButton));
+		AdControllerAction quit = Ad("quitDialog", ui, AdController.AdType.Dialog);
+		Set(quit, "dialogApplicationQuit", true);
+		Set(quit, "dialogOpenUrl", true);
+		quit.GetComponent<AdController>().Status.string01 = "https://studio.example/apps";
+		quit.GetComponent<AdController>().Status.string02 = "More";
+	}
+
+	/// <summary>An ad with its action: banners show while enabled and close when disabled, the others show on the back key.</summary>
+	static AdControllerAction Ad(string name, Transform parent, AdController.AdType type)
+	{
+		GameObject go = Obj(name, parent, typeof(AdController), typeof(AdControllerAction));
+		go.GetComponent<AdController>().adType = type;
+		go.GetComponent<AdController>().Status = new AdController.AdStatus();
+		AdControllerAction action = go.GetComponent<AdControllerAction>();
+		Set(action, "adController", go.GetComponent<AdController>());
+		Set(action, "show", type != AdController.AdType.Dialog);
+		Set(action, "onEnable", type == AdController.AdType.Banner);
+		Set(action, "onDisable", type == AdController.AdType.Banner);
+		return action;
 	}
 
 	/// <summary>The Facebook log-in among the log-in buttons: hidden once logged in, a log-in goes on to the stage select.</summary>
@@ -72,6 +91,7 @@ public static partial class SceneTable
 		error.gameObject.SetActive(false);
 
 		AddOfferWall(ui, social);
+		Ad("banner", ui, AdController.AdType.Banner);
 
 		NoLifeWindow noLife = Of<NoLifeWindow>();
 		if (noLife != null)
