@@ -16,21 +16,18 @@ public static partial class SceneTable
 			case "ModeSelect": AddSocialModeSelect(); break;
 			case "StageSelect000": AddSocialStageSelect(ui); break;
 		}
-		if (Of<Setting>() != null) AddSocialSetting(Of<Setting>());
+		foreach (Setting setting in ui.GetComponentsInChildren<Setting>(true)) AddSocialSetting(setting);
 	}
 
-	/// <summary>The title ad, push registration, the Facebook SDK object (kept through loads) and the Play Games log-in.</summary>
+	/// <summary>Push registration, the Facebook SDK object (kept through loads), the Play Games log-in and the quit dialog ad on the back key.</summary>
 	static void AddSocialTitle(Transform ui)
 	{
-		GameObject ad = Obj("titleInterstitial", ui, typeof(AdController), typeof(TitleAdOpner));
-		ad.GetComponent<AdController>().adType = AdController.AdType.Interstitial;
-		ad.GetComponent<TitleAdOpner>().adController = ad.GetComponent<AdController>();
 		GrowthPushComponent push = Obj("GrowthPush", null, typeof(GrowthPushComponent)).GetComponent<GrowthPushComponent>();
 		Set(push, "applicationId", 1);
 		Set(push, "secret", "local");
 		Set(push, "senderId", "local");
 		Obj("FacebookEventIOS", null, typeof(FacebookAccess), typeof(FacebookEventController));
-		Obj("PlayGamesLoginButton", ui, typeof(GooglePlayGamesLoginButton));
+		Button("PlayGamesLoginButton", ui, typeof(GooglePlayGamesLoginButton));
 		AdControllerAction quit = Ad("quitDialog", ui, AdController.AdType.Dialog);
 		Set(quit, "dialogApplicationQuit", true);
 		Set(quit, "dialogOpenUrl", true);
@@ -56,7 +53,7 @@ public static partial class SceneTable
 	static void AddSocialModeSelect()
 	{
 		ModeSelectManager mode = Of<ModeSelectManager>();
-		FacebookLoginButtonCustom login = Obj("FacebookLoginButton", mode.loginButtons.transform, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
+		FacebookLoginButtonCustom login = Button("FacebookLoginButton", mode.loginButtons.transform, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
 		login.loginActiveOffList = new List<GameObject> { mode.loginButtons };
 		login.successMethodList.Add(new CallMethod(mode.gameObject, "FacebookLoginFinish"));
 	}
@@ -65,14 +62,14 @@ public static partial class SceneTable
 	static void AddSocialStageSelect(Transform ui)
 	{
 		Transform social = Obj("Social", ui).transform;
-		FacebookLoginButtonCustom login = Obj("FacebookLoginButton", social, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
+		FacebookLoginButtonCustom login = Button("FacebookLoginButton", social, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
 		login.baloon = Obj("baloon", login, typeof(UILabel));
 		login.baloon.GetComponent<UILabel>().text = "+3";
 		login.loginActiveOffList = new List<GameObject> { login.gameObject };
-		FacebookLoginLogoutButtonCustom logout = Obj("FacebookLogoutButton", social, typeof(FacebookLoginLogoutButtonCustom)).GetComponent<FacebookLoginLogoutButtonCustom>();
+		FacebookLoginLogoutButtonCustom logout = Button("FacebookLogoutButton", social, typeof(FacebookLoginLogoutButtonCustom)).GetComponent<FacebookLoginLogoutButtonCustom>();
 		logout.loginActiveOffList = new List<GameObject> { logout.gameObject };
 		Invite("FacebookInviteButton", social);
-		FacebookFeedButton feed = Obj("FacebookFeedButton", social, typeof(FacebookFeedButton)).GetComponent<FacebookFeedButton>();
+		FacebookFeedButton feed = Button("FacebookFeedButton", social, typeof(FacebookFeedButton)).GetComponent<FacebookFeedButton>();
 		feed.linkName = "Bubble Cat";
 		feed.linkDescription = "Let's play together.";
 		feed.imageUrl = "https://studio.example/game/icon.png";
@@ -80,8 +77,8 @@ public static partial class SceneTable
 		MessageWindow error = Obj("socialErrorWindow", ui, typeof(MessageWindow)).GetComponent<MessageWindow>();
 		UILabel errorLabel = Obj("errorLabel", error, typeof(UILabel)).GetComponent<UILabel>();
 		error.textLabel = errorLabel;
-		Obj("closeButton", error, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(error.gameObject, "Close"));
-		LineSendMessageButtonCustom line = Obj("LineTalkButton", social, typeof(LineSendMessageButtonCustom)).GetComponent<LineSendMessageButtonCustom>();
+		Button("closeButton", error, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(error.gameObject, "Close"));
+		LineSendMessageButtonCustom line = Button("LineTalkButton", social, typeof(LineSendMessageButtonCustom)).GetComponent<LineSendMessageButtonCustom>();
 		line.message = "いっしょにあそぼう！！\n#bubblecat_game";
 		Set(line, "limit", 3);
 		Set(line, "type", 0);
@@ -97,7 +94,7 @@ public static partial class SceneTable
 		if (noLife != null)
 		{
 			noLife.facebookButtonLabel = Invite("FacebookInviteButton", noLife.noLifeWindow).GetComponent<SocialLoginButton>().facebookLabel;
-			NormalTweetButton tweet = Obj("TweetButton", noLife.noLifeWindow, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
+			NormalTweetButton tweet = Button("TweetButton", noLife.noLifeWindow, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
 			tweet.InputFlag = false;
 			tweet.text = "いっしょにあそぼう！！\nLet's play together.\n#bubblecat_game";
 			tweet.errorWindow = error;
@@ -106,10 +103,18 @@ public static partial class SceneTable
 		}
 	}
 
+	/// <summary>A tappable object with the given components.</summary>
+	static GameObject Button(string name, Component parent, params System.Type[] components)
+	{
+		GameObject go = Obj(name, parent, components);
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
 	/// <summary>An invite button with its label.</summary>
 	static GameObject Invite(string name, Component parent)
 	{
-		GameObject invite = Obj(name, parent, typeof(FacebookAppRequestButtonCustom), typeof(SocialLoginButton));
+		GameObject invite = Button(name, parent, typeof(FacebookAppRequestButtonCustom), typeof(SocialLoginButton));
 		invite.GetComponent<SocialLoginButton>().facebookLabel = Obj("label", invite.transform, typeof(UILabel)).GetComponent<UILabel>();
 		return invite;
 	}
@@ -121,15 +126,15 @@ public static partial class SceneTable
 		wall.uiCamera = Obj("uiCamera", wall, typeof(Camera), typeof(UICamera)).GetComponent<UICamera>();
 		wall.rewardWindow = Obj("rewardWindow", wall, typeof(MessageWindow)).GetComponent<MessageWindow>();
 		wall.messageWindow = Obj("messageWindow", wall, typeof(MessageWindow)).GetComponent<MessageWindow>();
-		Obj("closeButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.rewardWindow.gameObject, "Close"));
-		Obj("howToButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Open"));
+		Button("closeButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.rewardWindow.gameObject, "Close"));
+		Button("howToButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Open"));
 		wall.title = Obj("title", wall.messageWindow, typeof(UILabel)).GetComponent<UILabel>();
 		wall.title.text = "もらい方";
 		wall.description = Obj("description", wall.messageWindow, typeof(UILabel)).GetComponent<UILabel>();
 		wall.description.text = "アプリをはじめて起動してから、\nこのページのGetボタンを押すと\n報酬がもらえます。";
-		Obj("closeButton", wall.messageWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Close"));
+		Button("closeButton", wall.messageWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Close"));
 
-		RewardBox box = Obj("rewardBox", wall.rewardWindow, typeof(RewardBox), typeof(TouchMessage), typeof(MeshRenderer)).GetComponent<RewardBox>();
+		RewardBox box = Button("rewardBox", wall.rewardWindow, typeof(RewardBox), typeof(TouchMessage), typeof(MeshRenderer)).GetComponent<RewardBox>();
 		box.transform.localPosition = new Vector3(0, 200, 0);
 		box.name = Obj("name", box, typeof(UILabel)).GetComponent<UILabel>();
 		foreach (string label in new[] { "description", "install_Data", "rewardTitleLabel", "rewardNumLabel", "buttonTitle" })
@@ -147,7 +152,7 @@ public static partial class SceneTable
 		box.gameObject.SetActive(false);
 		wall.rewardBoxZero.SetActive(false);
 
-		GameObject button = Obj("OfferWallButton", social, typeof(TouchMessage));
+		GameObject button = Button("OfferWallButton", social, typeof(TouchMessage));
 		button.GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.gameObject, "InitReward"));
 		wall.rewardButtonList = new List<GameObject> { button };
 		wall.newLogoList = new List<GameObject> { Obj("new", button.transform, typeof(UISprite)) };
@@ -157,8 +162,9 @@ public static partial class SceneTable
 	/// <summary>The Facebook checkbox row of the settings window: the check shows the log-in, a tap logs in or out.</summary>
 	static void AddSocialSetting(Setting setting)
 	{
-		if (setting.window == null || setting.window.transform.Find("FacebookToggle") != null) return;
-		ToggleFacebook toggle = Obj("FacebookToggle", setting.window, typeof(ToggleFacebook), typeof(TouchMessage)).GetComponent<ToggleFacebook>();
+		Transform row = Obj("facebook", setting.window).transform;
+		Obj("label", row, typeof(UILabel)).GetComponent<UILabel>().text = "Facebook";
+		ToggleFacebook toggle = Button("facebookButton", row, typeof(ToggleFacebook), typeof(TouchMessage)).GetComponent<ToggleFacebook>();
 		toggle.FacebookCheckSprite = Obj("check", toggle, typeof(UISprite)).GetComponent<UISprite>();
 		toggle.FacebookCheckSprite.spriteName = "check";
 		toggle.GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(toggle.gameObject, "ToggleFacebookLoginCheckBox"));
