@@ -89,4 +89,12 @@ public class DiamondShop : MonoBehaviour
 			TapjoyAndCARewardList = info.tapjoyAndCARewardList;
 		}
 	}
+
+	/// <summary>
+	/// リザルトの共有先(LINEかTwitter)を選び直します
+	/// </summary>
+	public static void ResultSocialLineFlagRnadomShuffle()
+	{
+		ResultSocialLineFlag = Random.Range(0, 2) == 0;
+	}
 }

@@ -8,7 +8,10 @@ public partial class StageData
 	/// </summary>
 	public enum DataOffset
 	{
-		TouchTotal,
+		TouchTotal,		// 手数(0で制限なし)
+		Board,			// 盤面(行を/で区切り、1文字が1マス。BubbleManager.SetCell)
+		Time,			// 制限時間(秒、0で制限なし)
+		Color,			// 色の数
 	}
 
 	/// <summary>最後のステージ番号</summary>

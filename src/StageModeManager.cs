@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
+using Cross;
 using ObveZa;
 using ObveZa.MonoBehaviour.WWW;
 using ObveZa.MonoBehaviour.WWW.Json;

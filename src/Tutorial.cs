@@ -1,4 +1,5 @@
 using UnityEngine;
+using Cross;
 using ObveZa.MonoBehaviour.WWW.Json;
 
 /// <summary>
@@ -29,7 +30,7 @@ public class Tutorial : MonoBehaviour
 		
 		messageWindow.openFlag = false;
 
-		if(WorldManager.worldMode != WorldManager.WorldMode.Stage)
+		if(WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			return;
 		}
@@ -75,7 +76,7 @@ public class Tutorial : MonoBehaviour
 		if(StageData.stageNumber != 1)
 			return;
 		
-		if(WorldManager.worldMode != WorldManager.WorldMode.Stage)
+		if(WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			return;
 		}
@@ -249,7 +250,7 @@ public class Tutorial : MonoBehaviour
 		if(StageData.stageNumber != 2)
 			return;
 		
-		if(WorldManager.worldMode != WorldManager.WorldMode.Stage)
+		if(WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			return;
 		}
