@@ -112,4 +112,61 @@ public class BoardTests
 			Assert.True(board.bubbles[0, 6].gameObject.activeSelf && board.bubbles[1, 5].gameObject.activeSelf);
 		}
 	}
+
+	[Fact]
+	public void TwoOfAColourStayOnTheBoard()
+	{
+		using (Play play = new Play())
+		{
+			BubbleManager board = Stage(play, 1);
+			board.nextBubble.ChangeBubbleColor(2);
+			play.Run(Tap(0, 100), "wait 1.5");
+			Assert.True(board.bubbles[1, 5].gameObject.activeSelf && board.bubbles[2, 5].gameObject.activeSelf);
+			Assert.Equal(2, board.bubbles[2, 5].bubbleColor);
+		}
+	}
+
+	[Fact]
+	public void TappingTheStockSwapsTheNextBubbles()
+	{
+		using (Play play = new Play())
+		{
+			BubbleManager board = Stage(play, 1);
+			Bubble next = board.nextBubble, nextNext = board.nextNextBubble;
+			play.Run(Tap(-80, -320));
+			Assert.Same(nextNext, board.nextBubble);
+			Assert.Same(next, board.nextNextBubble);
+			Assert.True(board.swapFlag);
+		}
+	}
+
+	[Fact]
+	public void BreakBubbleBreaksTheBubbleItHits()
+	{
+		using (Play play = new Play())
+		{
+			BubbleManager board = Stage(play, 1);
+			SaveData.instance.data.starBubblePoint = 1;
+			play.Run("click starBubble");
+			Assert.Equal("block_26_1", board.nextBubble.sprite.spriteName);
+			play.Run(Tap(0, 100), "wait 1.5");
+			Assert.False(board.bubbles[1, 5].gameObject.activeSelf);
+			Assert.Equal(0, SaveData.instance.data.starBubblePoint);
+			Assert.False(board.starBubbleFlag);
+		}
+	}
+
+	[Fact]
+	public void TimeLimitRunningOutEndsTheTurn()
+	{
+		using (Play play = new Play())
+		{
+			Stage(play, 3);
+			StageModeManager manager = Object.FindObjectOfType<StageModeManager>();
+			Assert.Contains("  time \"60\"", play.Run("show timeGauge"));
+			play.Run("wait 60.5");
+			Assert.Equal("efect_12", manager.turnEndSprite.spriteName);
+			Assert.True(manager.turnEndSprite.gameObject.activeSelf);
+		}
+	}
 }
