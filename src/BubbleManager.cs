@@ -98,6 +98,7 @@ public partial class BubbleManager : MonoBehaviour
 	private bool swapTouch;
 	private Vector3 aimDirection;
 	private bool reflectionFlag;
+	private bool reflectionUse;
 	private List<Item> itemList = new List<Item>();
 	private bool starShot;
 	private int starSaveType;
@@ -155,13 +156,21 @@ public partial class BubbleManager : MonoBehaviour
 			rayBubbles[i].transform.localScale = bubbleBase.transform.localScale * 0.3f;
 		}
 
-		// レディ画面で選んだアイテム(反射はステージ中ずっと、ほかは次に撃つバブル)
+		// レディ画面で選んだアイテム(反射はステージ中ずっと、ほかは次に撃つバブル)。撃ったときに1つ使います
 		for (int i = 0; i < (int)Item.Max; i++)
 		{
 			if (itemUseFlag[i])
 			{
 				itemUseFlag[i] = false;
-				UseItem((Item)i);
+				if ((Item)i == Item.Reflection)
+				{
+					reflectionFlag = true;
+					reflectionUse = true;
+				}
+				else
+				{
+					itemList.Add((Item)i);
+				}
 			}
 		}
 
@@ -355,12 +364,7 @@ public partial class BubbleManager : MonoBehaviour
 			break;
 		case Item.Reflection:
 			SaveData.instance.data.reflectionPoint--;
-			reflectionFlag = true;
 			break;
-		}
-		if (item != Item.Reflection)
-		{
-			itemList.Add(item);
 		}
 		SaveData.instance.Save();
 	}
@@ -573,6 +577,15 @@ public partial class BubbleManager : MonoBehaviour
 		shot.GetComponent<SphereCollider>().enabled = true;
 		bShoot = true;
 
+		if (shot.type >= (int)BubbleType.Bomb)
+		{
+			UseItem((Item)(shot.type - (int)BubbleType.Bomb));
+		}
+		if (reflectionUse)
+		{
+			reflectionUse = false;
+			UseItem(Item.Reflection);
+		}
 		// ブレイクバブルは撃ったときに1つ使います(無いときはダイヤで買います)
 		if (starBubbleFlag)
 		{

@@ -106,8 +106,8 @@ public class BoardTests
 			BubbleManager.SetItemUseFlag((int)BubbleManager.Item.Bomb, true);
 			BubbleManager board = Stage(play, 1);
 			Assert.Equal("block_18_1", board.nextBubble.sprite.spriteName);
-			Assert.Equal(0, SaveData.instance.data.bombBubblePoint);
 			play.Run(Tap(-60, 270), "wait 1.5");
+			Assert.Equal(0, SaveData.instance.data.bombBubblePoint);
 			Assert.False(board.bubbles[0, 3].gameObject.activeSelf || board.bubbles[0, 4].gameObject.activeSelf || board.bubbles[0, 5].gameObject.activeSelf);
 			Assert.True(board.bubbles[0, 6].gameObject.activeSelf && board.bubbles[1, 5].gameObject.activeSelf);
 		}
