@@ -334,6 +334,12 @@ public partial class BubbleManager : MonoBehaviour
 	// 盤面に残っている色から選びます
 	private int GetRandomColor()
 	{
+		List<int> colors = GetColors();
+		return colors.Count > 0 ? colors[Random.Range(0, colors.Count)] : Random.Range(0, colorTotal);
+	}
+
+	private List<int> GetColors()
+	{
 		List<int> colors = new List<int>();
 		for (int y = 0; y < bubbleTotalY; y++)
 		{
@@ -346,7 +352,7 @@ public partial class BubbleManager : MonoBehaviour
 				}
 			}
 		}
-		return colors.Count > 0 ? colors[Random.Range(0, colors.Count)] : Random.Range(0, colorTotal);
+		return colors;
 	}
 
 	private void UseItem(Item item)
@@ -440,10 +446,10 @@ public partial class BubbleManager : MonoBehaviour
 		{
 			aimFlag = false;
 			HideRay();
-			// 再開したときのタッチは離すまで使いません
 			continueFlag = false;
 			return;
 		}
+		// 再開したときのタッチは離すまで使いません
 		if (continueFlag)
 		{
 			return;
@@ -904,7 +910,8 @@ public partial class BubbleManager : MonoBehaviour
 		SetNextName();
 		nextBubble.SwapTweenStop();
 		nextBubble.transform.localPosition = shotPosition;
-		if (nextBubble.type == (int)BubbleType.Normal && !HasColor(nextBubble.bubbleColor))
+		// 次のバブルの色が盤面から無くなっていたら選び直します
+		if (nextBubble.type == (int)BubbleType.Normal && !GetColors().Contains(nextBubble.bubbleColor))
 		{
 			nextBubble.ChangeBubbleColor(GetRandomColor());
 		}
@@ -917,21 +924,6 @@ public partial class BubbleManager : MonoBehaviour
 		CallAll(initTutorialCallMethodList);
 		gameManager.SendMessage("CheckClear");
 		gameManager.SendMessage("CheckGameOver");
-	}
-
-	private bool HasColor(int color)
-	{
-		for (int y = 0; y < bubbleTotalY; y++)
-		{
-			for (int x = 0; x < bubbleTotalX; x++)
-			{
-				if (IsBubble(x, y) && bubbles[y, x].bubbleColor == color)
-				{
-					return true;
-				}
-			}
-		}
-		return false;
 	}
 
 	//================================================

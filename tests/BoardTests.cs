@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -167,6 +168,23 @@ public class BoardTests
 			play.Run("wait 60.5");
 			Assert.Equal("efect_12", manager.turnEndSprite.spriteName);
 			Assert.True(manager.turnEndSprite.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ReflectionChosenBeforePlayBendsTheGuideAtTheWall()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			BubbleManager.SetItemUseFlag((int)BubbleManager.Item.Reflection, true);
+			BubbleManager board = Stage(play, 1);
+			Input.SetFinger(new Vector2(0, 400), TouchPhase.Began);
+			play.Run("frames 1");
+			List<float> guide = new List<float>();
+			foreach (Bubble ray in board.rayBubbles) if (ray.gameObject.activeSelf) guide.Add(ray.transform.localPosition.x);
+			Assert.True(guide.Count > 8);
+			Assert.True(guide[guide.Count - 1] > guide.Min() + 40);
 		}
 	}
 }
