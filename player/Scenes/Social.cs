@@ -15,6 +15,7 @@ public static partial class SceneTable
 			case "Title": AddSocialTitle(ui); break;
 			case "ModeSelect": AddSocialModeSelect(); break;
 			case "StageSelect000": AddSocialStageSelect(ui); break;
+			case "Stage": AddSocialStage(ui); break;
 		}
 		foreach (Setting setting in ui.GetComponentsInChildren<Setting>(true)) AddSocialSetting(setting);
 	}
@@ -101,6 +102,46 @@ public static partial class SceneTable
 			tweet.errorLabel = errorLabel;
 			noLife.tweetButtonLabel = Obj("label", tweet, typeof(UILabel)).GetComponent<UILabel>();
 		}
+	}
+
+	/// <summary>The result's share button and interstitial, the video ad buttons of the ad windows and of the stage-start reward.</summary>
+	static void AddSocialStage(Transform ui)
+	{
+		StageModeManager manager = Of<StageModeManager>();
+		manager.social = Obj("social", ui);
+		NormalTweetButton share = manager.snsButton = Button("snsButton", manager.social.transform, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
+		share.textLabel = Obj("text", share, typeof(UILabel)).GetComponent<UILabel>();
+		share.input = Obj("input", share, typeof(UIInput)).GetComponent<UIInput>();
+		share.socialIconList.Add(Obj("icon", share, typeof(UISprite)).GetComponent<UISprite>());
+		share.errorWindow = Obj("socialErrorWindow", ui, typeof(MessageWindow)).GetComponent<MessageWindow>();
+		share.errorLabel = share.errorWindow.textLabel = Obj("text", share.errorWindow, typeof(UILabel)).GetComponent<UILabel>();
+		Button("closeButton", share.errorWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(share.errorWindow.gameObject, "Close"));
+		AdController result = Obj("resultInterstitial", ui, typeof(AdController)).GetComponent<AdController>();
+		result.adType = AdController.AdType.Interstitial;
+		Set(manager, "adResultInterstitial", result);
+
+		AdController movie = Obj("movieAd", ui, typeof(AdController)).GetComponent<AdController>();
+		manager.lifeupads = VideoButton(manager.unityAdsGameOverWindow, movie, BuyDiamondWindow.Category.LifeUp, manager, "AdsLife");
+		manager.unityAdsGameOverWindow.closeFinishMethodList.Add(new CallMethod(manager.gameObject, "CloseUnityAdsContinue"));
+		VideoButton(manager.unityAdsContinueWindow, movie, BuyDiamondWindow.Category.AdsContinueTicket, manager, "AdsContinue");
+		manager.unityAdsContinueWindow.transform.Find("noButton").GetComponent<TouchMessage>().callMethodList.Insert(0, new CallMethod(manager.gameObject, "Stalemate"));
+		UnityAdsButtonStage reward = manager.rewardButton = Button("movieButton", manager.rewardWindow, typeof(UnityAdsButtonStage)).GetComponent<UnityAdsButtonStage>();
+		reward.category = BuyDiamondWindow.Category.StarBubble;
+		reward.adController = movie;
+		reward.callMethodList.Add(new CallMethod(manager.rewardWindow.gameObject, "Close"));
+		Button("noButton", manager.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(manager.rewardWindow.gameObject, "Close"));
+		manager.rewardWindow.closeFinishMethodList.Add(new CallMethod(manager.gameObject, "StopFinishWindowClose"));
+	}
+
+	/// <summary>A video ad button in the window that sends the method after the ad, and the window's button to refuse.</summary>
+	static UnityAdsButtonSend VideoButton(MessageWindow window, AdController ad, BuyDiamondWindow.Category category, Component target, string method)
+	{
+		UnityAdsButtonSend button = Button("movieButton", window, typeof(UnityAdsButtonSend)).GetComponent<UnityAdsButtonSend>();
+		button.category = category;
+		button.adController = ad;
+		button.callMethodList.Add(new CallMethod(target.gameObject, method));
+		Button("noButton", window, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(window.gameObject, "Close"));
+		return button;
 	}
 
 	/// <summary>A tappable object with the given components.</summary>
