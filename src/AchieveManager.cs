@@ -33,6 +33,16 @@ public class AchieveManager : MonoBehaviour
 
 	private static List<Achieve> achieveList;
 
+	public MessageWindow achieveWindow;
+	/// <summary>一覧の枠の元(複製して並べます)</summary>
+	public AchieveBase achieveBase;
+	public float frameDistance = 110f;
+	/// <summary>受け取ったアイテムのウィンドウ</summary>
+	public MessageWindow getItemWindow;
+	public UISprite getItemSprite;
+
+	[HideInInspector] public List<AchieveBase> achieveFrameList = new List<AchieveBase>();
+
 	/// <summary>
 	/// 実績の一覧(id,種類,条件の数,報酬の分類,報酬のid,報酬の数)
 	/// </summary>
@@ -118,6 +128,98 @@ public class AchieveManager : MonoBehaviour
 			}
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// 種類ごとの今の数(プレイ時間は時間)
+	/// </summary>
+	public static int GetAchieveCount(AchieveType type)
+	{
+		SaveData.Data data = SaveData.instance.data;
+		switch (type)
+		{
+		case AchieveType.Stroke: return data.strokeNum;
+		case AchieveType.Eat: return Mathf.Max(CatManager.EatNum, 0);
+		case AchieveType.LoginDay: return data.totalLoginDay;
+		case AchieveType.CatNum: return SaveData.instance.tbl_user_catList.Count;
+		case AchieveType.StageNum: return data.stageStars.Count;
+		case AchieveType.StageClear: return data.stageClearTotal;
+		case AchieveType.StageGameOver: return data.stageGameOverTotal;
+		case AchieveType.ItemUse: return data.itemUseTotal;
+		case AchieveType.Level: return data.level;
+		default: return (int)(data.playTime / 3600);
+		}
+	}
+
+	static readonly string[] conditionJp = { "なでた回数", "ごはんを食べた回数", "ログイン日数", "にゃんこの数", "ステージ数", "クリア回数", "ゲームオーバー回数", "アイテムを使った回数", "レベル", "プレイ時間" };
+	static readonly string[] conditionEn = { "Strokes", "Meals", "Login days", "Cats", "Stages", "Clears", "Game overs", "Items used", "Level", "Play time" };
+
+	void Start()
+	{
+		achieveBase.gameObject.SetActive(false);
+		foreach (Achieve achieve in AchieveList)
+		{
+			AchieveBase frame = Instantiate(achieveBase) as AchieveBase;
+			frame.transform.parent = achieveBase.transform.parent;
+			frame.transform.localScale = achieveBase.transform.localScale;
+			frame.name = "Achieve_" + achieve.id;
+			frame.achieve = achieve;
+			frame.achieveManager = this;
+			frame.gameObject.SetActive(true);
+			achieveFrameList.Add(frame);
+		}
+		// 受け取り済みは下へ
+		foreach (AchieveBase frame in achieveFrameList.ToArray())
+		{
+			if (frame.achieve.id < GetAchieveSaveId(frame.achieve.achieveType))
+			{
+				InsertAchieveFrameList(frame);
+			}
+		}
+		SetFramePosition();
+	}
+
+	public void Open()
+	{
+		achieveWindow.openFlag = true;
+	}
+
+	/// <summary>
+	/// 報酬を受け取った枠を一覧の下へ入れ直します
+	/// </summary>
+	public void InsertAchieveFrameList(AchieveBase frame)
+	{
+		achieveFrameList.Remove(frame);
+		achieveFrameList.Add(frame);
+		SetFramePosition();
+	}
+
+	void SetFramePosition()
+	{
+		for (int i = 0; i < achieveFrameList.Count; i++)
+		{
+			achieveFrameList[i].transform.localPosition = achieveBase.transform.localPosition + Vector3.down * frameDistance * i;
+		}
+	}
+
+	/// <summary>
+	/// 枠の表示: 条件と今の数、報酬、達成したら受け取りボタン、受け取り済みはクリア表示。
+	/// 同じ種類の前の実績を受け取るまではロックです
+	/// </summary>
+	public void SetAchieveFrameContents(AchieveBase frame, Achieve achieve)
+	{
+		int count = GetAchieveCount(achieve.achieveType);
+		frame.getFlag = achieve.id < GetAchieveSaveId(achieve.achieveType);
+		frame.lockFlag = !frame.getFlag && GetNextAchieve(achieve.achieveType) != achieve;
+		frame.clearFlag = frame.getFlag || count >= achieve.conditionNum;
+		frame.conditionLabel.text = (MainManager.instance.GetLanguageIsJapanese(false) ? conditionJp : conditionEn)[(int)achieve.achieveType];
+		frame.conditionNumLabel.text = Mathf.Min(count, achieve.conditionNum) + "/" + achieve.conditionNum;
+		frame.itemLabel.text = "x" + achieve.itemNum;
+		BuyDiamondWindow.SetSpriteName(frame.itemSprite, achieve.itemCategory, achieve.itemId);
+		frame.getButtonLabel.text = MainManager.instance.GetLanguageIsJapanese(false) ? "受け取る" : "Get";
+		frame.clearLabel.gameObject.SetActive(frame.getFlag);
+		frame.getButton.SetActive(frame.clearFlag && !frame.getFlag && !frame.lockFlag);
+		frame.frameSprite.color = frame.lockFlag ? Color.gray : Color.white;
 	}
 
 	/// <summary>

@@ -2,13 +2,17 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// 猫部屋(Cage シーン)。セーブの猫を床に並べ、家具、ウィンドウ、なでた数を受け持ちます。
-/// 床のコライダーへのタッチ(TouchEventCamera から)で、何もない所をつかんでいるかを覚えます
+/// 猫部屋(Cage シーン)。セーブの猫を床に並べ、家具、ウィンドウ、なでた数、アクセサリーを受け持ちます。
+/// 床のコライダーへのタッチ(TouchEventCamera から)で、何もない所をつかんでいるかを覚えます。
+/// 初めての訪問では猫の説明を開き、読み終えたら名前を聞きます
 /// </summary>
 public class CageManager : MonoBehaviour
 {
 	/// <summary>猫のチュートリアル(最初の訪問でなでる)を終えた</summary>
-	public static bool CatTutorialFlag;
+	public static bool CatTutorialFlag
+	{
+		get { return SaveData.instance.data.strokeNum > 0; }
+	}
 
 	/// <summary>部屋にいる猫の数</summary>
 	public static int catNum;
@@ -22,12 +26,17 @@ public class CageManager : MonoBehaviour
 	public HelpManager catHelpManager;
 	public MessageWindow menuWindow;
 	public MessageWindow catOverWindow;
-	public MessageWindow catStatusWindow;
 	public UILabel strokeNumLabel;
+	public CatSelectWindow catSelectWindow;
+	public NameInputWindow nameInputWindow;
+	public NameInputWindow catNameInputWindow;
+	/// <summary>アクセサリーの数を増やす購入ボタン</summary>
+	public BuyDiamondButton catCapacityButton;
 
 	[HideInInspector] public List<CatManager> catList = new List<CatManager>();
 
 	private bool emptyCatch;
+	private bool helpWait;
 
 	/// <summary>
 	/// 部屋に置く猫(交配中・サーバー確認待ちでない猫)
@@ -48,6 +57,36 @@ public class CageManager : MonoBehaviour
 	void Start()
 	{
 		catBase.gameObject.SetActive(false);
+		CheckCatDisp();
+		PlayStrokeNum();
+		// 初めての訪問は説明から
+		helpWait = !catHelpManager.HelpFlag;
+		if (helpWait)
+		{
+			catHelpManager.OpenHelp();
+		}
+	}
+
+	void Update()
+	{
+		// 説明を読み終えたら名前を聞きます
+		if (helpWait && catHelpManager.HelpFlag)
+		{
+			helpWait = false;
+			nameInputWindow.Start();
+		}
+	}
+
+	/// <summary>
+	/// 部屋の猫をセーブに合わせて並べ直します(にゃんこ選択を閉じた時にも)
+	/// </summary>
+	public void CheckCatDisp()
+	{
+		for (int i = 0; i < catList.Count; i++)
+		{
+			Destroy(catList[i].gameObject);
+		}
+		catList.Clear();
 		List<Tbl_User_Item> cats = GetCageCats(0);
 		for (int i = 0; i < cats.Count; i++)
 		{
@@ -66,7 +105,7 @@ public class CageManager : MonoBehaviour
 			catList.Add(cat);
 		}
 		catNum = catList.Count;
-		PlayStrokeNum();
+		InitAccessory();
 	}
 
 	void TouchEventDown()
@@ -84,7 +123,7 @@ public class CageManager : MonoBehaviour
 	/// </summary>
 	public bool CheckEmptyCollisionCatch()
 	{
-		return emptyCatch;
+		return emptyCatch && Input.touchCount > 0;
 	}
 
 	/// <summary>
@@ -100,11 +139,12 @@ public class CageManager : MonoBehaviour
 	/// </summary>
 	public bool CheckWindowOpen()
 	{
-		return menuWindow.openFlag || catOverWindow.openFlag || catStatusWindow.openFlag;
+		return menuWindow.openFlag || catOverWindow.openFlag || catSelectWindow.catSelectWindow.openFlag
+			|| nameInputWindow.window.openFlag || catNameInputWindow.window.openFlag;
 	}
 
 	/// <summary>
-	/// 猫のステータス(名前、なでた数、食べた数、大きさ)を開きます
+	/// にゃんこ選択のアイコンを長押し: その猫の名前入力を開きます
 	/// </summary>
 	public void OpenCatStatusWindow(int catNo, int identityNo, float scale)
 	{
@@ -113,12 +153,8 @@ public class CageManager : MonoBehaviour
 		{
 			return;
 		}
-		bool jp = MainManager.instance.GetLanguageIsJapanese(false);
-		catStatusWindow.text = (string.IsNullOrEmpty(item.name) ? "" : item.name + "\n")
-			+ (jp ? "なでた数 " : "Strokes ") + item.state01 + "\n"
-			+ (jp ? "食べた数 " : "Meals ") + item.state02 + "\n"
-			+ (jp ? "大きさ " : "Size ") + (int)(scale * 100) + "%";
-		catStatusWindow.openFlag = true;
+		catSelectWindow.SetDesLabel();
+		catNameInputWindow.OpenCatName(item.name, catNo, identityNo);
 	}
 
 	/// <summary>
@@ -142,5 +178,54 @@ public class CageManager : MonoBehaviour
 	{
 		catOverWindow.text = text;
 		catOverWindow.openFlag = true;
+	}
+
+	/// <summary>
+	/// アクセサリーがいっぱい: 次の段の数を増やす購入を開き、最大ならお知らせします
+	/// </summary>
+	public void OpenCatMaxUp()
+	{
+		int capacity = SaveData.instance.data.catCapacityCurrent;
+		if (capacity >= SaveData.catCapacityMax)
+		{
+			OpenCatOverWindow(!MainManager.instance.GetLanguageIsJapanese(false) ? "Accessory is full!" : "アクセサリーがいっぱいです。\nこれ以上拡張出来ません。");
+			return;
+		}
+		catCapacityButton.itemType = BuyDiamondButton.ItemType.CatCapacity2 + (capacity - 1);
+		catCapacityButton.OpenBuyWindow();
+	}
+
+	/// <summary>
+	/// 着けているアクセサリーを部屋の猫に着せます
+	/// </summary>
+	public void InitAccessory()
+	{
+		SaveData.Data data = SaveData.instance.data;
+		for (int i = 0; i < catList.Count; i++)
+		{
+			foreach (UISprite sprite in catList[i].GetComponentsInChildren<UISprite>(true))
+			{
+				if (sprite.name == "a_body")
+				{
+					sprite.spriteName = data.a_body > 0 ? "a_body_" + data.a_body + "_5" : "a_all";
+				}
+				else if (sprite.name == "a_face")
+				{
+					sprite.spriteName = data.a_face > 0 ? "a_face_" + data.a_face + "_2" : "a_all";
+				}
+				else if (sprite.name == "a_face2")
+				{
+					sprite.spriteName = data.a_face > 0 ? "a_face_" + data.a_face + "_5" : "a_all";
+				}
+				else if (sprite.name.StartsWith("a_foot"))
+				{
+					sprite.spriteName = data.a_foot > 0 ? "a_foot_" + data.a_foot + "_1" : "cat_foot_1";
+				}
+				else if (sprite.name == "a_tail")
+				{
+					sprite.spriteName = data.a_tail > 0 ? "a_tail_" + data.a_tail : "cat_tail";
+				}
+			}
+		}
 	}
 }

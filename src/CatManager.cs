@@ -989,6 +989,7 @@ public class CatManager : MonoBehaviour
 		count += Time.deltaTime;
 		if (count >= CatchLimit)
 		{
+			SetStationary();
 		}
 
 	}

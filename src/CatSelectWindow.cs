@@ -218,6 +218,8 @@ public class CatSelectWindow : MonoBehaviour
                 {
                     tbl_user_cat = tbl_user_catList[j];
                     setFlag = true;
+                    spIcon = catIconBase.Create(tbl_user_cat, new Vector3(x + DistanceX * (catIconList.Count % Row), y - DistanceY * (catIconList.Count / Row), 0f));
+                    catIconList.Add(spIcon);
                 }
             }
         }

@@ -370,6 +370,8 @@ public class SaveData : MonoBehaviour {
         GetDefaultItem(ORMAccess.CategoryType.Floor);
 		// 手に入れた直後に終了した場合に備えて
 		CheckSendGetCatData();
+		LoadUserCat();
+		LoadCouplingCat();
 	}
 	
 	private void GetDefaultItem(ORMAccess.CategoryType categoryType) {

@@ -51,7 +51,7 @@ namespace ObveZa.MonoBehaviour.Touch
                 bool find_touch = false;
 
                 // The first touch not in Canceled phase is used; later touches are ignored.
-                for ( var i = 0, max = Input.touches.Length; i < max; i++ ) {
+                for ( int i = 0, max = Input.touches.Length; i < max; i++ ) {
 
                     switch ( Input.touches[ i ].phase ) {
                         case TouchPhase.Canceled:
