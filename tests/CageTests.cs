@@ -73,4 +73,149 @@ public class CageTests
 			Assert.True(CageManager.CatTutorialFlag);
 		}
 	}
+
+	/// <summary>Two cats picked in the mix view of the cat select window and the mix confirmed.</summary>
+	static void StartMix(Play play)
+	{
+		play.Run("click menuButton", "wait 0.5", "click catSelectButton", "wait 0.5", "click babyButton", "wait 0.5",
+			"click CatIcon_1_0", "click CatIcon_1_1", "click couplingButton", "wait 0.5", "click okButton", "wait 1");
+	}
+
+	[Fact]
+	public void TwoCatsMixFor24HoursAcrossARestartAndAKittenIsBorn()
+	{
+		using (Play play = new Play())
+		{
+			SaveData.instance.data.strokeNum = 1;
+			CageManager cage = ToCage(play, 2);
+			play.Run("click menuButton", "wait 0.5", "click catSelectButton", "wait 0.5");
+			Assert.Equal(2, Object.FindObjectOfType<CatSelectWindow>().catIconList.Count);
+			play.Run("click closeButton", "wait 0.5");
+			StartMix(play);
+			Assert.Equal(ORMAccess.UseFlagType.Coupling, (ORMAccess.UseFlagType)Cat(0).use_flag);
+			Assert.Equal(86400, Cat(1).state05);
+			Assert.Empty(cage.catList);
+			play.Run("pause");
+			play.Restart();
+			Assert.Equal(2, SaveData.instance.couplingCatList.Count);
+			ToCage(play, 0);
+			play.Run("click menuButton", "wait 0.5", "click catSelectButton", "wait 0.5", "click babyButton", "wait 0.5");
+			Assert.Contains(play.Run("show CouplingCheck/window/text"), l => l.Contains(":59:"));
+			Assert.Contains("not found: finishButton", play.Run("click finishButton"));
+			play.Run("wait 86400 60");
+			play.Run("click finishButton", "wait 0.5");
+			Tbl_User_Item kitten = Cat(2);
+			Assert.InRange(kitten.state04, 50, 90);
+			Assert.Equal(ORMAccess.UseFlagType.Get, (ORMAccess.UseFlagType)Cat(0).use_flag);
+			Assert.Equal(1, SaveData.instance.GetBabyCatNum());
+			play.Run("click CouplingCheck/window/closeButton", "wait 0.5", "type babyNameInputWindow/window/input Chibi", "click babyNameInputWindow/window/okButton", "wait 1");
+			Assert.Equal("Chibi", Cat(2).name);
+			cage = Object.FindObjectOfType<CageManager>();
+			Assert.Equal(3, cage.catList.Count);
+			Assert.Equal(kitten.state04 / 100f, cage.catList.First(c => c.identityNo == 2).scale);
+			play.Run("click menuButton", "wait 0.5");
+			Assert.Contains("babyCatNum \"1/5\"", play.Run("show menuWindow/babyCatNum"));
+		}
+	}
+
+	[Fact]
+	public void ThePaidSkipEndsTheMixAtOnce()
+	{
+		using (Play play = new Play())
+		{
+			SaveData.instance.data.strokeNum = 1;
+			ToCage(play, 2);
+			SaveData.instance.data.diamondPoint = 7;
+			StartMix(play);
+			play.Run("click shorteningButton", "wait 0.5");
+			play.Run("send shorteningButton/buyDiamondWindow BuyStart", "wait 0.5");
+			Assert.Equal(2, SaveData.instance.data.diamondPoint);
+			Assert.Equal(ORMAccess.UseFlagType.CouplingEnd, (ORMAccess.UseFlagType)Cat(0).use_flag);
+			play.Run("click finishButton", "wait 0.5");
+			Assert.Equal(1, SaveData.instance.GetBabyCatNum());
+		}
+	}
+
+	[Fact]
+	public void AtTheKittenCapacityTheMixOffersMoreCapacity()
+	{
+		using (Play play = new Play())
+		{
+			SaveData.instance.data.strokeNum = 1;
+			SaveData.instance.data.babyCatCapacityCurrent = 1;
+			play.Run("wait 1");
+			BuyDiamondWindow.GetItem(BuyDiamondWindow.Category.Cat, 1, 1, 60, true);
+			ToCage(play, 2);
+			play.Run("click menuButton", "wait 0.5", "click catSelectButton", "wait 0.5", "click babyButton", "wait 0.5");
+			Assert.False(Object.FindObjectOfType<CatSelectWindow>().couplingFlag);
+			Assert.Equal(BuyDiamondButton.ItemType.BabyCapacity, Object.FindObjectOfType<CatSelectWindow>().button.itemType);
+			Assert.True(Object.FindObjectOfType<CatSelectWindow>().button.buyDiamondWindow.window.openFlag);
+		}
+	}
+
+	[Fact]
+	public void AnAccessoryOfTheLevelIsWornAndOnePastTheCapacityOffersMore()
+	{
+		using (Play play = new Play())
+		{
+			CageManager cage = ToCage(play, 1);
+			play.Run("click menuButton", "wait 0.5", "click accessoryButton", "wait 0.5", "click tabBody", "click accessory2", "click accessory1");
+			Assert.Equal(1, SaveData.instance.data.a_body);
+			Assert.Contains("    a_body [a_body_1_5]", play.Run("show Room"));
+			Assert.Contains("  capasity \"1/1\"", play.Run("show accessoryWindow"));
+			SaveData.instance.data.level = 3;
+			play.Run("click tabFace", "click accessory1", "wait 0.5");
+			Assert.Equal(0, SaveData.instance.data.a_face);
+			Assert.True(cage.catCapacityButton.buyDiamondWindow.window.openFlag);
+			Assert.Equal(BuyDiamondButton.ItemType.CatCapacity2, cage.catCapacityButton.itemType);
+			Assert.Equal(5, cage.catCapacityButton.buyDiamondWindow.itemPrise);
+		}
+	}
+
+	[Fact]
+	public void TheFirstVisitAsksThePlayersNameAndACatCanBeNamed()
+	{
+		using (Play play = new Play())
+		{
+			ToCage(play, 1, true);
+			Assert.False(Object.FindObjectOfType<CageManager>().nameInputWindow.window.openFlag);
+			play.Run("click nextButton", "click nextButton", "click endButton", "wait 0.5");
+			play.Run("type nameInputWindow/window/input", "click nameInputWindow/window/okButton", "wait 0.5");
+			Assert.Contains("  window (open)", play.Run("show nameInputWindow"));
+			play.Run("type nameInputWindow/window/input Tama", "click nameInputWindow/window/okButton", "wait 0.5");
+			Assert.Equal("Tama", SaveData.instance.data.userName);
+			Assert.True(NameInputWindow.AlreadyNameInputFlag);
+			play.Run("click menuButton", "wait 0.5", "click catSelectButton", "wait 0.5");
+			CatIcon icon = Object.FindObjectOfType<CatSelectWindow>().catIconList[0];
+			Vector3 p = icon.catManager.camera.WorldToScreenPoint(icon.catManager.transform.position);
+			play.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {0} {1} 0.8", p.x, p.y), "wait 0.5");
+			play.Run("type catNameInputWindow/window/input Mike", "click catNameInputWindow/window/okButton", "wait 0.5");
+			Assert.Equal("Mike", Cat(0).name);
+		}
+	}
+
+	[Fact]
+	public void AReachedAchievementGrantsItsRewardOnce()
+	{
+		using (Play play = new Play())
+		{
+			ToCage(play, 1);
+			SaveData.instance.data.strokeNum = 10;
+			int tickets = SaveData.instance.data.continuePoint;
+			play.Run("click menuButton", "wait 0.5", "click achieveButton", "wait 0.5");
+			List<string> list = play.Run("show achieveWindow");
+			Assert.Contains("    conditionNum \"10/10\"", list);
+			Assert.Contains("    conditionNum \"10/100\"", list);
+			play.Run("click Achieve_1/getButton", "wait 0.5");
+			Assert.Equal(tickets + 1, SaveData.instance.data.continuePoint);
+			Assert.True(Object.FindObjectOfType<AchieveManager>().getItemWindow.openFlag);
+			play.Run("click Achieve_1/getButton", "pause");
+			Assert.Equal(tickets + 1, SaveData.instance.data.continuePoint);
+			play.Restart();
+			ToCage(play, 0);
+			play.Run("click menuButton", "wait 0.5", "click achieveButton", "wait 0.5");
+			Assert.Contains("not found: Achieve_1/getButton", play.Run("click Achieve_1/getButton"));
+			Assert.Equal(tickets + 1, SaveData.instance.data.continuePoint);
+		}
+	}
 }
