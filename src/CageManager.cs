@@ -15,7 +15,21 @@ public class CageManager : MonoBehaviour
 	}
 
 	/// <summary>部屋にいる猫の数</summary>
-	public static int catNum;
+	public static int catNum
+	{
+		get
+		{
+			int num = 0;
+			foreach (Tbl_User_Item item in SaveData.instance.tbl_user_catList)
+			{
+				if (item.use_flag >= (int)ORMAccess.UseFlagType.Using)
+				{
+					num++;
+				}
+			}
+			return num;
+		}
+	}
 
 	/// <summary>猫の元(複製して並べます)</summary>
 	public CatManager catBase;
@@ -104,7 +118,6 @@ public class CageManager : MonoBehaviour
 			cat.gameObject.SetActive(true);
 			catList.Add(cat);
 		}
-		catNum = catList.Count;
 		InitAccessory();
 	}
 
