@@ -128,7 +128,10 @@ public class CageTests
 			SaveData.instance.data.diamondPoint = 7;
 			StartMix(play);
 			play.Run("click shorteningButton", "wait 0.5");
-			play.Run("send shorteningButton/buyDiamondWindow BuyStart", "wait 0.5");
+			BuyDiamondWindow buy = Object.FindObjectOfType<CouplingCheckWindow>().shorteningButton.GetComponent<BuyDiamondButton>().buyDiamondWindow;
+			Assert.True(buy.window.openFlag);
+			buy.BuyStart();
+			play.Run("wait 0.5");
 			Assert.Equal(2, SaveData.instance.data.diamondPoint);
 			Assert.Equal(ORMAccess.UseFlagType.CouplingEnd, (ORMAccess.UseFlagType)Cat(0).use_flag);
 			play.Run("click finishButton", "wait 0.5");
