@@ -33,22 +33,31 @@ public class CageTests
 	{
 		using (Play play = new Play())
 		{
+			SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Bed, 2, 0, 0, 0, 0, 0, ORMAccess.UseFlagType.Cage1);
 			CageManager cage = ToCage(play, 1);
 			string room = string.Join("\n", play.Run("show Room"));
 			Assert.Contains("Cat_1_0", room);
+			Assert.Contains("[bed_2]", room);
+			Assert.DoesNotContain("[board_", room);
 			Assert.Contains("[bowl_1]", room);
 			Assert.Contains("[food_1]", room);
 			Assert.Contains("[wall_1]", room);
 			CatManager cat = cage.catList[0];
 			HashSet<CatManager.MotionType> motions = new HashSet<CatManager.MotionType>();
-			// The bowl stays where the cat is; an idle cat at a full bowl eats half the time.
-			for (int i = 0; i < 3000 && Cat(0).state02 == 0; i++)
+			for (int i = 0; i < 3; i++) cage.bowl.EatFood();
+			// The bowl stays where the cat is; an idle cat at a bowl with food eats half the time.
+			for (int i = 0; i < 9000 && (i < 600 || Cat(0).state02 == 0); i++)
 			{
+				if (i == 600)
+				{
+					Assert.Equal(0, Cat(0).state02);
+					Assert.True(motions.Count >= 2);
+					play.Run("click foodButton");
+				}
 				cage.bowl.transform.localPosition = cat.transform.localPosition;
 				motions.Add(cat.motionType);
 				play.Run("frames 1");
 			}
-			Assert.True(motions.Count >= 2);
 			Assert.Equal(CatManager.MotionType.Eat, cat.motionType);
 			Assert.Equal(1, Cat(0).state02);
 			Assert.True(cat.catDiagonal.gameObject.activeSelf);
