@@ -65,6 +65,7 @@ public sealed class Host : IDisposable
 				case "click": Click(w[1]); break;
 				case "tap": Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[1]), F(w[2])), 0f); break;
 				case "drag": Touch(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), w.Length > 5 ? F(w[5]) : 0.3f); break;
+				case "pinch": Pinch(new Vector2(F(w[1]), F(w[2])), F(w[3]), F(w[4]), w.Length > 5 ? F(w[5]) : 0.3f); break;
 				case "type": Type(w[1], line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries).Skip(2).FirstOrDefault() ?? ""); break;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); Frames(1); break;
 				case "send": Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
@@ -97,6 +98,8 @@ public sealed class Host : IDisposable
 	{
 		GameObject go = Find(path);
 		if (go == null) return;
+		Collider collider = go.GetComponent<Collider>();
+		if (collider != null && !collider.enabled) { Engine.Print("not clickable: " + path); Frames(1); return; }
 		go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
 		if (go) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 		if (go) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
@@ -120,6 +123,19 @@ public sealed class Host : IDisposable
 		}
 		Input.SetFinger(to, TouchPhase.Ended);
 		Frames(1);
+	}
+
+	/// <summary>Two fingers either side of the centre, moved from one distance apart to the other, then up.</summary>
+	void Pinch(Vector2 centre, float from, float to, float seconds)
+	{
+		int steps = Math.Max(1, (int)Math.Round(seconds / Time.step));
+		for (int i = 0; i <= steps + 1; i++)
+		{
+			float d = from + (to - from) * Math.Min(i, steps) / steps;
+			TouchPhase phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved;
+			Input.SetFingers(new[] { centre - new Vector2(d / 2, 0), centre + new Vector2(d / 2, 0) }, phase);
+			Frames(1);
+		}
 	}
 
 	void Type(string path, string text)

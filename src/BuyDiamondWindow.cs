@@ -49,6 +49,14 @@ public class BuyDiamondWindow : MonoBehaviour
 		Toy,
 	}
 
+	/// <summary>
+	/// ダイヤで買う品の番号(BuyDiamondButton.ItemType と同じ値)
+	/// </summary>
+	public enum DiamondItemList
+	{
+		SCLockLongUnlockType = BuyDiamondButton.ItemType.StagePlayUnlock,
+	}
+
 	public MessageWindow window;
 	public UISprite itemSprite;
 	public UILabel titleLabel;
@@ -172,6 +180,15 @@ public class BuyDiamondWindow : MonoBehaviour
 	{
 		sprite.spriteName = GetItemSpriteName(category, itemId);
 		return sprite.spriteName;
+	}
+
+	/// <summary>
+	/// 絵のないアイテム(このバージョンで扱えない分類)の表示
+	/// </summary>
+	public static void NotSupport(UISprite icon, UILabel nameLabel)
+	{
+		icon.gameObject.SetActive(false);
+		nameLabel.text = MainManager.instance.GetLanguageIsJapanese(false) ? "未対応のアイテム" : "Unsupported item";
 	}
 
 	/// <summary>猫と家具の種類の数(Cat から Toy の順)</summary>

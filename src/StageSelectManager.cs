@@ -167,7 +167,7 @@ public class StageSelectManager : MonoBehaviour
     void InitStageMap()
     {
         StageMapManager.stageSelectManager = this;
-        if (MainManager.instance.catFlag && !StageData.OldMapFlag)
+        if (MainManager.instance.catFlag && !StageData.OldMapEventFlag)
         {
             // Map scenes cycle through four layouts: world 5 loads StageMap2. Outside normal mode
             // this branch loads no map.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Kakera;
-using MiniJSON;
 
 public class StageSelectObjects : MonoBehaviour {
 

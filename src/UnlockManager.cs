@@ -57,7 +57,7 @@ public class UnlockManager : MonoBehaviour
 
 	public void CheckUnlockItem()
 	{
-		if(WorldManager.worldMode != WorldManager.WorldMode.Stage)
+		if(WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			return;
 		}
@@ -166,7 +166,7 @@ public class UnlockManager : MonoBehaviour
 
 	public void CheckUnlockCat()
 	{
-		if(WorldManager.worldMode != WorldManager.WorldMode.Stage)
+		if(WorldManager.worldMode != WorldManager.Mode.Normal)
 		{
 			return;
 		}

@@ -68,6 +68,12 @@ namespace UnityEngine
 			held[0] = phase != TouchPhase.Ended;
 			touches = new[] { new Touch { position = position, phase = phase, tapCount = 1 } };
 		}
+		/// <summary>Sets the touches for the next frame from several fingers in the same phase.</summary>
+		public static void SetFingers(Vector2[] positions, TouchPhase phase)
+		{
+			SetFinger(positions[0], phase);
+			touches = positions.Select((p, i) => new Touch { fingerId = i, position = p, phase = phase, tapCount = 1 }).ToArray();
+		}
 		public static void PressKey(KeyCode k) { keysDown.Add(k); }
 		internal static void EndFrame()
 		{

@@ -1,0 +1,194 @@
+// Stage select: the world and mode buttons, the star count, the Ready window with its item slots and
+// Play, the play lock and its unlocks, the no-life popup, the unlock notices, the level-limit gift
+// and the header. The map of the world (StageMap1..4) is loaded additively by StageSelectManager.
+using System.Collections.Generic;
+using UnityEngine;
+using static SceneTable.SelectUI;
+
+public static partial class SceneTable
+{
+	static Transform stageSelectUI;
+
+	/// <summary>Stage select and the maps of its worlds.</summary>
+	static partial void AddStageSelect()
+	{
+		Add("StageSelect000", BuildStageSelect000, AfterStageSelect000);
+		for (int n = 1; n <= 4; n++)
+		{
+			int map = n;
+			Add("StageMap" + map, () => BuildStageMap(map), null);
+		}
+	}
+
+	static void BuildStageSelect000()
+	{
+		Transform ui = stageSelectUI = UI("StageSelect000");
+		StageSelectManager ssm = Obj("StageSelectManager", ui, typeof(StageSelectManager)).GetComponent<StageSelectManager>();
+		StageSelectObjects objects = Obj("StageSelectObjects", ui, typeof(StageSelectObjects)).GetComponent<StageSelectObjects>();
+		objects.cloud1 = MakeSprite("cloud1", objects);
+		objects.cloud2 = MakeSprite("cloud2", objects);
+
+		EventRankingManager ranking = Obj("EventRankingManager", ui, typeof(EventRankingManager)).GetComponent<EventRankingManager>();
+		ranking.eventWindow = MakeWindow("eventWindow", ranking);
+		ranking.rankingWindow = MakeWindow("rankingWindow", ranking);
+		TouchMessage playEvent = MakeButton("playEventButton", ranking.eventWindow, ssm, "PlayEndlessEvent");
+		ssm.playEventButton = playEvent.gameObject;
+		ssm.playAnalyticsButton = playEvent.gameObject.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
+		ssm.playAnalyticsButton.category = "StageSelect";
+		ssm.playAnalyticsButton.action = "Click";
+		ranking.playEventButtonCollider = playEvent.GetComponent<BoxCollider>();
+		ranking.playEventButtonBreathMove = playEvent.gameObject.AddComponent<BreathMove>();
+		ranking.playEventButtonLock = Obj("lock", playEvent);
+
+		NoLifeWindow noLife = BuildNoLifeWindow(ui);
+		Header header = BuildHeader(ui, noLife, ranking);
+		Set(ssm, "header", header);
+		header.eventMapBackButton.GetComponent<TouchMessage>().callMethodList.Add(new Cross.CallMethod(ssm.gameObject, "SetNormalMap"));
+		noLife.lifePointBuyButton = ssm.lifePointBuyButton = header.lifePointBuyButton;
+		ssm.noLifeWindow = noLife;
+
+		// worlds and modes: each change reloads the scene
+		ssm.nextWorldButton = WorldButton("nextWorldButton", ui, ssm, "SetNextWorld");
+		ssm.prevWorldButton = WorldButton("prevWorldButton", ui, ssm, "SetPrevWorld");
+		GameObject difficult = Obj("difficultWorld", ui, typeof(BreathMove));
+		ssm.difficultWorldButton = WorldButton("difficultWorldButton", difficult.transform, ssm, "SetDifficultWorld");
+		Obj("Unlock", difficult.transform).SetActive(false);
+		Transform modes = Obj("modeButtons", ui).transform;
+		foreach (string day in new[] { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Event1" })
+			WorldButton(day.ToLower() + "WorldButton", modes, ssm, "Set" + day + "World");
+		TouchMessage back = MakeSceneButton("backButton", ui, "ModeSelect");
+		ssm.backButton = back.gameObject.AddComponent<UISprite>();
+		Obj("AndroidBackButton", ui, typeof(AndroidBackButtonCustom)).GetComponent<AndroidBackButtonCustom>().button = back.gameObject;
+		ssm.stageStarNum = MakeLabel("stageStarNum", ui);
+		ssm.animeFilter = Obj("animeFilter", ui);
+		ssm.tapJoyObject = Obj("tapJoyObject", ui, typeof(BoxCollider));
+		ssm.heart = Obj("heart", ui, typeof(Heart), typeof(UISprite)).GetComponent<Heart>();
+		ssm.heart.GetComponent<UISprite>().spriteName = "heart";
+
+		BuildReadyWindow(ui, ssm);
+		BuildPlayLock(ui, ssm);
+		ssm.unlockManager = BuildUnlockManager(ui);
+		ssm.levelLimitOpenWindow = MakeWindow("levelLimitOpenWindow", ui);
+		ssm.diamondNumLavel = MakeLabel("diamondNumLavel", ssm.levelLimitOpenWindow);
+		AddParts("StageSelect000", ui);
+		ssm.diamondItemInfoWindow = HeaderWindows(ui, header);
+		ssm.diamondShopWindow = header.diamondShopWindow;
+	}
+
+	static void AfterStageSelect000()
+	{
+		CloseWindows(stageSelectUI);
+		StageSelectManager ssm = stageSelectUI.GetComponentInChildren<StageSelectManager>(true);
+		// The icons are the map's: the map camera hands them on once the map has loaded.
+		Object.Destroy(ssm.stageIcon.gameObject);
+		Object.Destroy(ssm.targetStageIcon.gameObject);
+		ssm.stageIcon = ssm.targetStageIcon = null;
+		ssm.animeFilter.SetActive(false);
+		ssm.heart.gameObject.SetActive(false);
+	}
+
+	static GameObject WorldButton(string name, Transform parent, StageSelectManager ssm, string method)
+	{
+		TouchMessage t = MakeButton(name, parent, ssm, method);
+		t.nextSceneSame = true;
+		t.gameObject.AddComponent<UISprite>();
+		return t.gameObject;
+	}
+
+	static void BuildReadyWindow(Transform ui, StageSelectManager ssm)
+	{
+		MessageWindow ready = ssm.readyWindow = MakeWindow("readyWindow", ui);
+		List<UISprite> stars = new List<UISprite>();
+		for (int i = 0; i < 3; i++) stars.Add(MakeSprite("star" + i, ready));
+		Set(ssm, "readyStars", stars);
+		Set(ssm, "stageNumLabel", MakeLabel("stageNumLabel", ready));
+		Set(ssm, "itemSelectLabel", MakeLabel("itemSelectLabel", ready));
+		ssm.itemHelpLabel = MakeLabel("itemHelpLabel", ready);
+		ssm.allColorBubble = ItemSlot("allColorBubble", ready, ssm, BubbleManager.Item.AllColor, BuyDiamondButton.ItemType.AllColorBubble, "block_19_1");
+		ssm.bombBubble = ItemSlot("bombBubble", ready, ssm, BubbleManager.Item.Bomb, BuyDiamondButton.ItemType.BombBubble, "block_18_1");
+		ssm.sameColorBubble = ItemSlot("sameColorBubble", ready, ssm, BubbleManager.Item.SameColor, BuyDiamondButton.ItemType.SameColorBubble, "block_22_1");
+		ssm.reflection = ItemSlot("reflection", ready, ssm, BubbleManager.Item.Reflection, BuyDiamondButton.ItemType.Reflection, "reflect");
+
+		ssm.treasureWindow = Obj("treasureWindow", ready);
+		ssm.treasureSprite = MakeSprite("treasureSprite", ssm.treasureWindow.transform, "treasure");
+		ssm.treasureItem = MakeSprite("treasureItem", ssm.treasureWindow.transform);
+		ssm.treasureNum = MakeLabel("treasureNum", ssm.treasureWindow.transform);
+		ssm.treasureCheck = MakeSprite("treasureCheck", ssm.treasureWindow.transform, "check");
+		ssm.descriptionWindow = Obj("descriptionWindow", ready);
+		ssm.descriptionLabel = MakeLabel("descriptionLabel", ssm.descriptionWindow.transform);
+		ssm.catSprite = MakeSprite("catSprite", ssm.descriptionWindow.transform);
+
+		TouchMessage play = MakeButton("playButton", ready, ssm, "Play");
+		play.transform.localPosition = new Vector3(0, -250, 0);
+		ssm.playButton = play.gameObject;
+		ssm.playButtonCollider = play.GetComponent<BoxCollider>();
+	}
+
+	static StageItem ItemSlot(string name, Component parent, StageSelectManager ssm, BubbleManager.Item item, BuyDiamondButton.ItemType type, string sprite)
+	{
+		StageItem slot = MakeButton(name, parent, ssm, "UseItem", item.ToString()).gameObject.AddComponent<StageItem>();
+		slot.numLabel = MakeLabel("numLabel", slot);
+		slot.itemSprite = MakeSprite("itemSprite", slot, sprite);
+		slot.lockSprite = MakeSprite("lockSprite", slot, "lock");
+		slot.checkSprite = MakeSprite("checkSprite", slot, "check");
+		slot.checkSprite.gameObject.SetActive(false);
+		slot.buyButton = Obj("buyButton", slot, typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
+		slot.buyButton.itemType = type;
+		slot.buyButton.onClickFlag = false;
+		return slot;
+	}
+
+	/// <summary>The lock on the Ready window, its window with the time, star, ticket and stroke unlocks, and the short-of text.</summary>
+	static void BuildPlayLock(Transform ui, StageSelectManager ssm)
+	{
+		MessageWindow window = ssm.playLockWindow = MakeWindow("playLockWindow", ui);
+		ssm.playLock = Obj("playLock", ssm.readyWindow);
+		MakeButton("lockButton", ssm.playLock.transform, window, "Open");
+		ssm.unlockTitleLabel = MakeLabel("unlockTitleLabel", window);
+		ssm.unlockTimeTitleLabel = MakeLabel("unlockTimeTitleLabel", window);
+		ssm.unlockTimeLabel = MakeLabel("unlockTimeLabel", window);
+		ssm.unlockStarTitleLabel = MakeLabel("unlockStarTitleLabel", window);
+		ssm.unlockStarLabel = MakeLabel("unlockStarLabel", window);
+		ssm.unlockTicketTitleLabel = MakeLabel("unlockTicketTitleLabel", window);
+		ssm.unlockTicketLabel = MakeLabel("unlockTicketLabel", window);
+		ssm.unlockStrokeLabel = MakeLabel("unlockStrokeLabel", window);
+		ssm.unlockStrokeTargetLabel = MakeLabel("unlockStrokeTargetLabel", window);
+		MakeButton("timeUnlockButton", window, ssm, "StageUnlockTimeButton");
+		MakeButton("starUnlockButton", window, ssm, "StageUnlockStarButton");
+		MakeButton("strokeUnlockButton", window, ssm, "StageUnlockStrokeButton");
+		BuyDiamondButton ticket = Obj("buyLockStageButton", window, typeof(BoxCollider), typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
+		ticket.itemType = BuyDiamondButton.ItemType.StagePlayUnlock;
+		ssm.buyLockStageButton = ticket.GetComponent<BoxCollider>();
+		ssm.playLockTextWindow = MakeWindow("playLockTextWindow", ui);
+	}
+
+	static NoLifeWindow BuildNoLifeWindow(Transform ui)
+	{
+		NoLifeWindow noLife = Obj("NoLifeWindow", ui, typeof(NoLifeWindow)).GetComponent<NoLifeWindow>();
+		MessageWindow window = noLife.noLifeWindow = MakeWindow("noLifeWindow", noLife);
+		noLife.titleLabel = window.textLabel;
+		MakeButton("lifeButton", window, noLife, "Life");
+		noLife.facebookButtonLabel = MakeLabel("label", Obj("facebookButton", window, typeof(BoxCollider)).transform);
+		noLife.tweetButtonLabel = MakeLabel("label", Obj("tweetButton", window, typeof(BoxCollider)).transform);
+		noLife.moreObject = Obj("moreObject", window, typeof(BoxCollider));
+		noLife.tapJoyObject = Obj("tapJoyObject", window, typeof(BoxCollider));
+		noLife.appButton = Obj("appButton", window, typeof(BoxCollider));
+		noLife.adIcon = MakeSprite("adIcon", noLife.appButton.transform, "ad_icon").gameObject;
+		return noLife;
+	}
+
+	/// <summary>The notice of what the next stage opens (items, the house), with OK and the stroke button to the Cage.</summary>
+	static UnlockManager BuildUnlockManager(Transform ui)
+	{
+		UnlockManager unlock = Obj("UnlockManager", ui, typeof(UnlockManager)).GetComponent<UnlockManager>();
+		MessageWindow window = unlock.unlockWindow = MakeWindow("unlockWindow", unlock, false);
+		unlock.unlockTitleSprite = MakeSprite("unlockTitleSprite", window);
+		unlock.unlockItemSprite = MakeSprite("unlockItemSprite", window);
+		unlock.unlockItemName = MakeLabel("unlockItemName", window);
+		unlock.unlockPowerText = MakeLabel("unlockPowerText", window);
+		unlock.okButton = MakeButton("okButton", window, window, "Close").gameObject;
+		unlock.strokeButton = MakeButton("strokeButton", window, unlock, "GoCage").gameObject;
+		unlock.strokeButton.SetActive(false);
+		return unlock;
+	}
+}
