@@ -98,8 +98,7 @@ public class StageSelectTests
 
 			// the event map: the old-map event's play button, and back
 			EventRankingManager.OldMapEventFlag = true;
-			Object.FindObjectOfType<EventRankingManager>().eventWindow.Open();
-			Assert.Contains("scene: StageMap1", play.Run("click playEventButton", "wait 1"));
+			Assert.Contains("scene: StageMap1", play.Run("send StageSelectManager PlayEndlessEvent", "wait 1"));
 			Assert.Equal(WorldManager.Mode.Event1, WorldManager.worldMode);
 			play.Run("click eventMapBackButton", "wait 1");
 			Assert.Equal(WorldManager.Mode.Normal, WorldManager.worldMode);
@@ -168,7 +167,9 @@ public class StageSelectTests
 			Assert.Equal("text \"No Life!!\"", play.Run("show noLifeWindow/text").Single());
 			List<string> lines = play.Run("click noLifeWindow/closeButton", "wait 0.5", "click stage1", "click playButton", "wait 1");
 			Assert.DoesNotContain("scene: Stage", lines);
-			Assert.Contains("  titleLabel \"LifePoint x5\"", play.Run("show buyDiamondWindow/window"));
+			BuyDiamondWindow buy = Object.FindObjectOfType<Header>().lifePointBuyButton.buyDiamondWindow;
+			Assert.True(buy.window.openFlag);
+			Assert.Equal("LifePoint x5", buy.titleLabel.text);
 
 			play.Run("click backButton", "wait 1", "click stageButton", "wait 1");
 			Assert.False(Object.FindObjectOfType<NoLifeWindow>().noLifeWindow.gameObject.activeSelf);

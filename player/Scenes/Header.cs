@@ -59,16 +59,16 @@ public static partial class SceneTable
 	/// </summary>
 	static BuyDiamondWindow HeaderWindows(Transform ui, Header header)
 	{
-		header.shopWindow = header.shopWindow ?? PartWindow(ui, "shopWindow");
-		header.diamondShopWindow = header.diamondShopWindow ?? PartWindow(ui, "diamondShopWindow");
-		header.furnitureShopWindow = header.furnitureShopWindow ?? PartWindow(ui, "furnitureShopWindow");
+		header.shopWindow = header.shopWindow ?? FindOrMakeWindow(ui, "shopWindow");
+		header.diamondShopWindow = header.diamondShopWindow ?? FindOrMakeWindow(ui, "diamondShopWindow");
+		header.furnitureShopWindow = header.furnitureShopWindow ?? FindOrMakeWindow(ui, "furnitureShopWindow");
 		BuyDiamondWindow buy = header.lifePointBuyButton.buyDiamondWindow ?? ui.GetComponentInChildren<BuyDiamondWindow>(true) ?? BuildBuyDiamondWindow(ui, header.diamondShopWindow);
 		foreach (BuyDiamondButton button in ui.GetComponentsInChildren<BuyDiamondButton>(true))
 			if (button.buyDiamondWindow == null) button.buyDiamondWindow = buy;
 		return buy;
 	}
 
-	static MessageWindow PartWindow(Transform ui, string name)
+	static MessageWindow FindOrMakeWindow(Transform ui, string name)
 	{
 		foreach (MessageWindow window in ui.GetComponentsInChildren<MessageWindow>(true))
 			if (window.name == name) return window;

@@ -28,20 +28,8 @@ public static partial class SceneTable
 		objects.cloud1 = MakeSprite("cloud1", objects);
 		objects.cloud2 = MakeSprite("cloud2", objects);
 
-		EventRankingManager ranking = Obj("EventRankingManager", ui, typeof(EventRankingManager)).GetComponent<EventRankingManager>();
-		ranking.eventWindow = MakeWindow("eventWindow", ranking);
-		ranking.rankingWindow = MakeWindow("rankingWindow", ranking);
-		TouchMessage playEvent = MakeButton("playEventButton", ranking.eventWindow, ssm, "PlayEndlessEvent");
-		ssm.playEventButton = playEvent.gameObject;
-		ssm.playAnalyticsButton = playEvent.gameObject.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
-		ssm.playAnalyticsButton.category = "StageSelect";
-		ssm.playAnalyticsButton.action = "Click";
-		ranking.playEventButtonCollider = playEvent.GetComponent<BoxCollider>();
-		ranking.playEventButtonBreathMove = playEvent.gameObject.AddComponent<BreathMove>();
-		ranking.playEventButtonLock = Obj("lock", playEvent);
-
 		NoLifeWindow noLife = BuildNoLifeWindow(ui);
-		Header header = BuildHeader(ui, noLife, ranking);
+		Header header = BuildHeader(ui, noLife, null);
 		Set(ssm, "header", header);
 		header.eventMapBackButton.GetComponent<TouchMessage>().callMethodList.Add(new Cross.CallMethod(ssm.gameObject, "SetNormalMap"));
 		noLife.lifePointBuyButton = ssm.lifePointBuyButton = header.lifePointBuyButton;
@@ -73,6 +61,28 @@ public static partial class SceneTable
 		AddParts("StageSelect000", ui);
 		ssm.diamondItemInfoWindow = HeaderWindows(ui, header);
 		ssm.diamondShopWindow = header.diamondShopWindow;
+		if (header.eventRankingManager == null) header.eventRankingManager = BuildEventWindow(ui, ssm);
+		if (noLife.facebookButtonLabel == null) noLife.facebookButtonLabel = MakeLabel("facebookButtonLabel", noLife.noLifeWindow);
+		if (noLife.tweetButtonLabel == null) noLife.tweetButtonLabel = MakeLabel("tweetButtonLabel", noLife.noLifeWindow);
+		// the event window's play button, the ranking part's where it added one
+		foreach (TouchMessage t in ui.GetComponentsInChildren<TouchMessage>(true))
+			if (t.callMethodList.Exists(c => c != null && c.methodName == "PlayEndlessEvent")) ssm.playEventButton = t.gameObject;
+		ssm.playAnalyticsButton = ssm.playEventButton.GetComponent<Cross.Android.Analytics.AnalyticsButton>() ?? ssm.playEventButton.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
+		ssm.playAnalyticsButton.category = "StageSelect";
+		ssm.playAnalyticsButton.action = "Click";
+	}
+
+	/// <summary>A bare event window with the play button, where no ranking part added one.</summary>
+	static EventRankingManager BuildEventWindow(Transform ui, StageSelectManager ssm)
+	{
+		EventRankingManager ranking = Obj("EventRankingManager", ui, typeof(EventRankingManager)).GetComponent<EventRankingManager>();
+		ranking.eventWindow = MakeWindow("eventWindow", ranking);
+		ranking.rankingWindow = MakeWindow("rankingWindow", ranking);
+		TouchMessage play = MakeButton("playEventButton", ranking.eventWindow, ssm, "PlayEndlessEvent");
+		ranking.playEventButtonCollider = play.GetComponent<BoxCollider>();
+		ranking.playEventButtonBreathMove = play.gameObject.AddComponent<BreathMove>();
+		ranking.playEventButtonLock = Obj("lock", play);
+		return ranking;
 	}
 
 	static void AfterStageSelect000()
@@ -168,8 +178,6 @@ public static partial class SceneTable
 		MessageWindow window = noLife.noLifeWindow = MakeWindow("noLifeWindow", noLife);
 		noLife.titleLabel = window.textLabel;
 		MakeButton("lifeButton", window, noLife, "Life");
-		noLife.facebookButtonLabel = MakeLabel("label", Obj("facebookButton", window, typeof(BoxCollider)).transform);
-		noLife.tweetButtonLabel = MakeLabel("label", Obj("tweetButton", window, typeof(BoxCollider)).transform);
 		noLife.moreObject = Obj("moreObject", window, typeof(BoxCollider));
 		noLife.tapJoyObject = Obj("tapJoyObject", window, typeof(BoxCollider));
 		noLife.appButton = Obj("appButton", window, typeof(BoxCollider));
