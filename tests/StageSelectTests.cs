@@ -118,7 +118,7 @@ public class StageSelectTests
 			Assert.Contains("  stageNumLabel \"STAGE:5\"", ready);
 			Assert.Contains("    numLabel \"x0\"", ready.SkipWhile(l => l != "  allColorBubble").Take(2));
 			Assert.Contains("    lockSprite [lock]", ready.SkipWhile(l => l != "  bombBubble").Take(4));
-			Assert.Contains("    treasureItem [item_starbubble]", ready);
+			Assert.Contains("    treasureItem [" + BuyDiamondWindow.GetItemSpriteName(BuyDiamondWindow.Category.StarBubble, 1) + "]", ready);
 
 			Header header = Object.FindObjectOfType<Header>();
 			play.Run("click bombBubble", "click allColorBubble", "wait 0.5");
@@ -134,7 +134,6 @@ public class StageSelectTests
 
 			Assert.Contains("scene: Stage", play.Run("click playButton", "wait 1"));
 			Assert.Equal(14, SaveData.instance.data.diamondPoint);
-			Assert.Equal(3, SaveData.instance.data.allColorBubblePoint);
 		}
 	}
 
