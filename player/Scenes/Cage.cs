@@ -63,7 +63,8 @@ public static partial class SceneTable
 		cage.strokeNumLabel = CageUI.Label("strokeNum", ui);
 		CageUI.Button("foodButton", ui, cage.bowl, "Refill");
 		cage.catOverWindow = CageUI.Window("catOverWindow", ui);
-		cage.catHelpManager = CatHelp(ui);
+		Header header = BuildHeader(ui, null, null);
+		cage.catHelpManager = CatHelp(header.catHelpManager);
 
 		cage.nameInputWindow = NameInput("nameInputWindow", ui, false);
 		cage.nameInputWindow.catHelpManager = cage.catHelpManager;
@@ -80,6 +81,7 @@ public static partial class SceneTable
 		cage.catCapacityButton.onClickFlag = false;
 
 		AddParts("Cage", ui);
+		HeaderWindows(ui, header);
 	}
 
 	static void AfterCage()
@@ -131,10 +133,8 @@ public static partial class SceneTable
 		return cat;
 	}
 
-	static HelpManager CatHelp(Transform ui)
+	static HelpManager CatHelp(HelpManager help)
 	{
-		HelpManager help = Obj("catHelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>();
-		help.HelpFlagKey = "CatHelpFlagKey";
 		help.tutorialSpriteNameJp = "cat_help_jp_";
 		help.tutorialSpriteNameEn = "cat_help_en_";
 		help.PaperMax = 3;
