@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class SocialTests
+{
+	/// <summary>Runs with the settings set, then unset.</summary>
+	static void With(string name, string value, Action run)
+	{
+		Environment.SetEnvironmentVariable(name, value);
+		try { run(); }
+		finally { Environment.SetEnvironmentVariable(name, null); }
+	}
+
+	/// <summary>The scene, loaded as its buttons load it.</summary>
+	static System.Collections.Generic.List<string> Go(Play play, string scene)
+	{
+		SceneManager2.instance.Load(scene);
+		return play.Run("wait 1");
+	}
+
+	static bool Active(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		return go != null && go.activeInHierarchy;
+	}
+
+	[Fact]
+	public void FacebookLogInGivesThreeDiamondsOnceAndLogsOut()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			Go(play, "StageSelect000");
+			int diamonds = SaveData.instance.data.diamondPoint;
+			Assert.Contains("facebook: login fb_" + Cross.Android.UserData.DeviceId, play.Run("click FacebookLoginButton"));
+			Assert.Equal(diamonds + 3, SaveData.instance.data.diamondPoint);
+			Assert.False(Active("FacebookLoginButton"));
+			Assert.Contains("facebook: logout", play.Run("click FacebookLogoutButton"));
+			Assert.False(FB.IsLoggedIn);
+			Assert.False(UnityEngine.Object.FindObjectOfType<Cross.FacebookLoginButtonCustom>().baloon.activeSelf);
+			play.Run("click FacebookLoginButton");
+			Assert.True(FB.IsLoggedIn);
+			Assert.Equal(diamonds + 3, SaveData.instance.data.diamondPoint);
+		}
+	}
+
+	[Fact]
+	public void FacebookInviteGivesADiamondPerFriendOnceADayAndFeedPosts()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			Go(play, "StageSelect000");
+			play.Run("click FacebookLoginButton");
+			int diamonds = SaveData.instance.data.diamondPoint;
+			var lines = play.Run("click FacebookInviteButton");
+			Assert.Contains("facebook: app request to friend1,friend2", lines);
+			Assert.Equal(2, lines.Count(l => l == "http: POST /bubble4_2web/rest/facebook/insertFacebook 200"));
+			Assert.Equal(diamonds + 2, SaveData.instance.data.diamondPoint);
+			play.Run("pause");
+			play.Restart();
+			play.Run("wait 1");
+			Go(play, "StageSelect000");
+			Assert.DoesNotContain("http: POST /bubble4_2web/rest/facebook/insertFacebook 200", play.Run("click FacebookInviteButton"));
+			Assert.Equal(diamonds + 2, SaveData.instance.data.diamondPoint);
+			Assert.Contains(play.Run("click FacebookFeedButton"), l => l.StartsWith("facebook: feed "));
+		}
+	}
+
+	[Fact]
+	public void LineTalkGivesALifeWithinTheLimitAndTellsWhenLineIsMissing()
+	{
+		With("GAME_COUNTRY", "JP", () =>
+		{
+			using (Play play = new Play())
+			{
+				play.Run("wait 1");
+			Go(play, "StageSelect000");
+				int lives = SaveData.instance.data.chancePoint;
+				for (int i = 0; i < 4; i++)
+					Assert.Contains("http: POST /bubble4_2web/rest/line/sendMessage 200", play.Run("click LineTalkButton"));
+				Assert.Equal(lives + 3, SaveData.instance.data.chancePoint);
+				With("LINE_INSTALLED", "0", () =>
+				{
+					Assert.DoesNotContain(play.Run("click LineTalkButton"), l => l.StartsWith("line: "));
+					Assert.Contains("errorLabel \"インストールしてないよ！\"", string.Join("\n", play.Run("show socialErrorWindow")));
+				});
+			}
+		});
+	}
+
+	[Fact]
+	public void PushIsInitialisedOnceWithTheLaunchEventAndGetsTheTag()
+	{
+		using (Play play = new Play())
+		{
+			var lines = play.Run("wait 1");
+			lines.AddRange(Go(play, "Title"));
+			Assert.Equal(1, lines.Count(l => l.StartsWith("push: register ")));
+			Assert.Equal(1, lines.Count(l => l == "push: event Launch"));
+			Assert.Contains("push: tag PushNotification ON", lines);
+			SaveData.instance.data.notificationFlag = true;
+			Assert.Contains("push: tag PushNotification OFF", Go(play, "Title"));
+		}
+	}
+
+	[Fact]
+	public void TitleAdPlaysOnceFromTenStagesAndTheBackKeyShowsTheQuitDialog()
+	{
+		using (Play play = new Play())
+		{
+			Assert.DoesNotContain(play.Run("wait 1"), l => l.StartsWith("ad: titleInterstitial"));
+			SaveData.instance.data.stageStars.AddRange(Enumerable.Repeat(1, 10));
+			var lines = play.Run("frames 1");
+			lines.AddRange(Go(play, "Title"));
+			Assert.Equal(1, lines.Count(l => l == "ad: titleInterstitial Interstitial shown and watched"));
+			Assert.Contains("ad: quitDialog Dialog shown and watched", play.Run("key Escape"));
+			Assert.Contains("quit", play.Run("send quitDialog Positive yes"));
+		}
+	}
+
+	[Fact]
+	public void ReferrerInterstitialPlaysOnlyForAListedType()
+	{
+		With("GAME_REFERRER", "2", () =>
+		{
+			using (Play play = new Play())
+				Assert.DoesNotContain(play.Run("wait 1"), l => l.StartsWith("ad: referrerInterstitial"));
+		});
+		With("GAME_REFERRER", "1", () =>
+		{
+			using (Play play = new Play())
+			{
+				Assert.Contains("ad: referrerInterstitial Interstitial shown and watched", play.Run("wait 1"));
+				play.Restart();
+				Assert.DoesNotContain(play.Run("wait 1"), l => l.StartsWith("ad: referrerInterstitial"));
+			}
+		});
+	}
+
+	[Fact]
+	public void OfferWallListsTheAppsAndClaimsTheirRewards()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			Go(play, "StageSelect000");
+			string wall = string.Join("\n", play.Run("click OfferWallButton", "show rewardWindow"));
+			Assert.Contains("name \"Cat Puzzle\"", wall);
+			Assert.Contains("name \"Cat Run\"", wall);
+			Assert.Contains("url: market://details?id=com.example.catpuzzle", play.Run("click rewardBox(Clone)"));
+			// The other app's first start on this device.
+			WWWForm form = new WWWForm();
+			form.AddField("device_id", Global.deviceId);
+			form.AddField("package_name", "com.example.catpuzzle");
+			Assert.Null(new WWW(RewardFirstThrow.URL_INSERT_CF_APP_INSTALL_DATA, form).error);
+			int diamonds = SaveData.instance.data.diamondPoint;
+			play.Run("click OfferWallButton", "click rewardBox(Clone)", "frames 2");
+			Assert.Equal(diamonds + 5, SaveData.instance.data.diamondPoint);
+			Go(play, "StageSelect000");
+			play.Run("click OfferWallButton");
+			Assert.Equal(diamonds + 5, SaveData.instance.data.diamondPoint);
+			Assert.DoesNotContain("Cat Puzzle", string.Join("\n", play.Run("show rewardWindow")));
+		}
+	}
+}
