@@ -490,8 +490,7 @@ public class MainManager : MonoBehaviour
         if(!CheckSoundExist(input))
             return;
 
-        if (!SaveData.instance.data.muteSEFlag)
-            instance.soundList[input].Stop();
+        instance.soundList[input].Stop();
     }
 
     public void StopSoundAll()
