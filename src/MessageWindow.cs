@@ -91,7 +91,7 @@ public class MessageWindow : MonoBehaviour
 
 	void Update()
 	{
-		timer += Time.deltaTime;
+		timer += Time.unscaledDeltaTime;
 		float rate = Mathf.Clamp01(timer / animationTime);
 		if (closing)
 		{

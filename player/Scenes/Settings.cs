@@ -14,7 +14,7 @@ public static partial class SceneTable
 			return;
 		}
 		if (scene != "Title" && scene != "StageSelect000" && scene != "Cage") return;
-		HelpManager help = AddHelp(ui);
+		HelpManager help = AddHelp(Obj("HelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>());
 		Setting setting = AddSetting(ui, help);
 		PartButton("settingButton", ui, "bt_setting", setting, "Open");
 	}
@@ -97,9 +97,8 @@ public static partial class SceneTable
 	}
 
 	/// <summary>The help pages: a page drawn from Resources (help_jp_N, help_en_N), previous, next, n/8 and the end buttons.</summary>
-	static HelpManager AddHelp(Transform ui)
+	static HelpManager AddHelp(HelpManager h)
 	{
-		HelpManager h = Obj("HelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>();
 		h.tutorialSpriteNameEn = "help_en_";
 		h.helpPaper = Obj("helpPaper", h, typeof(UIPanel));
 		h.endPanel = h.helpPaper.GetComponent<UIPanel>();
@@ -118,7 +117,7 @@ public static partial class SceneTable
 		return h;
 	}
 
-	/// <summary>The gimmick help window: pages one at a time, previous, next, n/N and close, opened by the help button.</summary>
+	/// <summary>The gimmick help window: pages one at a time, previous, next, n/N and close, opened by the help button of the stage's menu.</summary>
 	static void AddGimmickHelp(Transform ui)
 	{
 		GimmickHelpManager g = Obj("GimmickHelpManager", ui, typeof(GimmickHelpManager)).GetComponent<GimmickHelpManager>();
@@ -134,7 +133,8 @@ public static partial class SceneTable
 		g.prevButton.SetActive(false);
 		g.nextButton = PartButton("gimmickNextButton", g.window, "bt_next", g, "NextPaper");
 		PartButton("gimmickCloseButton", g.window, "bt_close", g, "EndPaper");
-		PartButton("gimmickHelpButton", ui, "bt_help", g, "OpenHelp");
+		GameManager stage = Of<GameManager>();
+		PartButton("gimmickHelpButton", stage != null ? stage.menuWindow.transform : ui, "bt_help", g, "OpenHelp");
 	}
 
 	/// <summary>A closed popup window.</summary>
