@@ -14,7 +14,9 @@ public static partial class SceneTable
 			return;
 		}
 		if (scene != "Title" && scene != "StageSelect000" && scene != "Cage") return;
-		HelpManager help = AddHelp(Obj("HelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>());
+		HelpManager help = Obj("HelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>();
+		// The scene's help managers whose pages nobody built yet get these.
+		foreach (HelpManager h in Resources.FindObjectsOfTypeAll<HelpManager>()) if (h.helpPaper == null) AddHelp(h);
 		Setting setting = AddSetting(ui, help);
 		PartButton("settingButton", ui, "bt_setting", setting, "Open");
 	}
@@ -50,6 +52,9 @@ public static partial class SceneTable
 		AddDeviceChange(s, w);
 		PartButton("settingCloseButton", w, "bt_close", s, "Close");
 
+		// The player's name window of the scene, or a new one.
+		s.nameInputWindow = System.Array.Find(Resources.FindObjectsOfTypeAll<NameInputWindow>(), x => !x.catNameFlag);
+		if (s.nameInputWindow != null) return s;
 		NameInputWindow n = Obj("NameInputWindow", ui, typeof(NameInputWindow)).GetComponent<NameInputWindow>();
 		n.window = PartWindow("nameWindow", n);
 		n.titleText = n.window.textLabel = PartLabel("title", n.window, "");
