@@ -139,7 +139,8 @@ public static partial class SceneTable
 		help.tutorialSpriteNameEn = "cat_help_en_";
 		help.PaperMax = 3;
 		help.helpPaper = Obj("helpPaper", help);
-		help.resourcesBytesLoader = Obj("page", help.helpPaper.transform, typeof(ResourcesBytesLoader)).GetComponent<ResourcesBytesLoader>();
+		help.resourcesBytesLoader = Obj("page", help.helpPaper.transform, typeof(MeshRenderer), typeof(ResourcesBytesLoader)).GetComponent<ResourcesBytesLoader>();
+		help.resourcesBytesLoader.material = new Material();
 		help.endPanel = Obj("endPanel", help.helpPaper.transform, typeof(UIPanel)).GetComponent<UIPanel>();
 		help.prevPaperButton = CageUI.Button("prevButton", help.helpPaper.transform, help, "PrevPaper").gameObject.AddComponent<UISprite>();
 		help.nextPaperButton = CageUI.Button("nextButton", help.helpPaper.transform, help, "NextPaper").gameObject.AddComponent<UISprite>();

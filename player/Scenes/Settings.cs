@@ -1,6 +1,6 @@
 // The settings window (with the device takeover panel), the name window and the help pages in the
-// scenes whose buttons open them: the title's gear, the header's gear and help buttons. The gimmick
-// help sits in the stage.
+// scenes whose buttons open them: the title's gear, the header's gear and help buttons (the cat help
+// is the cage's). The gimmick help sits in the stage's menu.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,11 +14,14 @@ public static partial class SceneTable
 			return;
 		}
 		if (scene != "Title" && scene != "StageSelect000" && scene != "Cage") return;
-		HelpManager help = Obj("HelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>();
-		// The scene's help managers whose pages nobody built yet get these.
-		foreach (HelpManager h in Resources.FindObjectsOfTypeAll<HelpManager>()) if (h.helpPaper == null) AddHelp(h);
+		// The header's help and gear buttons where the scene has the header, else a help and a gear of their own.
+		Header header = Of<Header>();
+		HelpManager help = header != null ? header.helpManager : Obj("HelpManager", ui, typeof(HelpManager)).GetComponent<HelpManager>();
+		if (help.helpPaper == null) AddHelp(help);
+		if (header != null && header.catHelpManager.helpPaper == null) CatHelp(header.catHelpManager);
 		Setting setting = AddSetting(ui, help);
-		PartButton("settingButton", ui, "bt_setting", setting, "Open");
+		if (header != null) PartPress(header.gearButton, setting, "Open");
+		else PartButton("settingButton", ui, "bt_setting", setting, "Open");
 	}
 
 	/// <summary>The settings window: sound, notification, language and name rows, help, privacy policy, contact id and the takeover panel.</summary>
