@@ -1,8 +1,8 @@
 using System;
-using Object = UnityEngine.Object;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 public class SettingsTests
