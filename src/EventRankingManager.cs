@@ -178,6 +178,9 @@ public class EventRankingManager : MonoBehaviour {
 	private TabMode tabMode = TabMode.Max;
 
 	private void Start(){
+		StartTab();
+		StartMessageWindow();
+		CheckEvent();
 	}
 
 	private void Update(){
@@ -196,6 +199,7 @@ public class EventRankingManager : MonoBehaviour {
 			indexOriginal.gameObject.SetActive(true);
 		}
 
+		rankList.EventUserRankDtoList = System.Array.FindAll(rankList.EventUserRankDtoList, rank => rank != null && rank.userValue != 0);
 		// At most RankMax rows are built. Scrolling beyond them is handled by Switch.
 		rankNum = rankList.EventUserRankDtoList.Length;
 		if(rankNum > RankMax){

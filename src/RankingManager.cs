@@ -113,6 +113,7 @@ public class RankingManager : MonoBehaviour
         indexListObject.SetActive(false);
 
         clipOffset = panel.clipOffset;
+        SetRankList(null);//開いたタブの一覧を取る
 
         CloseMessageWindow();
     }
@@ -370,7 +371,7 @@ public class RankingManager : MonoBehaviour
 
         if (sortWork != null || sortWork.Length > 0)
         {
-            // Bubble sort on ascending local y; labels are then assigned in that order, starting
+            // Bubble sort on descending local y; labels are then assigned in that order, starting
             // at entry topIndex.
             for (int k = 0, max3 = indexList.Count; k < max3; k++)
             {
@@ -381,7 +382,7 @@ public class RankingManager : MonoBehaviour
                         continue;
                     }
 
-                    if (sortWork[q].transform.localPosition.y <= sortWork[q + 1].transform.localPosition.y)
+                    if (sortWork[q].transform.localPosition.y >= sortWork[q + 1].transform.localPosition.y)
                     {
                         continue;
                     }
@@ -555,6 +556,8 @@ public class RankingManager : MonoBehaviour
             }
         }
 
+        SetRankList(null);//タブの一覧は取り直す
+        InitPanel();
         if (starRankingFlag == false)
         {
             LoadWebData();//ランキング更新

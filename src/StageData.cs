@@ -16,7 +16,7 @@ public partial class StageData : MonoBehaviour {
 													// 앱에 stageMapData 데이터 싱글턴저장
 	public static bool OldMapFlag = false;		// 아찔한 사건 이벤트 땐 시간여행인 일반 맵 보여줌
 
-	public static string[] endlessEventStageData;
+	public static string[] endlessEventStageData = new string[2];
 
 	/// <summary>
 	/// Eight names per world in stage order, so a stage's entry sits at (world - 1) * 8 + (stage -

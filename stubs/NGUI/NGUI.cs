@@ -57,6 +57,25 @@ public class UIPanel : MonoBehaviour
 	public void Refresh() { }
 }
 
+/// <summary>A vertical scroll view: a finger dragged over its panel's clip region moves the panel, and the clip offset the other way.</summary>
+public class UIScrollView : MonoBehaviour
+{
+	void Update()
+	{
+		Camera cam = GetComponentInParent<Camera>();
+		UIPanel panel = GetComponent<UIPanel>();
+		if (Input.touchCount == 0 || Input.GetTouch(0).phase != TouchPhase.Moved || cam == null || panel == null) return;
+		Touch touch = Input.GetTouch(0);
+		Vector3 now = cam.ScreenToWorldPoint(touch.position), before = cam.ScreenToWorldPoint(touch.position - touch.deltaPosition);
+		Vector3 local = transform.InverseTransformPoint(before);
+		Vector4 clip = panel.baseClipRegion;
+		if (Mathf.Abs(local.x - clip.x - panel.clipOffset.x) > clip.z / 2f || Mathf.Abs(local.y - clip.y - panel.clipOffset.y) > clip.w / 2f) return;
+		float dy = transform.InverseTransformPoint(now).y - local.y;
+		transform.position += new Vector3(0f, now.y - before.y, 0f);
+		panel.clipOffset = new Vector2(panel.clipOffset.x, panel.clipOffset.y - dy);
+	}
+}
+
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
