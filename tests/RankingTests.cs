@@ -46,6 +46,7 @@ public class RankingTests
 			Assert.Equal(new[] { "1th Tama 1200", "2th Mike 800" }, Rows("rankingPanel"));
 			Assert.Contains("scene: ModeSelect", play.Run("click offsetObject/backButton", "wait 1"));
 			play.Run("click stageButton", "wait 1", "click rankingButton", "wait 1");
+			Assert.Equal(new[] { "1th Mike ★10", "2th Tama ★5" }, Rows("rankingPanel"));
 			Assert.Contains("scene: StageSelect000", play.Run("click offsetObject/backButton", "wait 1"));
 		}
 	}
