@@ -49,6 +49,14 @@ public class BuyDiamondWindow : MonoBehaviour
 		Toy,
 	}
 
+	/// <summary>
+	/// ダイヤで買う品の番号(BuyDiamondButton.ItemType と同じ値)
+	/// </summary>
+	public enum DiamondItemList
+	{
+		SCLockLongUnlockType = BuyDiamondButton.ItemType.StagePlayUnlock,
+	}
+
 	public MessageWindow window;
 	public UISprite itemSprite;
 	public UILabel titleLabel;
@@ -58,6 +66,9 @@ public class BuyDiamondWindow : MonoBehaviour
 
 	/// <summary>ダイヤが足りない時に開くダイヤショップ</summary>
 	public MessageWindow diamondShopWindow;
+
+	/// <summary>購入完了のウィンドウ</summary>
+	public MessageWindow buySuccessWindow;
 
 	[HideInInspector] public int itemNo;
 	[HideInInspector] public List<Cross.CallMethod> buySccessMethodList = new List<Cross.CallMethod>();
@@ -106,6 +117,66 @@ public class BuyDiamondWindow : MonoBehaviour
 	public void Close()
 	{
 		window.openFlag = false;
+	}
+
+	/// <summary>
+	/// 購入完了を知らせます(ボタンの購入完了リストから呼ばれます)
+	/// </summary>
+	public void OpenBuySuccessWindow()
+	{
+		buySuccessWindow.text = MainManager.instance.GetLanguageIsJapanese(false) ? titleJp + "を手に入れた！" : "You got " + titleEn + "!";
+		buySuccessWindow.openFlag = true;
+	}
+
+	/// <summary>
+	/// 絵のないアイテム(このバージョンで扱えない分類)の表示
+	/// </summary>
+	public static void NotSupport(UISprite icon, UILabel nameLabel)
+	{
+		icon.gameObject.SetActive(false);
+		nameLabel.text = MainManager.instance.GetLanguageIsJapanese(false) ? "未対応のアイテム" : "Unsupported item";
+	}
+
+	private const string TabKey = "ShopTabItemNum_";
+
+	/// <summary>
+	/// 分類のうち、いまのレベルで買える品の数
+	/// </summary>
+	private static int GetOpenItemNum(Category category)
+	{
+		int num = 0;
+		for (int i = 0; i < BuyDiamondButton.itemList.Count; i++)
+		{
+			if (BuyDiamondButton.itemList[i].category == category && BuyDiamondButton.itemList[i].lockLevel <= SaveData.instance.data.level)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// 前にタブを開いた時より買える品が増えていれば NEW
+	/// </summary>
+	public static bool GetTabIsNew(Category category)
+	{
+		return GetOpenItemNum(category) > PlayerPrefs.GetInt(TabKey + (int)category, 0);
+	}
+
+	/// <summary>
+	/// タブを開いた時の買える品の数を覚えます
+	/// </summary>
+	public static void UpdateTabKeyValue(Category category)
+	{
+		PlayerPrefs.SetInt(TabKey + (int)category, GetOpenItemNum(category));
+	}
+
+	/// <summary>
+	/// タブの絵(ボタンの言語で切り替え)。例: "tab_bed"、"tab_bed_jp"
+	/// </summary>
+	public static void SetTabSprite(UISprite sprite, Category category)
+	{
+		sprite.spriteName = "tab_" + category.ToString().ToLower() + (MainManager.instance.GetLanguageIsJapanese(true) ? "_jp" : "");
 	}
 
 	/// <summary>
@@ -174,8 +245,8 @@ public class BuyDiamondWindow : MonoBehaviour
 		return sprite.spriteName;
 	}
 
-	/// <summary>猫と家具の種類の数(Cat から Toy の順)</summary>
-	private static readonly int[] itemNumList = { 3, 3, 3, 3, 3, 3, 3, 3, 3, 3, 3, 3 };
+	/// <summary>猫と家具の種類の数(Cat から Toy の順)。家具は BuyDiamondButton.itemList の数、Curtain と Food は最初から持つ1つ</summary>
+	private static readonly int[] itemNumList = { 3, 5, 5, 5, 5, 1, 1, 5, 5, 5, 4, 4 };
 
 	/// <summary>サーバーに送るキーの頭(Bed から Toy の順)</summary>
 	private static readonly string[] itemPostList = { "h", "b", "t", "f", "ct", "fd", "w", "wd", "m", "d", "to" };
@@ -202,7 +273,8 @@ public class BuyDiamondWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// アイテムのスプライト名。例: 猫1 は "cat1_1"、ベッド2 は "bed_2"、ほかは "item_starbubble"
+	/// アイテムのスプライト名。猫1 は "cat1_1"、ほかは BuyDiamondButton.itemList の絵(家具は番号の品)。
+	/// 絵のない分類は空(家具は "food_1" の形)
 	/// </summary>
 	public static string GetItemSpriteName(Category category, int itemNo)
 	{
@@ -210,10 +282,14 @@ public class BuyDiamondWindow : MonoBehaviour
 		{
 			return "cat" + itemNo + "_1";
 		}
-		if (IsCatOrFurniture(category))
+		for (int i = 0; i < BuyDiamondButton.itemList.Count; i++)
 		{
-			return category.ToString().ToLower() + "_" + itemNo;
+			BuyDiamondButton.Item item = BuyDiamondButton.itemList[i];
+			if (item.category == category && (!IsCatOrFurniture(category) || item.addNum == itemNo))
+			{
+				return item.itemSpriteName;
+			}
 		}
-		return "item_" + category.ToString().ToLower();
+		return IsCatOrFurniture(category) ? category.ToString().ToLower() + "_" + itemNo : string.Empty;
 	}
 }

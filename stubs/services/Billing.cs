@@ -1,5 +1,6 @@
 // In-app billing stand-in: the store answers every purchase unpaid (cancelled) and nothing is
-// credited. Only a test may set Paid; the purchase then succeeds and the success message is sent.
+// credited. Only a test may set Paid; the purchase then succeeds and the success message is sent
+// with the product id.
 using UnityEngine;
 
 namespace Cross.Android
@@ -24,7 +25,7 @@ namespace Cross.Android
 				return;
 			}
 			Engine.Print("billing: purchase " + productId + " paid");
-			if (target != null && successMethod != "") target.SendMessage(successMethod);
+			if (target != null && successMethod != "") target.SendMessage(successMethod, productId);
 		}
 	}
 }
