@@ -273,8 +273,7 @@ public class BuyDiamondWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// アイテムのスプライト名。猫1 は "cat1_1"、ほかは BuyDiamondButton.itemList の絵(家具は番号の品)。
-	/// 絵のない分類は空(家具は "food_1" の形)
+	/// アイテムのスプライト名。例: 猫1 は "cat1_1"、ベッド2 は "bed_2"、ほかは BuyDiamondButton.itemList の絵で、なければ空
 	/// </summary>
 	public static string GetItemSpriteName(Category category, int itemNo)
 	{
@@ -282,14 +281,17 @@ public class BuyDiamondWindow : MonoBehaviour
 		{
 			return "cat" + itemNo + "_1";
 		}
+		if (IsCatOrFurniture(category))
+		{
+			return category.ToString().ToLower() + "_" + itemNo;
+		}
 		for (int i = 0; i < BuyDiamondButton.itemList.Count; i++)
 		{
-			BuyDiamondButton.Item item = BuyDiamondButton.itemList[i];
-			if (item.category == category && (!IsCatOrFurniture(category) || item.addNum == itemNo))
+			if (BuyDiamondButton.itemList[i].category == category)
 			{
-				return item.itemSpriteName;
+				return BuyDiamondButton.itemList[i].itemSpriteName;
 			}
 		}
-		return IsCatOrFurniture(category) ? category.ToString().ToLower() + "_" + itemNo : string.Empty;
+		return string.Empty;
 	}
 }
