@@ -1,6 +1,7 @@
 // The shop parts: the shared purchase window (with its success notice) for every buy button of the
 // scene, the diamond shop with its product buttons, the item shop with held counts in the stage select
-// and the Cage (the header finds them by name), the furniture shop with its tabs in the Cage.
+// and the Cage (the header finds them by name), the furniture shop with its tabs in the Cage, the
+// stage's diamond count in its diamond shop and its continue ticket bought with real money.
 using System.Collections.Generic;
 using UnityEngine;
 using Cross;
@@ -25,10 +26,24 @@ public static partial class SceneTable
 	static partial void AddShop(string scene, Transform ui)
 	{
 		if (scene != "StageSelect000" && scene != "Cage" && scene != "Stage") return;
-		BuyDiamondWindow buy = BuyWindow(ui, DiamondShopWindow(ui));
-		if (scene != "Stage") ItemShopWindow(ui);
+		MessageWindow diamondShop = DiamondShopWindow(ui);
+		BuyDiamondWindow buy = BuyWindow(ui, diamondShop);
+		if (scene == "Stage") StageShop(diamondShop);
+		else ItemShopWindow(ui);
 		if (scene == "Cage") FurnitureShopWindow(ui, buy);
 		foreach (BuyDiamondButton button in Resources.FindObjectsOfTypeAll<BuyDiamondButton>()) WireBuyButton(button, buy);
+	}
+
+	static void StageShop(MessageWindow diamondShop)
+	{
+		StageModeManager manager = Of<StageModeManager>();
+		manager.diamondShopWindow = diamondShop;
+		manager.shopDiamondList = new List<UILabel> { ShopLabel("diamondNum", diamondShop) };
+		Cross.Android.BillingControllerCustom ticket = Obj("continueTicketButton", manager.continueWindow, typeof(BoxCollider), typeof(Cross.Android.BillingControllerCustom)).GetComponent<Cross.Android.BillingControllerCustom>();
+		ticket.productId = ProductList.CONTINUE_TICKET;
+		ticket.target = manager.gameObject;
+		ticket.successMethod = "BuySccessContinueTicket";
+		manager.continueTicketBillingControllerCustom = ticket;
 	}
 
 	/// <summary>A buy button opens the purchase window and, when bought, its success notice.</summary>
