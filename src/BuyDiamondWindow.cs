@@ -128,15 +128,6 @@ public class BuyDiamondWindow : MonoBehaviour
 		buySuccessWindow.openFlag = true;
 	}
 
-	/// <summary>
-	/// 絵のないアイテム(このバージョンで扱えない分類)の表示
-	/// </summary>
-	public static void NotSupport(UISprite icon, UILabel nameLabel)
-	{
-		icon.gameObject.SetActive(false);
-		nameLabel.text = MainManager.instance.GetLanguageIsJapanese(false) ? "未対応のアイテム" : "Unsupported item";
-	}
-
 	private const string TabKey = "ShopTabItemNum_";
 
 	/// <summary>
@@ -243,6 +234,15 @@ public class BuyDiamondWindow : MonoBehaviour
 	{
 		sprite.spriteName = GetItemSpriteName(category, itemId);
 		return sprite.spriteName;
+	}
+
+	/// <summary>
+	/// 絵のないアイテム(このバージョンで扱えない分類)の表示
+	/// </summary>
+	public static void NotSupport(UISprite icon, UILabel nameLabel)
+	{
+		icon.gameObject.SetActive(false);
+		nameLabel.text = MainManager.instance.GetLanguageIsJapanese(false) ? "未対応のアイテム" : "Unsupported item";
 	}
 
 	/// <summary>猫と家具の種類の数(Cat から Toy の順)。家具は BuyDiamondButton.itemList の数、Curtain と Food は最初から持つ1つ</summary>
