@@ -67,6 +67,9 @@ public class BuyDiamondWindow : MonoBehaviour
 	/// <summary>ダイヤが足りない時に開くダイヤショップ</summary>
 	public MessageWindow diamondShopWindow;
 
+	/// <summary>購入完了のウィンドウ</summary>
+	public MessageWindow buySuccessWindow;
+
 	[HideInInspector] public int itemNo;
 	[HideInInspector] public List<Cross.CallMethod> buySccessMethodList = new List<Cross.CallMethod>();
 	[HideInInspector] public string titleJp;
@@ -114,6 +117,57 @@ public class BuyDiamondWindow : MonoBehaviour
 	public void Close()
 	{
 		window.openFlag = false;
+	}
+
+	/// <summary>
+	/// 購入完了を知らせます(ボタンの購入完了リストから呼ばれます)
+	/// </summary>
+	public void OpenBuySuccessWindow()
+	{
+		buySuccessWindow.text = MainManager.instance.GetLanguageIsJapanese(false) ? titleJp + "を手に入れた！" : "You got " + titleEn + "!";
+		buySuccessWindow.openFlag = true;
+	}
+
+	private const string TabKey = "ShopTabItemNum_";
+
+	/// <summary>
+	/// 分類のうち、いまのレベルで買える品の数
+	/// </summary>
+	private static int GetOpenItemNum(Category category)
+	{
+		int num = 0;
+		for (int i = 0; i < BuyDiamondButton.itemList.Count; i++)
+		{
+			if (BuyDiamondButton.itemList[i].category == category && BuyDiamondButton.itemList[i].lockLevel <= SaveData.instance.data.level)
+			{
+				num++;
+			}
+		}
+		return num;
+	}
+
+	/// <summary>
+	/// 前にタブを開いた時より買える品が増えていれば NEW
+	/// </summary>
+	public static bool GetTabIsNew(Category category)
+	{
+		return GetOpenItemNum(category) > PlayerPrefs.GetInt(TabKey + (int)category, 0);
+	}
+
+	/// <summary>
+	/// タブを開いた時の買える品の数を覚えます
+	/// </summary>
+	public static void UpdateTabKeyValue(Category category)
+	{
+		PlayerPrefs.SetInt(TabKey + (int)category, GetOpenItemNum(category));
+	}
+
+	/// <summary>
+	/// タブの絵(ボタンの言語で切り替え)。例: "tab_bed"、"tab_bed_jp"
+	/// </summary>
+	public static void SetTabSprite(UISprite sprite, Category category)
+	{
+		sprite.spriteName = "tab_" + category.ToString().ToLower() + (MainManager.instance.GetLanguageIsJapanese(true) ? "_jp" : "");
 	}
 
 	/// <summary>
@@ -191,8 +245,8 @@ public class BuyDiamondWindow : MonoBehaviour
 		nameLabel.text = MainManager.instance.GetLanguageIsJapanese(false) ? "未対応のアイテム" : "Unsupported item";
 	}
 
-	/// <summary>猫と家具の種類の数(Cat から Toy の順)</summary>
-	private static readonly int[] itemNumList = { 3, 3, 3, 3, 3, 3, 3, 3, 3, 3, 3, 3 };
+	/// <summary>猫と家具の種類の数(Cat から Toy の順)。家具は BuyDiamondButton.itemList の数、Curtain と Food は最初から持つ1つ</summary>
+	private static readonly int[] itemNumList = { 3, 5, 5, 5, 5, 1, 1, 5, 5, 5, 4, 4 };
 
 	/// <summary>サーバーに送るキーの頭(Bed から Toy の順)</summary>
 	private static readonly string[] itemPostList = { "h", "b", "t", "f", "ct", "fd", "w", "wd", "m", "d", "to" };
@@ -219,7 +273,7 @@ public class BuyDiamondWindow : MonoBehaviour
 	}
 
 	/// <summary>
-	/// アイテムのスプライト名。例: 猫1 は "cat1_1"、ベッド2 は "bed_2"、ほかは "item_starbubble"
+	/// アイテムのスプライト名。例: 猫1 は "cat1_1"、ベッド2 は "bed_2"、ほかは BuyDiamondButton.itemList の絵で、なければ空
 	/// </summary>
 	public static string GetItemSpriteName(Category category, int itemNo)
 	{
@@ -231,6 +285,13 @@ public class BuyDiamondWindow : MonoBehaviour
 		{
 			return category.ToString().ToLower() + "_" + itemNo;
 		}
-		return "item_" + category.ToString().ToLower();
+		for (int i = 0; i < BuyDiamondButton.itemList.Count; i++)
+		{
+			if (BuyDiamondButton.itemList[i].category == category)
+			{
+				return BuyDiamondButton.itemList[i].itemSpriteName;
+			}
+		}
+		return string.Empty;
 	}
 }
