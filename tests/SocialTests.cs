@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -32,6 +33,7 @@ public class SocialTests
 		using (Play play = new Play())
 		{
 			play.Run("wait 1");
+			SaveData.instance.data.stageStars.Add(3);
 			Go(play, "StageSelect000");
 			int diamonds = SaveData.instance.data.diamondPoint;
 			Assert.Contains("facebook: login fb_" + Cross.Android.UserData.DeviceId, play.Run("click FacebookLoginButton"));
@@ -43,6 +45,10 @@ public class SocialTests
 			play.Run("click FacebookLoginButton");
 			Assert.True(FB.IsLoggedIn);
 			Assert.Equal(diamonds + 3, SaveData.instance.data.diamondPoint);
+			// The settings checkbox shows the log-in, and logs out.
+			Assert.Contains("    check [check]", play.Run("click gearButton", "wait 1", "show settingWindow/facebook"));
+			Assert.Contains("facebook: logout", play.Run("click facebookButton"));
+			Assert.DoesNotContain("    check [check]", play.Run("show settingWindow/facebook"));
 		}
 	}
 
@@ -118,6 +124,27 @@ public class SocialTests
 			Assert.Equal(1, lines.Count(l => l == "ad: titleInterstitial Interstitial shown and watched"));
 			Assert.Contains("ad: quitDialog Dialog shown and watched", play.Run("key Escape"));
 			Assert.Contains("quit", play.Run("send quitDialog Positive yes"));
+		}
+	}
+
+	[Fact]
+	public void StageStartVideoGivesItsItemAndTheStageGoesOn()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "server"));
+		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), "{\"productInfo\":{\"stageRewardStart\":1,\"stageRewardParcent\":100}}");
+		using (Play play = new Play(dir))
+		{
+			play.Run("wait 1");
+			WorldManager.SetStageNumber(1);
+			Go(play, "Stage");
+			StageModeManager manager = UnityEngine.Object.FindObjectOfType<StageModeManager>();
+			Assert.True(manager.rewardWindow.openFlag);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Contains("ad: movieAd Interstitial shown and watched", play.Run("click movieButton", "wait 1"));
+			Assert.Equal(1, SaveData.instance.data.starBubblePoint);
+			Assert.False(manager.rewardWindow.gameObject.activeSelf);
+			Assert.Equal(1f, Time.timeScale);
 		}
 	}
 
