@@ -91,7 +91,8 @@ public class MessageWindow : MonoBehaviour
 
 	void Update()
 	{
-		timer += Time.deltaTime;
+		// 一時停止中(timeScale 0)も動きます
+		timer += Time.unscaledDeltaTime;
 		float rate = Mathf.Clamp01(timer / animationTime);
 		if (closing)
 		{

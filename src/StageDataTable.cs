@@ -15,7 +15,7 @@ public partial class StageData
 	}
 
 	/// <summary>最後のステージ番号</summary>
-	public static int stageTotal;
+	public static int stageTotal { get { return WorldManager.GetStageTotal(); } }
 
 	public static bool EndlessEventFlag
 	{

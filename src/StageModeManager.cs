@@ -392,6 +392,7 @@ public class StageModeManager : GameManager
 		if (clearAnimeFlag)
 		{
 			CheckSpecialBlock();
+			if (CheckCatEatEnd()) SetClearLogo();
 		}
 	}
 	
@@ -413,6 +414,7 @@ public class StageModeManager : GameManager
 		clearAnimeFlag = true;
 		
 		catObject.SetActive (true);
+		catIcon.SetTouchVelocity(Vector3.zero);
 	}
 	
 	private void SetClearLogo()
@@ -438,6 +440,8 @@ public class StageModeManager : GameManager
 	private void ClearLogoTweenEnd()
 	{
 		catClearLogo.gameObject.SetActive(false);
+		plusNum = 5;
+		PlusScoreAnimation();
 	}
 	
 	/// <summary>
@@ -943,6 +947,7 @@ public class StageModeManager : GameManager
 			OpenItemGetWindow(string.Empty, getItemItemName, getPowerText, stageTreasureItem.itemNum);
 			BuyDiamondWindow.SetSpriteName(getItemSprite, stageTreasureItem.category, stageTreasureItem.itemId);
 			BuyDiamondWindow.GetItem(stageTreasureItem.category, stageTreasureItem.itemId, stageTreasureItem.itemNum, 0, true);
+			stageTreasureItem = null;
 		}
 	}
 	
@@ -1112,6 +1117,8 @@ public class StageModeManager : GameManager
 				if (bubbleManager.ballUnderMaxFlag)
 				{
 					Stalemate();
+				}else if (StageData.EndlessEventFlag && eventContinueFlag){
+					SetTimeUp("OpenClear");
 				}else{
 					ContinueAnimation();
 				}
@@ -1593,7 +1600,7 @@ public class StageModeManager : GameManager
 					}
 					else
 					{
-						continueYesLabel.text = "Are you sure you want to add" + continueAddTurn + "  bubbles ?";
+						continueYesLabel.text = "Are you sure you want to add " + continueAddTurn + " bubbles ?";
 					}
 				}
 				
@@ -2131,6 +2138,7 @@ public class StageModeManager : GameManager
 	{
 		bubbleManager.UnSetStarBubble();
 		useStarBubbleFlag = false;
+		checkSprite.gameObject.SetActive(false);
 	}
 	
 	private void CloseStarBubbleWindow()

@@ -35,7 +35,8 @@ public static class WorldManager
 	public static int GetWorldNumber() { return worldNumber; }
 	public static void SetWorldNumber(int number) { worldNumber = number; }
 	public static int GetStageNumber() { return stageNumber; }
-	public static void SetStageNumber(int number) { stageNumber = number; }
+	/// <summary>StageData.stageNumber(チュートリアルが読みます)も同じ番号にします</summary>
+	public static void SetStageNumber(int number) { stageNumber = StageData.stageNumber = number; }
 
 	/// <summary>
 	/// 現在のモードの星(クリアしたステージ順)
