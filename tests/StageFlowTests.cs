@@ -80,4 +80,122 @@ public class StageFlowTests
 			Assert.Contains("backButton", result);
 		}
 	}
+
+	[Fact]
+	public void OutOfShotsContinuesWithATicketBillsTheNextAndGivesUpToTheGameOver()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 1);
+			DiamondShop.UnityAdsContinueParcent = 0;
+			DiamondShop.UnityAdsGameOverParcent = 0;
+			manager.restTouch = 1;
+			ShootAndMiss(play, manager);
+			Until(play, () => manager.turnEndSprite.gameObject.activeSelf);
+			Until(play, () => manager.continueWindow.openFlag);
+			play.Run("frames 1");
+			string window = Show(play, "continueWindow");
+			Assert.Contains("label \"I use the ticket\"", window);
+			Assert.Contains("count \"x1\"", window);
+			Assert.Contains("http: POST /bubble4_2web/rest/history/insertUserItems 200", play.Run("click yes", "wait 1"));
+			Assert.Equal(8, manager.restTouch);
+			Assert.Equal(0, SaveData.instance.data.continuePoint);
+			Assert.False(manager.continueWindow.gameObject.activeSelf || manager.bubbleManager.stopFlag);
+
+			manager.restTouch = 1;
+			ShootAndMiss(play, manager);
+			Until(play, () => manager.continueWindow.openFlag);
+			play.Run("frames 1");
+			Assert.Contains("label \"Play resumes - ＄0.99\"", Show(play, "continueWindow"));
+			Assert.Contains("billing: purchase com.obveza.ios.bubblecat2.continueticket cancelled, unpaid", play.Run("click yes", "wait 1"));
+			Assert.Equal(0, SaveData.instance.data.continuePoint);
+			Assert.Equal(0, manager.restTouch);
+			Assert.True(manager.continueWindow.openFlag);
+
+			play.Run("click no");
+			Until(play, () => manager.gameOverSprite.gameObject.activeSelf);
+			Until(play, () => manager.resultWindow.window.gameObject.activeSelf);
+			Assert.Contains("resultLogo [efect_5]", Show(play, "resultWindow"));
+			Assert.True(manager.gameOver);
+			Until(play, () => manager.resultEndButtonList[0].activeSelf);
+			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			Assert.Contains("\"action_category\": \"5\"", server);
+		}
+	}
+
+	[Fact]
+	public void PauseMenuStopsTheBoardGearTogglesSoundAndNotificationsIntoTheSave()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 3);
+			play.Run("click menuButton", "wait 0.5");
+			Assert.Equal(Vector3.one, manager.menuWindow.transform.localScale);
+			Assert.Contains("menuWindow (open)", Show(play, "menuWindow"));
+			float rest = manager.timeGauge.restTime;
+			play.Run("wait 2");
+			Assert.Equal(rest, manager.timeGauge.restTime);
+			play.Run("click closeButton", "wait 2");
+			Assert.True(manager.timeGauge.restTime < rest - 1.5f);
+			Assert.False(manager.menuWindow.gameObject.activeSelf);
+
+			play.Run("click gear", "wait 0.5");
+			Assert.True(manager.bubbleManager.stopGearFlag);
+			Assert.Contains("soundButton [menu_sound_on]", Show(play, "gear"));
+			play.Run("click soundButton", "click notificationButton");
+			Assert.Contains("soundButton [menu_sound_off]", Show(play, "gear"));
+			Assert.Contains("notificationButton [menu_life_off]", Show(play, "gear"));
+			play.Run("click gear", "wait 0.5");
+			Assert.DoesNotContain("soundButton", Show(play, "gear"));
+			Assert.False(manager.bubbleManager.stopGearFlag);
+			play.Run("pause");
+			play.Restart();
+			play.Run("wait 1");
+			Assert.True(SaveData.instance.data.muteFlag);
+			Assert.True(SaveData.instance.data.notificationFlag);
+		}
+	}
+
+	[Fact]
+	public void StageOneAndTwoShowTheirHintsAndFinishThem()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 1);
+			Assert.Contains("tutorialWindow (open)\n  text \"Let's connect 3 or more bubbles.\"", Show(play, "tutorialWindow"));
+			manager.bubbleManager.nextBubble.ChangeBubbleColor(0);
+			play.Run("tap 180 670", "wait 1.5");
+			Assert.Contains("text \"Let's drop the Mage manual.\"", Show(play, "tutorialWindow"));
+			play.Run("tap 240 100", "wait 1");
+			Assert.False(manager.tutorial.messageWindow.gameObject.activeSelf);
+
+			manager = Stage(play, 2);
+			Assert.Contains("text \"Let's replace the bubble.\"", Show(play, "tutorialWindow"));
+			play.Run("tap 160 80");
+			Assert.True(manager.bubbleManager.swapFlag);
+			ShootAndMiss(play, manager);
+			play.Run("wait 1.5");
+			Assert.False(manager.tutorial.messageWindow.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ClearWithTheCatShowsAnOwnedCatEatingThenTheResult()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 1, 0, 0, 7, 80, 0, ORMAccess.UseFlagType.Using);
+			StageModeManager manager = Stage(play, 1);
+			Assert.True(MainManager.instance.catFlag);
+			Assert.Equal(0.8f, manager.catIcon.scale);
+			ShootAtThePieces(play, manager);
+			Until(play, () => manager.catObject.activeSelf);
+			Until(play, () => manager.catIcon.motionType == CatManager.MotionType.Eat);
+			Assert.False(manager.resultWindow.gameObject.activeSelf || manager.plusScoreLabel.gameObject.activeSelf);
+			Until(play, () => manager.catClearLogo.gameObject.activeSelf);
+			Assert.NotEqual(CatManager.MotionType.Eat, manager.catIcon.motionType);
+			Until(play, () => manager.resultWindow.gameObject.activeSelf);
+		}
+	}
 }
