@@ -117,7 +117,7 @@ public class StageFlowTests
 			Until(play, () => manager.resultWindow.window.gameObject.activeSelf);
 			Assert.Contains("resultLogo [efect_5]", Show(play, "resultWindow"));
 			Assert.True(manager.gameOver);
-			Until(play, () => manager.resultEndButtonList[0].activeSelf);
+			Until(play, () => manager.resultEndButtonList[0].activeInHierarchy);
 			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
 			Assert.Contains("\"action_category\": \"5\"", server);
 		}
@@ -196,6 +196,91 @@ public class StageFlowTests
 			Until(play, () => manager.catClearLogo.gameObject.activeSelf);
 			Assert.NotEqual(CatManager.MotionType.Eat, manager.catIcon.motionType);
 			Until(play, () => manager.resultWindow.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void ReplayClearsAgainWithoutNewStarsOrASecondTreasure()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			StageModeManager.stageTreasureItem = new StageModeManager.StageTreasureItem(BuyDiamondWindow.Category.StarBubble, 0, 2);
+			int starBubbles = SaveData.instance.data.starBubblePoint;
+			StageModeManager manager = Stage(play, 1);
+			ShootAtThePieces(play, manager);
+			Until(play, () => manager.levelUpManager.levelUpWindow.openFlag, 20);
+			play.Run("click okButton");
+			Until(play, () => manager.itemGetWindow.openFlag);
+			Assert.Contains("name \"Event reward\"", Show(play, "itemGetWindow"));
+			Assert.Equal(starBubbles + 2, SaveData.instance.data.starBubblePoint);
+
+			play.Run("click closeButton", "wait 0.5", "click replayButton", "wait 1");
+			manager = Object.FindObjectOfType<StageModeManager>();
+			Assert.Equal("1", manager.stageNumberText.text);
+			manager.restTouch = 6;
+			ShootAtThePieces(play, manager);
+			Until(play, () => manager.resultEndButtonList[0].activeInHierarchy, 20);
+			Assert.Equal(2, manager.starManager.starTotal);
+			Assert.False(manager.starManager.newStarFlag || manager.levelUpManager.levelUpWindow.gameObject.activeSelf);
+			Assert.Equal(new[] { 3 }, SaveData.instance.data.stageStars.ToArray());
+			play.Run("wait 1");
+			Assert.False(manager.itemGetWindow.gameObject.activeSelf);
+			Assert.Equal(starBubbles + 2, SaveData.instance.data.starBubblePoint);
+		}
+	}
+
+	[Fact]
+	public void PaidContinueTicketIsCreditedOnce()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 1);
+			SaveData.instance.data.continuePoint = 0;
+			manager.restTouch = 1;
+			ShootAndMiss(play, manager);
+			Until(play, () => manager.continueWindow.openFlag);
+			Cross.Android.BillingControllerCustom.Paid = true;
+			try
+			{
+				Assert.Contains("billing: purchase com.obveza.ios.bubblecat2.continueticket paid", play.Run("click yes"));
+			}
+			finally
+			{
+				Cross.Android.BillingControllerCustom.Paid = false;
+			}
+			Assert.Equal(1, SaveData.instance.data.continuePoint);
+			play.Run("click yes", "wait 1");
+			Assert.Equal(8, manager.restTouch);
+			Assert.Equal(0, SaveData.instance.data.continuePoint);
+		}
+	}
+
+	[Fact]
+	public void LastStageClearTellsThatMoreStagesWillCome()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 5);
+			manager.bubbleManager.diamondNum = 0;
+			play.Run("tap 240 700");
+			Until(play, () => manager.lastStageClearWindow.openFlag, 20);
+			Assert.Contains("text \"Last stage is cleared!\\nPlease wait until \\naddition of more stages.\"", Show(play, "lastStageClearWindow"));
+			Assert.Equal(5, WorldManager.GetStageNumber());
+		}
+	}
+
+	[Fact]
+	public void BreakBubbleCheckMarkGoesWhenItIsFired()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 1);
+			SaveData.instance.data.starBubblePoint = 1;
+			play.Run("click starBubble");
+			Assert.Contains("  check", Show(play, "starBubble"));
+			play.Run("tap 240 500", "wait 1.5");
+			Assert.DoesNotContain("  check", Show(play, "starBubble"));
 		}
 	}
 }
