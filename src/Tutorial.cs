@@ -95,6 +95,9 @@ public class Tutorial : MonoBehaviour
 			messageWindow.text = "Let's connect 3 or more bubbles.";
 		}
 
+		// バブルストックの座標を変更
+		InitStockPos();
+
 		// CallMethod targets methods by name, so these strings must match the private methods
 		// below.
 		bubbleManager.initTutorialCallMethodList.Add(new CallMethod(gameObject, "InitTutorial001", string.Empty));
@@ -148,9 +151,6 @@ public class Tutorial : MonoBehaviour
 					}
 				}
 			}
-
-			// バブルストックの座標を変更
-			InitStockPos();
 		}
 	}
 	

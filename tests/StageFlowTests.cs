@@ -25,7 +25,7 @@ public class StageFlowTests
 	/// <summary>A shot that sticks and pops nothing on stage 1.</summary>
 	static void ShootAndMiss(Play play, StageModeManager manager)
 	{
-		manager.bubbleManager.nextBubble.ChangeBubbleColor(1);
+		manager.bubbleManager.nextBubble.ChangeBubbleColor(2);
 		play.Run("tap 180 670");
 	}
 
@@ -163,9 +163,14 @@ public class StageFlowTests
 		{
 			StageModeManager manager = Stage(play, 1);
 			Assert.Contains("tutorialWindow (open)\n  text \"Let's connect 3 or more bubbles.\"", Show(play, "tutorialWindow"));
+			Transform stock = manager.bubbleManager.stock.transform;
+			Assert.Equal(-100, stock.localPosition.z);
+			ShootAndMiss(play, manager);
+			play.Run("wait 1.5");
 			manager.bubbleManager.nextBubble.ChangeBubbleColor(0);
 			play.Run("tap 180 670", "wait 1.5");
 			Assert.Contains("text \"Let's drop the Mage manual.\"", Show(play, "tutorialWindow"));
+			Assert.Equal(0, stock.localPosition.z);
 			play.Run("tap 240 100", "wait 1");
 			Assert.False(manager.tutorial.messageWindow.gameObject.activeSelf);
 
