@@ -29,6 +29,9 @@ public class EventRankingManager : MonoBehaviour
 {
 	public static bool AccumulationEventFlag;
 	public static int CurrentScore;
+	public static int EventStageWidth = 9;
+	public static int EventStageTime = 60;
+	public static int EventBlockColorTotal = 5;
 
 	public static void SaveUserEventData(int score)
 	{

@@ -134,10 +134,20 @@ public static class WorldManager
 	}
 
 	/// <summary>
-	/// ステージ表の値(indexは0から)
+	/// ステージ表の値(indexは0から)。エンドレスイベントでは、イベントの盤面(幅ごとに行を区切ります)、時間、色の数で、手数の制限はありません
 	/// </summary>
 	public static string GetStageData(int index, StageData.DataOffset offset)
 	{
+		if (StageData.EndlessEventFlag)
+		{
+			switch (offset)
+			{
+			case StageData.DataOffset.Board: return System.Text.RegularExpressions.Regex.Replace(StageData.endlessEventStageData[1], "(.{" + EventRankingManager.EventStageWidth + "})(?=.)", "$1/");
+			case StageData.DataOffset.Time: return EventRankingManager.EventStageTime.ToString();
+			case StageData.DataOffset.Color: return EventRankingManager.EventBlockColorTotal.ToString();
+			default: return "0";
+			}
+		}
 		return GetTable()[index][(int)offset];
 	}
 
