@@ -5,13 +5,12 @@ using Xunit;
 
 public class StageFlowTests
 {
-	/// <summary>Loads the stage after the start, as Play in the Ready window does.</summary>
+	/// <summary>From the title through the map to the stage's Ready window and Play; the stages before it cleared with 3 stars.</summary>
 	static StageModeManager Stage(Play play, int stage)
 	{
 		play.Run("wait 1");
-		WorldManager.SetStageNumber(stage);
-		SceneManager2.instance.Load("Stage");
-		play.Run("wait 1");
+		while (SaveData.instance.data.stageStars.Count < stage - 1) SaveData.instance.data.stageStars.Add(3);
+		play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1", "click stage" + stage, "wait 0.5", "click playButton", "wait 1");
 		return Object.FindObjectOfType<StageModeManager>();
 	}
 
@@ -78,6 +77,10 @@ public class StageFlowTests
 			Assert.Contains("retryButton\n      logo [logo_20]", result);
 			Assert.Contains("replayButton", result);
 			Assert.Contains("backButton", result);
+
+			Assert.Contains("scene: StageSelect000", play.Run("click retryButton", "wait 2"));
+			Assert.Equal(new[] { "stage1 [stage_icon]", "  num \"1\"", "  star0 [result_star_1]", "  star1 [result_star_1]", "  star2 [result_star_1]" }, play.Run("show stage1"));
+			Assert.Contains("  stageNumLabel \"STAGE:2\"", play.Run("show readyWindow"));
 		}
 	}
 
@@ -174,7 +177,9 @@ public class StageFlowTests
 			play.Run("tap 240 100", "wait 1");
 			Assert.False(manager.tutorial.messageWindow.gameObject.activeSelf);
 
-			manager = Stage(play, 2);
+			SaveData.instance.data.stageStars.Add(3);
+			play.Run("click menuButton", "click backButton", "wait 2", "click stage2", "wait 0.5", "click playButton", "wait 1");
+			manager = Object.FindObjectOfType<StageModeManager>();
 			Assert.Contains("text \"Let's replace the bubble.\"", Show(play, "tutorialWindow"));
 			play.Run("tap 160 80");
 			Assert.True(manager.bubbleManager.swapFlag);
@@ -205,37 +210,6 @@ public class StageFlowTests
 	}
 
 	[Fact]
-	public void ReplayClearsAgainWithoutNewStarsOrASecondTreasure()
-	{
-		using (Play play = new Play())
-		{
-			play.Run("wait 1");
-			StageModeManager.stageTreasureItem = new StageModeManager.StageTreasureItem(BuyDiamondWindow.Category.StarBubble, 0, 2);
-			int starBubbles = SaveData.instance.data.starBubblePoint;
-			StageModeManager manager = Stage(play, 1);
-			ShootAtThePieces(play, manager);
-			Until(play, () => manager.levelUpManager.levelUpWindow.openFlag, 20);
-			play.Run("click okButton");
-			Until(play, () => manager.itemGetWindow.openFlag);
-			Assert.Contains("name \"Event reward\"", Show(play, "itemGetWindow"));
-			Assert.Equal(starBubbles + 2, SaveData.instance.data.starBubblePoint);
-
-			play.Run("click closeButton", "wait 0.5", "click replayButton", "wait 1");
-			manager = Object.FindObjectOfType<StageModeManager>();
-			Assert.Equal("1", manager.stageNumberText.text);
-			manager.restTouch = 6;
-			ShootAtThePieces(play, manager);
-			Until(play, () => manager.resultEndButtonList[0].activeInHierarchy, 20);
-			Assert.Equal(2, manager.starManager.starTotal);
-			Assert.False(manager.starManager.newStarFlag || manager.levelUpManager.levelUpWindow.gameObject.activeSelf);
-			Assert.Equal(new[] { 3 }, SaveData.instance.data.stageStars.ToArray());
-			play.Run("wait 1");
-			Assert.False(manager.itemGetWindow.gameObject.activeSelf);
-			Assert.Equal(starBubbles + 2, SaveData.instance.data.starBubblePoint);
-		}
-	}
-
-	[Fact]
 	public void PaidContinueTicketIsCreditedOnce()
 	{
 		using (Play play = new Play())
@@ -262,16 +236,37 @@ public class StageFlowTests
 	}
 
 	[Fact]
-	public void LastStageClearTellsThatMoreStagesWillCome()
+	public void LastStageGrantsItsTreasureOnceAndAReplayWithFewerStarsKeepsTheSave()
 	{
 		using (Play play = new Play())
 		{
 			StageModeManager manager = Stage(play, 5);
+			int starBubbles = SaveData.instance.data.starBubblePoint;
 			manager.bubbleManager.diamondNum = 0;
 			play.Run("tap 240 700");
-			Until(play, () => manager.lastStageClearWindow.openFlag, 20);
+			Until(play, () => manager.levelUpManager.levelUpWindow.openFlag, 20);
+			play.Run("click okButton");
+			Until(play, () => manager.itemGetWindow.openFlag);
+			Assert.Contains("name \"Event reward\"", Show(play, "itemGetWindow"));
+			Assert.Equal(starBubbles + 1, SaveData.instance.data.starBubblePoint);
 			Assert.Contains("text \"Last stage is cleared!\\nPlease wait until \\naddition of more stages.\"", Show(play, "lastStageClearWindow"));
 			Assert.Equal(5, WorldManager.GetStageNumber());
+
+			play.Run("click closeButton", "wait 0.5", "click replayButton", "wait 1");
+			manager = Object.FindObjectOfType<StageModeManager>();
+			Assert.Equal("5", manager.stageNumberText.text);
+			manager.bubbleManager.diamondNum = 0;
+			manager.restTouch = 7;
+			play.Run("tap 240 700");
+			Until(play, () => manager.resultEndButtonList[0].activeInHierarchy, 20);
+			Assert.Equal(2, manager.starManager.starTotal);
+			Assert.False(manager.starManager.newStarFlag || manager.levelUpManager.levelUpWindow.gameObject.activeSelf);
+			Assert.Equal(3, SaveData.instance.data.stageStars[4]);
+			Assert.False(manager.itemGetWindow.gameObject.activeSelf);
+			Assert.Equal(starBubbles + 1, SaveData.instance.data.starBubblePoint);
+
+			Assert.Contains("scene: StageSelect000", play.Run("click backButton", "wait 2"));
+			Assert.False(Object.FindObjectOfType<StageSelectManager>().readyWindow.gameObject.activeSelf);
 		}
 	}
 
