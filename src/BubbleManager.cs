@@ -217,6 +217,12 @@ public partial class BubbleManager : MonoBehaviour
 			bubble.TypeRandom();
 			type = bubble.type;
 			color = Random.Range(0, colorTotal);
+			// エンドレスイベントの盤面は、すべてのバブルが落とすもの(魔導書)です
+			if (StageData.EndlessEventFlag)
+			{
+				bubble.diamondFlag = true;
+				diamondNum++;
+			}
 		}
 		else if (c >= '1' && c <= '9')
 		{

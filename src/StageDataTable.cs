@@ -17,10 +17,11 @@ public partial class StageData
 	/// <summary>最後のステージ番号</summary>
 	public static int stageTotal { get { return WorldManager.GetStageTotal(); } }
 
+	/// <summary>エンドレスイベントはステージの記録を更新しません(NotUpdateFlag)</summary>
 	public static bool EndlessEventFlag
 	{
 		get { return endlessEventFlag; }
-		set { endlessEventFlag = value; }
+		set { endlessEventFlag = NotUpdateFlag = value; }
 	}
 
 	public static bool OldMapEventFlag
