@@ -283,4 +283,65 @@ public class StageFlowTests
 			Assert.DoesNotContain("  check", Show(play, "starBubble"));
 		}
 	}
+
+	/// <summary>The event from the server stand-in, through the header's event window and the Ready window; one stage cleared before.</summary>
+	static StageModeManager EventStage(Play play)
+	{
+		play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1", "click eventButton", "wait 0.5", "click playEventButton", "wait 0.5", "click playButton", "wait 1");
+		return Object.FindObjectOfType<StageModeManager>();
+	}
+
+	[Fact]
+	public void EventStagePlaysItsBoardAddsTheFurnitureBonusAndPostsTheBestScore()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.stageStars.Add(3);
+			SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Toy, 4, 0, 0, 1, 0, 0, ORMAccess.UseFlagType.Using);
+			StageModeManager manager = EventStage(play);
+			Assert.Contains("  rest \"x81\"", Show(play, "clearBubble"));
+			Assert.Contains("  time \"60\"", Show(play, "timeGauge"));
+			play.Run("tap 240 700", "wait 1.5", "tap 100 700", "wait 1.5");
+			Assert.Equal("restTouch \"0\"", Show(play, "restTouch"));
+			Until(play, () => manager.continueWindow.openFlag, 70);
+			Assert.Contains("  once \"It can be used only once!\"", Show(play, "continueWindow"));
+			int score = manager.score.currentValue;
+			int bonus = System.Math.Max(10, (int)(score * 0.02f)) / 10 * 10;
+			play.Run("click no");
+			Until(play, () => manager.bonusScoreLabel.gameObject.activeInHierarchy);
+			Assert.Equal("bonusScore \"Furniture Bonus!\\n" + bonus + "\"", Show(play, "bonusScore"));
+			Until(play, () => manager.newRecordWindow.openFlag);
+			Assert.Contains("  newRecordLabel \"" + (score + bonus) + "\"", Show(play, "newRecordWindow"));
+			string result = Show(play, "resultWindow");
+			Assert.Contains("  resultLogo [efect_17]", result);
+			Assert.Contains("bestRecord \"Best " + (score + bonus) + "\"", result);
+			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			Assert.Contains("\"1\": " + (score + bonus), server);
+			Assert.Equal(new[] { 3 }, SaveData.instance.data.stageStars.ToArray());
+
+			play.Run("click closeButton", "wait 0.5");
+			Assert.Contains("scene: StageSelect000", play.Run("click retryButton", "wait 2"));
+			Assert.Contains("eventWindow (open)", Show(play, "eventWindow"));
+		}
+	}
+
+	[Fact]
+	public void EventContinueIsOnlyOnce()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.stageStars.Add(3);
+			SaveData.instance.data.eventContinueTicket = 2;
+			StageModeManager manager = EventStage(play);
+			Until(play, () => manager.continueWindow.openFlag, 70);
+			play.Run("click yes");
+			Assert.Equal(1, SaveData.instance.data.eventContinueTicket);
+			Assert.InRange(manager.timeGauge.restTime, 14.9f, 15);
+			Until(play, () => manager.resultWindow.gameObject.activeSelf, 20);
+			Assert.False(manager.continueWindow.gameObject.activeSelf);
+			Assert.Equal(1, SaveData.instance.data.eventContinueTicket);
+		}
+	}
 }

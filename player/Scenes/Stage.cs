@@ -132,7 +132,7 @@ public static partial class SceneTable
 		manager.catClearLogo.spriteName = "efect_6";
 	}
 
-	/// <summary>The continue window: the question, the ticket count, Yes (a ticket, else the real-money ticket) and Give up; the game over follows its close.</summary>
+	/// <summary>The continue window: the question, the ticket count, Yes (a ticket, else the real-money ticket the shop part adds) and Give up; the game over follows its close.</summary>
 	static void StageContinue(StageModeManager manager)
 	{
 		Transform window = manager.continueWindow.transform;
@@ -144,11 +144,6 @@ public static partial class SceneTable
 		manager.restContinueSprite = Obj("ticket", window, typeof(UISprite)).GetComponent<UISprite>();
 		manager.restContinueLabel = StageLabel(manager.restContinueSprite.transform, "count");
 		manager.onceLabel = StageLabel(window, "once");
-		Cross.Android.BillingControllerCustom billing = Obj("continueTicketBilling", window, typeof(Cross.Android.BillingControllerCustom)).GetComponent<Cross.Android.BillingControllerCustom>();
-		billing.productId = ProductList.CONTINUE_TICKET;
-		billing.target = manager.gameObject;
-		billing.successMethod = "BuySccessContinueTicket";
-		manager.continueTicketBillingControllerCustom = billing;
 		manager.continueWindow.closeFinishMethodList.Add(new Cross.CallMethod(manager.gameObject, "GameOverAnimation"));
 	}
 
