@@ -60,9 +60,9 @@ public static partial class SceneTable
 
 		Transform ui = UI("UI");
 		ui.position = new Vector3(0, 0, -1);
-		cage.strokeNumLabel = CageUI.Label("strokeNum", ui);
+		cage.strokeNumLabel = Label("strokeNum", ui);
 		CageUI.Button("foodButton", ui, cage.bowl, "Refill");
-		cage.catOverWindow = CageUI.Window("catOverWindow", ui);
+		cage.catOverWindow = Window("catOverWindow", ui);
 		Header header = BuildHeader(ui, null, null);
 		cage.catHelpManager = CatHelp(header.catHelpManager);
 
@@ -71,7 +71,7 @@ public static partial class SceneTable
 		cage.catNameInputWindow = NameInput("catNameInputWindow", ui, true);
 		cage.catNameInputWindow.catHelpManager = cage.catHelpManager;
 
-		cage.menuWindow = CageUI.Window("menuWindow", ui);
+		cage.menuWindow = Window("menuWindow", ui);
 		CageUI.Button("menuButton", ui, cage.menuWindow, "Open");
 		cage.catSelectWindow = CatSelect(ui, cage);
 		CageUI.Button("catSelectButton", cage.menuWindow, cage.catSelectWindow, "Open").callMethodList.Add(new CallMethod(cage.menuWindow.gameObject, "Close"));
@@ -112,8 +112,8 @@ public static partial class SceneTable
 	static CatManager CageCat(string name, Component parent, bool accessories)
 	{
 		CatManager cat = Obj(name, parent, typeof(CatManager), typeof(BoxCollider)).GetComponent<CatManager>();
-		cat.catSprite = CageUI.Sprite("sprite", cat, "cat1_1");
-		cat.heartSprite = CageUI.Sprite("strokeHeart", cat, "heart");
+		cat.catSprite = Sprite("sprite", cat, "cat1_1");
+		cat.heartSprite = Sprite("strokeHeart", cat, "heart");
 		cat.boxCollider = cat.GetComponent<BoxCollider>();
 		cat.boxCollider.size = new Vector3(100, 100, 1);
 		cat.camera = roomCamera;
@@ -121,7 +121,7 @@ public static partial class SceneTable
 		cat.animeflag.catManager = cat.gameObject;
 		if (accessories)
 			foreach (string part in new[] { "a_body", "a_face", "a_face2", "a_foot0", "a_foot1", "a_foot2", "a_foot3", "a_tail" })
-				CageUI.Sprite(part, cat, "a_all");
+				Sprite(part, cat, "a_all");
 		return cat;
 	}
 
@@ -144,9 +144,9 @@ public static partial class SceneTable
 		help.endPanel = Obj("endPanel", help.helpPaper.transform, typeof(UIPanel)).GetComponent<UIPanel>();
 		help.prevPaperButton = CageUI.Button("prevButton", help.helpPaper.transform, help, "PrevPaper").gameObject.AddComponent<UISprite>();
 		help.nextPaperButton = CageUI.Button("nextButton", help.helpPaper.transform, help, "NextPaper").gameObject.AddComponent<UISprite>();
-		help.pageIndexLabel = CageUI.Label("pageIndex", help.helpPaper.transform);
+		help.pageIndexLabel = Label("pageIndex", help.helpPaper.transform);
 		help.endObject = CageUI.Button("endButton", help.helpPaper.transform, help, "EndPaper").gameObject;
-		help.endLabel = CageUI.Label("endLabel", help.endObject.transform);
+		help.endLabel = Label("endLabel", help.endObject.transform);
 		help.flagEndObject = CageUI.Button("closeButton", help.helpPaper.transform, help, "EndPaper").gameObject;
 		help.helpPaper.SetActive(false);
 		return help;
@@ -157,13 +157,13 @@ public static partial class SceneTable
 	{
 		NameInputWindow input = Obj(name, ui, typeof(NameInputWindow)).GetComponent<NameInputWindow>();
 		input.catNameFlag = cat;
-		input.window = CageUI.Window("window", input);
-		input.titleText = CageUI.Label("title", input.window);
+		input.window = Window("window", input);
+		input.titleText = Label("title", input.window);
 		input.inputName = Obj("input", input.window, typeof(UIInput), typeof(InputName)).GetComponent<UIInput>();
-		input.inputName.label = CageUI.Label("label", input.inputName);
+		input.inputName.label = Label("label", input.inputName);
 		InputName mirror = input.inputName.GetComponent<InputName>();
 		mirror.uiLabel = input.inputName.label;
-		mirror.textMesh = CageUI.Label("name", input.window);
+		mirror.textMesh = Label("name", input.window);
 		CageUI.Button("okButton", input.window, input, "SaveUserName");
 		return input;
 	}
@@ -172,10 +172,10 @@ public static partial class SceneTable
 	static CatSelectWindow CatSelect(Transform ui, CageManager cage)
 	{
 		CatSelectWindow select = Obj("CatSelect", ui, typeof(CatSelectWindow)).GetComponent<CatSelectWindow>();
-		MessageWindow window = CageUI.Window("window", select);
+		MessageWindow window = Window("window", select);
 		select.catSelectWindow = window;
-		select.titleLabel = CageUI.Label("title", window);
-		select.desLabel = CageUI.Label("des", window);
+		select.titleLabel = Label("title", window);
+		select.desLabel = Label("des", window);
 		select.catDraggablePanel = Obj("panel", window, typeof(UIPanel)).GetComponent<UIPanel>();
 		select.catDraggablePanel.baseClipRegion = new Vector4(0, 0, 400, 500);
 		select.dragFillter = Obj("dragFillter", window);
@@ -187,35 +187,35 @@ public static partial class SceneTable
 		icon.catManager = IconCat("cat", icon);
 		icon.catManager.catSprite.width = 200;
 		icon.iconSprite = icon.catManager.catSprite;
-		icon.checkSprite = CageUI.Sprite("check", icon, "check");
-		icon.lockSprite = CageUI.Sprite("lock", icon, "lock");
-		icon.heartSprite = CageUI.Sprite("heart", icon, "heart");
-		icon.babySprite = CageUI.Sprite("baby", icon, "baby");
-		icon.nameLabel = CageUI.Label("name", icon);
+		icon.checkSprite = Sprite("check", icon, "check");
+		icon.lockSprite = Sprite("lock", icon, "lock");
+		icon.heartSprite = Sprite("heart", icon, "heart");
+		icon.babySprite = Sprite("baby", icon, "baby");
+		icon.nameLabel = Label("name", icon);
 		select.catIconBase = icon;
 
 		select.babyButton = CageUI.Button("babyButton", window, select, "CloseNormalAndOpenCoupling").gameObject;
 		select.babyBackButton = CageUI.Button("babyBackButton", window, select, "CloseCouplingAndOpenNormal").gameObject;
 		select.couplingButton = CageUI.Button("couplingButton", window, select, "OpenCouplingDes").gameObject;
-		select.couplingLabel = CageUI.Label("label", select.couplingButton.transform);
+		select.couplingLabel = Label("label", select.couplingButton.transform);
 		select.coupleInfo = Obj("coupleInfo", window);
 		select.catLeftObject = Obj("catLeft", select.coupleInfo.transform);
 		select.catLeftIcon = IconCat("cat", select.catLeftObject.transform);
-		select.catLeftName = CageUI.Label("name", select.catLeftObject.transform);
+		select.catLeftName = Label("name", select.catLeftObject.transform);
 		select.catRightObject = Obj("catRight", select.coupleInfo.transform);
 		select.catRightIcon = IconCat("cat", select.catRightObject.transform);
-		select.catRightName = CageUI.Label("name", select.catRightObject.transform);
+		select.catRightName = Label("name", select.catRightObject.transform);
 		select.catOverBackButton = Obj("catOverBackButton", window);
 		select.button = Obj("babyCapacityButton", select, typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
 		select.button.onClickFlag = false;
 
-		select.menuCouplingTitle = CageUI.Label("couplingTitle", cage.menuWindow);
-		select.menuCouplingDes = CageUI.Label("couplingDes", cage.menuWindow);
-		select.menuCouplingUpperLimit = CageUI.Label("babyCatNum", cage.menuWindow);
+		select.menuCouplingTitle = Label("couplingTitle", cage.menuWindow);
+		select.menuCouplingDes = Label("couplingDes", cage.menuWindow);
+		select.menuCouplingUpperLimit = Label("babyCatNum", cage.menuWindow);
 
 		CouplingCheckWindow check = Obj("CouplingCheck", ui, typeof(CouplingCheckWindow)).GetComponent<CouplingCheckWindow>();
 		check.catSelectWindow = select;
-		check.window = CageUI.Window("window", check);
+		check.window = Window("window", check);
 		check.textLabel = check.window.textLabel;
 		check.catLeftIcon = IconCat("catLeft", check.window);
 		check.catRightIcon = IconCat("catRight", check.window);
@@ -239,9 +239,9 @@ public static partial class SceneTable
 	/// <summary>The accessory window: a tab per part and ten slots.</summary>
 	static MessageWindow Accessories(Transform ui, CageManager cage)
 	{
-		MessageWindow window = CageUI.Window("accessoryWindow", ui);
+		MessageWindow window = Window("accessoryWindow", ui);
 		AccessoryWindow accessory = window.gameObject.AddComponent<AccessoryWindow>();
-		accessory.capasity = CageUI.Label("capasity", window);
+		accessory.capasity = Label("capasity", window);
 		foreach (string tab in AccessoryTabs)
 		{
 			AccessoryTab t = CageUI.Button("tab" + tab, window, accessory, "TabChange", tab).gameObject.AddComponent<AccessoryTab>();
@@ -255,10 +255,10 @@ public static partial class SceneTable
 			b.accessorywindow = accessory;
 			b.cageManager = cage;
 			b.buttonNum = i;
-			b.accessory = CageUI.Sprite("icon", b);
-			b.mark = CageUI.Sprite("mark", b, "check");
+			b.accessory = Sprite("icon", b);
+			b.mark = Sprite("mark", b, "check");
 			b.lockobj = Obj("lock", b);
-			b.label = CageUI.Label("level", b.lockobj.transform);
+			b.label = Label("level", b.lockobj.transform);
 		}
 		return window;
 	}
@@ -267,20 +267,20 @@ public static partial class SceneTable
 	static AchieveManager Achievements(Transform ui)
 	{
 		AchieveManager manager = Obj("AchieveManager", ui, typeof(AchieveManager)).GetComponent<AchieveManager>();
-		manager.achieveWindow = CageUI.Window("achieveWindow", manager);
-		manager.getItemWindow = CageUI.Window("getItemWindow", manager);
-		manager.getItemSprite = CageUI.Sprite("item", manager.getItemWindow);
+		manager.achieveWindow = Window("achieveWindow", manager);
+		manager.getItemWindow = Window("getItemWindow", manager);
+		manager.getItemSprite = Sprite("item", manager.getItemWindow);
 		AchieveBase frame = Obj("achieveBase", manager.achieveWindow, typeof(AchieveBase)).GetComponent<AchieveBase>();
 		frame.transform.localPosition = new Vector3(0, 300, 0);
 		frame.frameSprite = frame.gameObject.AddComponent<UISprite>();
 		frame.frameSprite.spriteName = "achieve_frame";
-		frame.itemSprite = CageUI.Sprite("item", frame);
-		frame.itemLabel = CageUI.Label("itemNum", frame);
-		frame.conditionLabel = CageUI.Label("condition", frame);
-		frame.conditionNumLabel = CageUI.Label("conditionNum", frame);
-		frame.clearLabel = CageUI.Label("clear", frame, "CLEAR");
+		frame.itemSprite = Sprite("item", frame);
+		frame.itemLabel = Label("itemNum", frame);
+		frame.conditionLabel = Label("condition", frame);
+		frame.conditionNumLabel = Label("conditionNum", frame);
+		frame.clearLabel = Label("clear", frame, "CLEAR");
 		frame.getButton = CageUI.Button("getButton", frame, frame, "GetItem").gameObject;
-		frame.getButtonLabel = CageUI.Label("label", frame.getButton.transform);
+		frame.getButtonLabel = Label("label", frame.getButton.transform);
 		manager.achieveBase = frame;
 		return manager;
 	}
@@ -293,30 +293,6 @@ public static partial class SceneTable
 			TouchMessage t = Obj(name, parent, typeof(TouchMessage)).GetComponent<TouchMessage>();
 			t.callMethodList.Add(new CallMethod(target.gameObject, method, param));
 			return t;
-		}
-
-		public static UILabel Label(string name, Component parent, string text = "")
-		{
-			UILabel l = Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
-			l.text = text;
-			return l;
-		}
-
-		public static UISprite Sprite(string name, Component parent, string sprite = "")
-		{
-			UISprite s = Obj(name, parent, typeof(UISprite)).GetComponent<UISprite>();
-			s.spriteName = sprite;
-			return s;
-		}
-
-		/// <summary>A popup with its text label, filter and close button (closed after the build).</summary>
-		public static MessageWindow Window(string name, Component parent)
-		{
-			MessageWindow w = Obj(name, parent, typeof(MessageWindow)).GetComponent<MessageWindow>();
-			w.textLabel = Label("text", w);
-			w.endMyFillter = Obj("endMyFillter", w);
-			Button("closeButton", w, w, "Close");
-			return w;
 		}
 	}
 }

@@ -13,14 +13,14 @@ public static partial class SceneTable
 		header.hideHeaderObjectList.Add(bar.gameObject);
 		MakeButton("hideHeaderButton", header, header, "SetHideHeaderObject");
 
-		header.timerLabel = MakeLabel("timerLabel", bar);
+		header.timerLabel = Label("timerLabel", bar);
 		header.lifePointBuyButton = Obj("lifeButton", bar, typeof(BoxCollider), typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
 		header.lifePointBuyButton.itemType = BuyDiamondButton.ItemType.LifeUp;
-		header.diamondNum = MakeLabel("diamondNum", bar);
-		header.diamondNumDummy = MakeLabel("diamondNumDummy", bar);
-		header.saleSprite = MakeSprite("saleSprite", bar, "sale");
+		header.diamondNum = Label("diamondNum", bar);
+		header.diamondNumDummy = Label("diamondNumDummy", bar);
+		header.saleSprite = Sprite("saleSprite", bar, "sale");
 		MakeButton("diamondButton", bar, header, "OpenDiamondShopWindow");
-		header.catNum = MakeLabel("catNum", bar);
+		header.catNum = Label("catNum", bar);
 		BuildLevelMeter(bar);
 
 		TouchMessage move = MakeButton("sceneMoveButton", bar, null, null);
@@ -30,7 +30,7 @@ public static partial class SceneTable
 		header.sceneMoveAnalyticsButton = move.gameObject.AddComponent<Cross.Android.Analytics.AnalyticsButton>();
 		header.sceneMoveAnalyticsButton.category = "Header";
 		header.sceneMoveAnalyticsButton.action = "Click";
-		header.fingerSprite = MakeSprite("fingerSprite", move, "finger");
+		header.fingerSprite = Sprite("fingerSprite", move, "finger");
 		header.homeButton = MakeSceneButton("homeButton", bar, "ModeSelect").gameObject;
 		header.shopButton = MakeButton("shopButton", bar, header, "OpenShopWindow").gameObject;
 		header.furnitureShopButton = MakeButton("furnitureShopButton", bar, header, "OpenFurnitureShopWindow").gameObject;
@@ -38,7 +38,7 @@ public static partial class SceneTable
 		MakeButton("rankingButton", bar, header, "SetRankingToStage");
 		header.eventButton = MakeButton("eventButton", bar, header, "OpenEventWindow").gameObject;
 		header.eventMapBackButton = MakeButton("eventMapBackButton", bar, null, null).gameObject;
-		header.eventMapBackButtonLabel = MakeLabel("label", header.eventMapBackButton.transform);
+		header.eventMapBackButtonLabel = Label("label", header.eventMapBackButton.transform);
 		header.catHousePanel = Obj("catHousePanel", header);
 		header.starRankingPanel = Obj("starRankingPanel", header);
 
@@ -59,31 +59,31 @@ public static partial class SceneTable
 	/// </summary>
 	static BuyDiamondWindow HeaderWindows(Transform ui, Header header)
 	{
-		header.shopWindow = header.shopWindow ?? FindOrMakeWindow(ui, "shopWindow");
-		header.diamondShopWindow = header.diamondShopWindow ?? FindOrMakeWindow(ui, "diamondShopWindow");
-		header.furnitureShopWindow = header.furnitureShopWindow ?? FindOrMakeWindow(ui, "furnitureShopWindow");
+		header.shopWindow = header.shopWindow ?? FindOrWindow(ui, "shopWindow");
+		header.diamondShopWindow = header.diamondShopWindow ?? FindOrWindow(ui, "diamondShopWindow");
+		header.furnitureShopWindow = header.furnitureShopWindow ?? FindOrWindow(ui, "furnitureShopWindow");
 		BuyDiamondWindow buy = header.lifePointBuyButton.buyDiamondWindow ?? ui.GetComponentInChildren<BuyDiamondWindow>(true) ?? BuildBuyDiamondWindow(ui, header.diamondShopWindow);
 		foreach (BuyDiamondButton button in ui.GetComponentsInChildren<BuyDiamondButton>(true))
 			if (button.buyDiamondWindow == null) button.buyDiamondWindow = buy;
 		return buy;
 	}
 
-	static MessageWindow FindOrMakeWindow(Transform ui, string name)
+	static MessageWindow FindOrWindow(Transform ui, string name)
 	{
 		foreach (MessageWindow window in ui.GetComponentsInChildren<MessageWindow>(true))
 			if (window.name == name) return window;
-		return MakeWindow(name, ui);
+		return Window(name, ui);
 	}
 
 	/// <summary>The one buy window of the scene: item, title, text, price, buy.</summary>
 	static BuyDiamondWindow BuildBuyDiamondWindow(Transform ui, MessageWindow diamondShopWindow)
 	{
 		BuyDiamondWindow buy = Obj("buyDiamondWindow", ui, typeof(BuyDiamondWindow)).GetComponent<BuyDiamondWindow>();
-		buy.window = MakeWindow("window", buy);
+		buy.window = Window("window", buy);
 		buy.textLabel = buy.window.textLabel;
-		buy.titleLabel = MakeLabel("titleLabel", buy.window);
-		buy.priseLabel = MakeLabel("priseLabel", buy.window);
-		buy.itemSprite = MakeSprite("itemSprite", buy.window);
+		buy.titleLabel = Label("titleLabel", buy.window);
+		buy.priseLabel = Label("priseLabel", buy.window);
+		buy.itemSprite = Sprite("itemSprite", buy.window);
 		buy.facebookButton = Obj("facebookButton", buy.window, typeof(BoxCollider));
 		MakeButton("buyButton", buy.window, buy, "BuyStart");
 		buy.diamondShopWindow = diamondShopWindow;
@@ -93,9 +93,9 @@ public static partial class SceneTable
 	static LevelMeter BuildLevelMeter(Transform parent)
 	{
 		LevelMeter meter = Obj("LevelMeter", parent, typeof(LevelMeter)).GetComponent<LevelMeter>();
-		meter.levelNumLabel = MakeLabel("levelNumLabel", meter);
-		meter.levelMaxLabel = MakeLabel("levelMaxLabel", meter);
-		meter.levelMeter = MakeSprite("levelMeter", meter, "level_meter");
+		meter.levelNumLabel = Label("levelNumLabel", meter);
+		meter.levelMaxLabel = Label("levelMaxLabel", meter);
+		meter.levelMeter = Sprite("levelMeter", meter, "level_meter");
 		meter.levelMeter.type = UISprite.Type.Filled;
 		meter.heartParticle = Obj("heartParticle", meter, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		meter.heartParticle.gameObject.SetActive(false);

@@ -10,7 +10,7 @@ public static partial class SceneTable
 	{
 		Transform ui = modeSelectUI = UI("ModeSelect");
 		ModeSelectManager manager = Obj("ModeSelectManager", ui, typeof(ModeSelectManager)).GetComponent<ModeSelectManager>();
-		manager.window = MakeWindow("window", ui, false);
+		manager.window = Window("window", ui, false);
 		manager.defaultButtons = Obj("defaultButtons", manager.window);
 		manager.loginButtons = Obj("loginButtons", manager.window);
 		manager.stageButton = MakeSceneButton("stageButton", manager.defaultButtons.transform, "StageSelect000");

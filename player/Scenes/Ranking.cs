@@ -20,23 +20,23 @@ public static partial class SceneTable
 		public static void Popup(Transform ui, Component parent, Component flagTarget, string flagMethod)
 		{
 			RankingManager rm = Obj("RankingManager", ui, typeof(RankingManager)).GetComponent<RankingManager>();
-			rm.messageWindowPanel = MakeWindow("rankingPanel", rm, false);
+			rm.messageWindowPanel = Window("rankingPanel", rm, false);
 			rm.offsetObject = Obj("offsetObject", rm.messageWindowPanel);
 			Transform offset = rm.offsetObject.transform;
 			rm.worldFilter = Obj("filter", Tab("worldTab", offset, -100, 340, rm, "World", "World"));
 			rm.starFilter = Obj("filter", Tab("starTab", offset, 100, 340, rm, "Star", "Stars"));
 			rm.starFilter.SetActive(false);
 			rm.periodGameobject = Obj("period", offset);
-			rm.yesterdayFilter = Obj("filter", At(MakeLabel("yesterday", rm.periodGameobject.transform, "Yesterday"), -140, 285));
-			rm.todayFilter = Obj("filter", At(MakeLabel("today", rm.periodGameobject.transform, "Today"), 0, 285));
-			rm.allFillter = Obj("filter", At(MakeLabel("all", rm.periodGameobject.transform, "All"), 140, 285));
+			rm.yesterdayFilter = Obj("filter", At(Label("yesterday", rm.periodGameobject.transform, "Yesterday"), -140, 285));
+			rm.todayFilter = Obj("filter", At(Label("today", rm.periodGameobject.transform, "Today"), 0, 285));
+			rm.allFillter = Obj("filter", At(Label("all", rm.periodGameobject.transform, "All"), 140, 285));
 			rm.periodGameobject.SetActive(false);
 			rm.selfRankGameObject = Obj("selfRank", offset);
-			rm.selfRankLabel = At(MakeLabel("selfRankLabel", rm.selfRankGameObject.transform), 0, 285);
+			rm.selfRankLabel = At(Label("selfRankLabel", rm.selfRankGameObject.transform), 0, 285);
 			UIPanel panel = List(rm, offset);
 			rm.indexListObject = Obj("indexList", panel);
 			rm.indexOriginal = Row(rm.indexListObject.transform, 205);
-			rm.reloadLabel = At(MakeLabel("reloadLabel", offset), 0, -310);
+			rm.reloadLabel = At(Label("reloadLabel", offset), 0, -310);
 			rm.backButton = At(MakeButton("backButton", offset, rm, "TouchBackButton"), 0, -355).gameObject;
 			Message(rm);
 			CloseWindows(rm.transform);
@@ -50,34 +50,34 @@ public static partial class SceneTable
 		public static void EventWindow(Transform ui, Header header)
 		{
 			EventRankingManager erm = header.eventRankingManager = header.eventRankingManager ?? Obj("EventRankingManager", ui, typeof(EventRankingManager)).GetComponent<EventRankingManager>();
-			erm.eventWindow = erm.eventWindow ?? MakeWindow("eventWindow", erm);
-			erm.rankingWindow = erm.rankingWindow ?? MakeWindow("rankingWindow", erm);
+			erm.eventWindow = erm.eventWindow ?? Window("eventWindow", erm);
+			erm.rankingWindow = erm.rankingWindow ?? Window("rankingWindow", erm);
 			if (header.eventButton == null) header.eventButton = MakeButton("eventButton", header, header, "OpenEventWindow").gameObject;
 			erm.eventButtonCollider = header.eventButton.GetComponent<BoxCollider>();
 			erm.eventButtonCollider.enabled = false;
-			erm.eventButtonLockSprite = MakeSprite("lock", header.eventButton.transform, "lock");
-			erm.baloon = At(MakeSprite("baloon", header.eventButton.transform, "baloon"), 0, 50).gameObject;
-			erm.baloonLabel = MakeLabel("baloonLabel", erm.baloon.transform);
+			erm.eventButtonLockSprite = Sprite("lock", header.eventButton.transform, "lock");
+			erm.baloon = At(Sprite("baloon", header.eventButton.transform, "baloon"), 0, 50).gameObject;
+			erm.baloonLabel = Label("baloonLabel", erm.baloon.transform);
 			erm.baloon.SetActive(false);
 
 			MessageWindow window = erm.eventWindow;
 			erm.howToTabSprite = Tab("howToTab", window, -120, 340, erm, "HowTo", "How to").GetComponent<UISprite>();
-			erm.howToTabLabelSprite = MakeSprite("labelSprite", erm.howToTabSprite);
+			erm.howToTabLabelSprite = Sprite("labelSprite", erm.howToTabSprite);
 			erm.giftTabSprite = Tab("giftTab", window, 0, 340, erm, "Gift", "Gifts").GetComponent<UISprite>();
-			erm.giftTabLabelSprite = MakeSprite("labelSprite", erm.giftTabSprite);
+			erm.giftTabLabelSprite = Sprite("labelSprite", erm.giftTabSprite);
 			erm.rankingButton = Tab("rankingTab", window, 120, 340, erm, "Star", "Ranking");
 			erm.rankTabSprite = erm.rankingButton.GetComponent<UISprite>();
-			erm.rankTabLabelSprite = MakeSprite("labelSprite", erm.rankTabSprite);
+			erm.rankTabLabelSprite = Sprite("labelSprite", erm.rankTabSprite);
 			erm.rankingButton.SetActive(false);
 			erm.informationWindow = Obj("informationWindow", window);
-			erm.informationLabel = MakeLabel("informationLabel", erm.informationWindow.transform);
+			erm.informationLabel = Label("informationLabel", erm.informationWindow.transform);
 			erm.informationWindow.SetActive(false);
 			erm.rewardWindow = Obj("rewardWindow", window);
 			RewardIndex reward = erm.rewardIndexOriginal = At(Obj("rewardIndex", Obj("rewardList", erm.rewardWindow.transform).transform, typeof(RewardIndex)).transform, 0, 250).GetComponent<RewardIndex>();
-			reward.icon = At(MakeSprite("icon", reward), -60, 0);
-			reward.getRankLabel = At(MakeLabel("getRankLabel", reward), -150, 0);
-			reward.itemNameLabel = At(MakeLabel("itemNameLabel", reward), 60, 15);
-			reward.getCountLabel = At(MakeLabel("getCountLabel", reward), 60, -15);
+			reward.icon = At(Sprite("icon", reward), -60, 0);
+			reward.getRankLabel = At(Label("getRankLabel", reward), -150, 0);
+			reward.itemNameLabel = At(Label("itemNameLabel", reward), 60, 15);
+			reward.getCountLabel = At(Label("getCountLabel", reward), 60, -15);
 			erm.rewardWindow.SetActive(false);
 			if (erm.playEventButtonCollider == null)
 			{
@@ -87,15 +87,15 @@ public static partial class SceneTable
 				erm.playEventButtonLock = Obj("lock", play);
 			}
 
-			erm.selfRankLabel = At(MakeLabel("selfRankLabel", erm.rankingWindow), 0, 300);
+			erm.selfRankLabel = At(Label("selfRankLabel", erm.rankingWindow), 0, 300);
 			UIPanel panel = List(erm, erm.rankingWindow.transform);
 			erm.indexOriginal = Row(Obj("indexList", panel).transform, 205);
 			erm.indexSelf = Row(erm.rankingWindow.transform, -340);
 			erm.indexSelf.name = "indexSelf";
 
-			erm.versionUpWindow = MakeWindow("versionUpWindow", erm);
+			erm.versionUpWindow = Window("versionUpWindow", erm);
 			TouchMessage update = At(MakeButton("updateButton", erm.versionUpWindow, erm, "SendAppMarket"), 0, -60);
-			erm.updateText = MakeLabel("updateText", update);
+			erm.updateText = Label("updateText", update);
 			Message(erm);
 			CloseWindows(erm.transform);
 		}
@@ -115,12 +115,12 @@ public static partial class SceneTable
 		static RankingIndex Row(Transform parent, float y)
 		{
 			RankingIndex row = At(Obj("index", parent, typeof(RankingIndex)).transform, 0, y).GetComponent<RankingIndex>();
-			row.rank = At(MakeLabel("rank", row), -180, 0);
-			row.countrySprite = At(MakeSprite("countrySprite", row), -120, 15);
-			row.country = At(MakeLabel("country", row), -120, -20);
-			row.playerName = At(MakeLabel("playerName", row), -40, 15);
-			row.date = At(MakeLabel("date", row), -40, -15);
-			row.point = At(MakeLabel("point", row), 160, 0);
+			row.rank = At(Label("rank", row), -180, 0);
+			row.countrySprite = At(Sprite("countrySprite", row), -120, 15);
+			row.country = At(Label("country", row), -120, -20);
+			row.playerName = At(Label("playerName", row), -40, 15);
+			row.date = At(Label("date", row), -40, -15);
+			row.point = At(Label("point", row), 160, 0);
 			return row;
 		}
 
@@ -129,7 +129,7 @@ public static partial class SceneTable
 		{
 			TouchMessage button = At(MakeButton(name, parent, target, "SwitchTab", tab), x, y);
 			button.gameObject.AddComponent<UISprite>();
-			MakeLabel("label", button, caption);
+			Label("label", button, caption);
 			return button.gameObject;
 		}
 
@@ -138,7 +138,7 @@ public static partial class SceneTable
 		{
 			GameObject box = Obj("messageWindow", owner);
 			Set(owner, "messageWindow", box);
-			Set(owner, "messageText", MakeLabel("messageText", box.transform));
+			Set(owner, "messageText", Label("messageText", box.transform));
 			Set(owner, "touchFillter", Obj("touchFillter", box.transform));
 			box.SetActive(false);
 		}

@@ -4,6 +4,41 @@ using UnityEngine;
 
 public static partial class SceneTable
 {
+	// Labels, sprites and popup windows, as the scenes hold them.
+	static UILabel Label(string name, Component parent, string text = "")
+	{
+		UILabel l = Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
+		l.text = text;
+		return l;
+	}
+
+	static UISprite Sprite(string name, Component parent, string sprite = "")
+	{
+		UISprite s = Obj(name, parent, typeof(UISprite)).GetComponent<UISprite>();
+		s.spriteName = sprite;
+		return s;
+	}
+
+	/// <summary>A popup with its text label and (unless it stays) a close button; it starts closed (see CloseWindows).</summary>
+	static MessageWindow Window(string name, Component parent, bool closeButton = true)
+	{
+		MessageWindow w = Obj(name, parent, typeof(MessageWindow)).GetComponent<MessageWindow>();
+		w.textLabel = Label("text", w);
+		w.endMyFillter = Obj("endMyFillter", w);
+		if (closeButton) SelectUI.MakeButton("closeButton", w, w, "Close");
+		return w;
+	}
+
+	/// <summary>Every popup under the root starts closed, its filter off.</summary>
+	static void CloseWindows(Transform root)
+	{
+		foreach (MessageWindow w in root.GetComponentsInChildren<MessageWindow>(true))
+		{
+			if (w.endMyFillter != null) w.endMyFillter.SetActive(false);
+			w.gameObject.SetActive(false);
+		}
+	}
+
 	internal static class SelectUI
 	{
 		/// <summary>A button: a collider and a TouchMessage sending the method (with its parameter) to the target.</summary>
@@ -22,38 +57,5 @@ public static partial class SceneTable
 			return t;
 		}
 
-		public static UILabel MakeLabel(string name, Component parent, string text = "")
-		{
-			UILabel l = Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
-			l.text = text;
-			return l;
-		}
-
-		public static UISprite MakeSprite(string name, Component parent, string sprite = "")
-		{
-			UISprite s = Obj(name, parent, typeof(UISprite)).GetComponent<UISprite>();
-			s.spriteName = sprite;
-			return s;
-		}
-
-		/// <summary>A popup with its text label and (unless it stays) a close button; it starts closed (see CloseWindows).</summary>
-		public static MessageWindow MakeWindow(string name, Component parent, bool closeButton = true)
-		{
-			MessageWindow w = Obj(name, parent, typeof(MessageWindow)).GetComponent<MessageWindow>();
-			w.textLabel = MakeLabel("text", w);
-			w.endMyFillter = Obj("endMyFillter", w);
-			if (closeButton) MakeButton("closeButton", w, w, "Close");
-			return w;
-		}
-
-		/// <summary>Every popup under the root starts closed, its filter off.</summary>
-		public static void CloseWindows(Transform root)
-		{
-			foreach (MessageWindow w in root.GetComponentsInChildren<MessageWindow>(true))
-			{
-				if (w.endMyFillter != null) w.endMyFillter.SetActive(false);
-				w.gameObject.SetActive(false);
-			}
-		}
 	}
 }

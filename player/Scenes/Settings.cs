@@ -30,7 +30,7 @@ public static partial class SceneTable
 		Setting s = Obj("Setting", ui, typeof(Setting)).GetComponent<Setting>();
 		s.window = PartWindow("settingWindow", s);
 		Transform w = s.window.transform;
-		PartSprite("title", w, "tx_setting_jp");
+		Sprite("title", w, "tx_setting_jp");
 		s.SoundCheckSprite = PartCheck("bgmButton", PartRow("bgm", w, "BGM"), s, "ToggleMute");
 		s.SECheckSprite = PartCheck("seButton", PartRow("se", w, "SE"), s, "ToggleMuteSE");
 		s.notificationLabel = PartRow("notification", w, "");
@@ -42,7 +42,7 @@ public static partial class SceneTable
 		s.ButtonLanguageJpCheckSprite = PartCheck("buttonJpButton", s.buttonLanguageLabel, s, "SetJpButtonLanguage");
 		s.ButtonLanguageEnCheckSprite = PartCheck("buttonEnButton", s.buttonLanguageLabel, s, "SetEnButtonLanguage");
 		s.nameInputLabel = PartRow("name", w, "");
-		s.nameInputButtonLabel = PartLabel("label", PartButton("nameChangeButton", s.nameInputLabel.transform.parent, "tx_change_jp", s, "OpenNameInputWindow").transform, "");
+		s.nameInputButtonLabel = Label("label", PartButton("nameChangeButton", s.nameInputLabel.transform.parent, "tx_change_jp", s, "OpenNameInputWindow").transform, "");
 		s.catNameLabel = PartRow("catName", w, "");
 		s.nameDispCheckSprite = PartCheck("nameDispButton", s.catNameLabel, s, "ToggleNameDisp");
 		s.helpLabel = PartRow("help", w, "");
@@ -51,7 +51,7 @@ public static partial class SceneTable
 		PartButton("policyButton", s.descriprionLabel.transform.parent, "bt_policy", s, "OpenPlivacyPolicy");
 		UILabel contact = PartRow("contact", w, "");
 		Set(s, "desLabel", contact);
-		Set(s, "contactIDLabel", PartLabel("id", contact.transform.parent, ""));
+		Set(s, "contactIDLabel", Label("id", contact.transform.parent, ""));
 		AddDeviceChange(s, w);
 		PartButton("settingCloseButton", w, "bt_close", s, "Close");
 
@@ -60,7 +60,7 @@ public static partial class SceneTable
 		if (s.nameInputWindow != null) return s;
 		NameInputWindow n = Obj("NameInputWindow", ui, typeof(NameInputWindow)).GetComponent<NameInputWindow>();
 		n.window = PartWindow("nameWindow", n);
-		n.titleText = n.window.textLabel = PartLabel("title", n.window, "");
+		n.titleText = n.window.textLabel = Label("title", n.window, "");
 		n.inputName = PartInput("nameInput", n.window);
 		PartButton("nameOkButton", n.window, "bt_ok", n, "SaveUserName");
 		n.catHelpManager = help;
@@ -72,35 +72,35 @@ public static partial class SceneTable
 	static void AddDeviceChange(Setting s, Transform w)
 	{
 		DeviceChangeCode d = Obj("deviceChange", w, typeof(DeviceChangeCode)).GetComponent<DeviceChangeCode>();
-		s.deviceChangeCodeTitleLabel = PartLabel("title", d, "");
-		s.deviceChangeCodeDesLabel = PartLabel("description", d, "");
-		s.getChangeCodeLabel = PartLabel("label", PartButton("publishButton", d, "bt_publish", d, "DeviceLoadChangeCode").transform, "");
-		s.executeDeviceChangeLabel = PartLabel("label", PartButton("takeOverButton", d, "bt_take_over", d, "OpenChangeWindow").transform, "");
+		s.deviceChangeCodeTitleLabel = Label("title", d, "");
+		s.deviceChangeCodeDesLabel = Label("description", d, "");
+		s.getChangeCodeLabel = Label("label", PartButton("publishButton", d, "bt_publish", d, "DeviceLoadChangeCode").transform, "");
+		s.executeDeviceChangeLabel = Label("label", PartButton("takeOverButton", d, "bt_take_over", d, "OpenChangeWindow").transform, "");
 
 		d.changeWindow = PartWindow("changeWindow", d);
-		d.changeWindow.textLabel = PartLabel("changeDes", d.changeWindow, "");
-		PartSprite("title", d.changeWindow, "tx_take_over_jp");
+		d.changeWindow.textLabel = Label("changeDes", d.changeWindow, "");
+		Sprite("title", d.changeWindow, "tx_take_over_jp");
 		d.uiInputChangeCode = PartInput("changeCodeInput", d.changeWindow);
-		d.exampleChangeLabel = PartLabel("changeExample", d.changeWindow, "");
-		UILabel invitationDes = PartLabel("invitationDes", d.changeWindow, "");
+		d.exampleChangeLabel = Label("changeExample", d.changeWindow, "");
+		UILabel invitationDes = Label("invitationDes", d.changeWindow, "");
 		d.uiInputInvitationCode = PartInput("invitationCodeInput", d.changeWindow);
-		d.exampleInvitationLabel = PartLabel("invitationExample", d.changeWindow, "");
+		d.exampleInvitationLabel = Label("invitationExample", d.changeWindow, "");
 		PartButton("executeButton", d.changeWindow, "bt_ok", d, "DeviceExecuteDeviceChange");
 		PartButton("changeCloseButton", d.changeWindow, "bt_close", d.changeWindow, "Close");
 
 		d.codeWindow = PartWindow("codeWindow", d);
-		PartSprite("title", d.codeWindow, "tx_publish_jp");
-		d.codeWindow.textLabel = PartLabel("changeDes", d.codeWindow, "");
-		d.changeCodeLabel = PartLabel("changeCode", d.codeWindow, "");
+		Sprite("title", d.codeWindow, "tx_publish_jp");
+		d.codeWindow.textLabel = Label("changeDes", d.codeWindow, "");
+		d.changeCodeLabel = Label("changeCode", d.codeWindow, "");
 		d.changeDesLabelList = new List<UILabel> { d.changeWindow.textLabel, d.codeWindow.textLabel };
-		d.invitaionDesLabelList = new List<UILabel> { invitationDes, PartLabel("invitationDes", d.codeWindow, "") };
-		d.invitationCodeLabel = PartLabel("invitationCode", d.codeWindow, "");
-		d.expirationDateDesLabel = PartLabel("expirationDes", d.codeWindow, "");
-		d.expirationDateLabel = PartLabel("expirationDate", d.codeWindow, "");
+		d.invitaionDesLabelList = new List<UILabel> { invitationDes, Label("invitationDes", d.codeWindow, "") };
+		d.invitationCodeLabel = Label("invitationCode", d.codeWindow, "");
+		d.expirationDateDesLabel = Label("expirationDes", d.codeWindow, "");
+		d.expirationDateLabel = Label("expirationDate", d.codeWindow, "");
 		PartButton("codeCloseButton", d.codeWindow, "bt_close", d.codeWindow, "Close");
 
 		d.errorWindow = PartWindow("errorWindow", d);
-		d.errorLabel = d.errorWindow.textLabel = PartLabel("error", d.errorWindow, "");
+		d.errorLabel = d.errorWindow.textLabel = Label("error", d.errorWindow, "");
 		PartButton("errorCloseButton", d.errorWindow, "bt_close", d.errorWindow, "Close");
 	}
 
@@ -117,9 +117,9 @@ public static partial class SceneTable
 		Set(h.resourcesBytesLoader, "_renderer", page.GetComponent<MeshRenderer>());
 		h.prevPaperButton = PartButton("prevButton", h.endPanel, "bt_prev", h, "PrevPaper").GetComponent<UISprite>();
 		h.nextPaperButton = PartButton("nextButton", h.endPanel, "bt_next", h, "NextPaper").GetComponent<UISprite>();
-		h.pageIndexLabel = PartLabel("pageIndex", h.endPanel, "");
+		h.pageIndexLabel = Label("pageIndex", h.endPanel, "");
 		h.endObject = PartButton("endButton", h.endPanel, "bt_end", h, "EndPaper");
-		h.endLabel = PartLabel("label", h.endObject.transform, "");
+		h.endLabel = Label("label", h.endObject.transform, "");
 		h.flagEndObject = PartButton("skipButton", h.endPanel, "bt_close", h, "EndPaper");
 		h.helpPaper.SetActive(false);
 		return h;
@@ -136,7 +136,7 @@ public static partial class SceneTable
 			g.pageList.Add(Obj("page" + i, g.window, typeof(UISprite)));
 			g.pageList[i - 1].SetActive(false);
 		}
-		g.pageLabel = g.window.textLabel = PartLabel("pageLabel", g.window, "");
+		g.pageLabel = g.window.textLabel = Label("pageLabel", g.window, "");
 		g.prevButton = PartButton("gimmickPrevButton", g.window, "bt_prev", g, "PrevPaper");
 		g.prevButton.SetActive(false);
 		g.nextButton = PartButton("gimmickNextButton", g.window, "bt_next", g, "NextPaper");
@@ -156,40 +156,26 @@ public static partial class SceneTable
 	/// <summary>A row of the settings list with its title label.</summary>
 	static UILabel PartRow(string name, Component parent, string text)
 	{
-		return PartLabel("label", Obj(name, parent).transform, text);
+		return Label("label", Obj(name, parent).transform, text);
 	}
 
 	/// <summary>A check box button in the row, sending the method; its check mark is returned.</summary>
 	static UISprite PartCheck(string name, UILabel row, Component target, string method)
 	{
-		return PartSprite("check", PartButton(name, row.transform.parent, "check_box", target, method).transform, "check");
-	}
-
-	static UILabel PartLabel(string name, Component parent, string text)
-	{
-		UILabel label = Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
-		label.text = text;
-		return label;
-	}
-
-	static UISprite PartSprite(string name, Component parent, string sprite)
-	{
-		UISprite s = Obj(name, parent, typeof(UISprite)).GetComponent<UISprite>();
-		s.spriteName = sprite;
-		return s;
+		return Sprite("check", PartButton(name, row.transform.parent, "check_box", target, method).transform, "check");
 	}
 
 	static UIInput PartInput(string name, Component parent)
 	{
 		UIInput input = Obj(name, parent, typeof(UIInput)).GetComponent<UIInput>();
-		input.label = PartLabel("label", input, "");
+		input.label = Label("label", input, "");
 		return input;
 	}
 
 	/// <summary>A button: a sprite with a TouchMessage sending the method to the target.</summary>
 	static GameObject PartButton(string name, Component parent, string sprite, Component target, string method)
 	{
-		return PartPress(PartSprite(name, parent, sprite).gameObject, target, method);
+		return PartPress(Sprite(name, parent, sprite).gameObject, target, method);
 	}
 
 	/// <summary>Makes an object a button sending the method to the target.</summary>

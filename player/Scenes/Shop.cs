@@ -38,7 +38,7 @@ public static partial class SceneTable
 	{
 		StageModeManager manager = Of<StageModeManager>();
 		manager.diamondShopWindow = diamondShop;
-		manager.shopDiamondList = new List<UILabel> { ShopLabel("diamondNum", diamondShop) };
+		manager.shopDiamondList = new List<UILabel> { Label("diamondNum", diamondShop) };
 		Cross.Android.BillingControllerCustom ticket = Obj("continueTicketButton", manager.continueWindow, typeof(BoxCollider), typeof(Cross.Android.BillingControllerCustom)).GetComponent<Cross.Android.BillingControllerCustom>();
 		ticket.productId = ProductList.CONTINUE_TICKET;
 		ticket.target = manager.gameObject;
@@ -74,11 +74,6 @@ public static partial class SceneTable
 		return go;
 	}
 
-	static UILabel ShopLabel(string name, Component parent)
-	{
-		return Obj(name, parent, typeof(UILabel)).GetComponent<UILabel>();
-	}
-
 	/// <summary>The purchase window: icon, name, text, price, buy and close.</summary>
 	static BuyDiamondWindow BuyWindow(Transform ui, MessageWindow diamondShop)
 	{
@@ -87,9 +82,9 @@ public static partial class SceneTable
 		buy.window = window;
 		buy.diamondShopWindow = diamondShop;
 		buy.itemSprite = Obj("icon", window, typeof(UISprite)).GetComponent<UISprite>();
-		buy.titleLabel = ShopLabel("title", window);
+		buy.titleLabel = Label("title", window);
 		buy.textLabel = window.textLabel;
-		buy.priseLabel = ShopLabel("price", window);
+		buy.priseLabel = Label("price", window);
 		buy.facebookButton = Obj("facebookButton", window);
 		ShopButton("buyButton", window, new CallMethod(window.gameObject, "BuyStart"));
 		buy.buySuccessWindow = ShopPopup("buySuccessWindow", ui);
@@ -103,8 +98,8 @@ public static partial class SceneTable
 		DiamondShop shop = window.gameObject.AddComponent<DiamondShop>();
 		shop.productButtonOriginal = Obj("product", window, typeof(BoxCollider), typeof(Cross.Android.BillingControllerCustom)).GetComponent<Cross.Android.BillingControllerCustom>();
 		shop.productButtonOriginal.target = window.gameObject;
-		ShopLabel("diamond", shop.productButtonOriginal);
-		ShopLabel("price", shop.productButtonOriginal);
+		Label("diamond", shop.productButtonOriginal);
+		Label("price", shop.productButtonOriginal);
 		return window;
 	}
 
@@ -119,7 +114,7 @@ public static partial class SceneTable
 			PossessionItem possession = Obj("possession", button, typeof(PossessionItem)).GetComponent<PossessionItem>();
 			possession.itemType = type;
 			possession.itemSprite = Obj("icon", possession, typeof(UISprite)).GetComponent<UISprite>();
-			possession.possessionLabel = ShopLabel("num", possession);
+			possession.possessionLabel = Label("num", possession);
 		}
 		return window;
 	}
@@ -142,8 +137,8 @@ public static partial class SceneTable
 		}
 		shop.shopItemOriginal = Obj("item", Obj("items", window).transform, typeof(BoxCollider), typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
 		Obj("icon", shop.shopItemOriginal, typeof(UISprite));
-		ShopLabel("name", shop.shopItemOriginal);
-		ShopLabel("state", shop.shopItemOriginal);
+		Label("name", shop.shopItemOriginal);
+		Label("state", shop.shopItemOriginal);
 		return window;
 	}
 }

@@ -13,7 +13,7 @@ public static partial class SceneTable
 	{
 		Transform root = Obj("StageMap" + n, null, typeof(UIRoot)).transform;
 		float height = MapStages * MapStep + 600f;
-		UISprite background = MakeSprite("background", root, "map_" + n);
+		UISprite background = Sprite("background", root, "map_" + n);
 		background.transform.localScale = new Vector3(720f, height, 1f);
 		Transform stages = Obj("stages", root).transform;
 		GameObject camera = Obj("MapCamera", root, typeof(Camera), typeof(StageMapManager), typeof(TouchMove));
@@ -28,9 +28,9 @@ public static partial class SceneTable
 			StageIcon icon = Obj("stage" + (i + 1), stages, typeof(UISprite), typeof(BoxCollider), typeof(StageIcon)).GetComponent<StageIcon>();
 			icon.GetComponent<UISprite>().spriteName = "stage_icon";
 			icon.transform.localPosition = new Vector3(path[i % 4], -height / 2f + 300f + i * MapStep, 0f);
-			icon.numLabel = MakeLabel("num", icon);
-			for (int s = 0; s < 3; s++) icon.starList.Add(MakeSprite("star" + s, icon));
-			icon.lockObject = MakeSprite("lock", icon, "lock").gameObject;
+			icon.numLabel = Label("num", icon);
+			for (int s = 0; s < 3; s++) icon.starList.Add(Sprite("star" + s, icon));
+			icon.lockObject = Sprite("lock", icon, "lock").gameObject;
 			icon.stageMapManager = map;
 			int catNo = i == 0 ? 1 : i == 29 ? 2 : i == 59 ? 3 : 0;
 			if (catNo > 0)

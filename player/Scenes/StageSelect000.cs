@@ -25,8 +25,8 @@ public static partial class SceneTable
 		Transform ui = stageSelectUI = UI("StageSelect000");
 		StageSelectManager ssm = Obj("StageSelectManager", ui, typeof(StageSelectManager)).GetComponent<StageSelectManager>();
 		StageSelectObjects objects = Obj("StageSelectObjects", ui, typeof(StageSelectObjects)).GetComponent<StageSelectObjects>();
-		objects.cloud1 = MakeSprite("cloud1", objects);
-		objects.cloud2 = MakeSprite("cloud2", objects);
+		objects.cloud1 = Sprite("cloud1", objects);
+		objects.cloud2 = Sprite("cloud2", objects);
 
 		NoLifeWindow noLife = BuildNoLifeWindow(ui);
 		Header header = BuildHeader(ui, noLife, null);
@@ -47,7 +47,7 @@ public static partial class SceneTable
 		TouchMessage back = MakeSceneButton("backButton", ui, "ModeSelect");
 		ssm.backButton = back.gameObject.AddComponent<UISprite>();
 		Obj("AndroidBackButton", ui, typeof(AndroidBackButtonCustom)).GetComponent<AndroidBackButtonCustom>().button = back.gameObject;
-		ssm.stageStarNum = MakeLabel("stageStarNum", ui);
+		ssm.stageStarNum = Label("stageStarNum", ui);
 		ssm.animeFilter = Obj("animeFilter", ui);
 		ssm.tapJoyObject = Obj("tapJoyObject", ui, typeof(BoxCollider));
 		ssm.heart = Obj("heart", ui, typeof(Heart), typeof(UISprite)).GetComponent<Heart>();
@@ -56,14 +56,14 @@ public static partial class SceneTable
 		BuildReadyWindow(ui, ssm);
 		BuildPlayLock(ui, ssm);
 		ssm.unlockManager = BuildUnlockManager(ui);
-		ssm.levelLimitOpenWindow = MakeWindow("levelLimitOpenWindow", ui);
-		ssm.diamondNumLavel = MakeLabel("diamondNumLavel", ssm.levelLimitOpenWindow);
+		ssm.levelLimitOpenWindow = Window("levelLimitOpenWindow", ui);
+		ssm.diamondNumLavel = Label("diamondNumLavel", ssm.levelLimitOpenWindow);
 		AddParts("StageSelect000", ui);
 		ssm.diamondItemInfoWindow = HeaderWindows(ui, header);
 		ssm.diamondShopWindow = header.diamondShopWindow;
 		if (header.eventRankingManager == null) header.eventRankingManager = BuildEventWindow(ui, ssm);
-		if (noLife.facebookButtonLabel == null) noLife.facebookButtonLabel = MakeLabel("facebookButtonLabel", noLife.noLifeWindow);
-		if (noLife.tweetButtonLabel == null) noLife.tweetButtonLabel = MakeLabel("tweetButtonLabel", noLife.noLifeWindow);
+		if (noLife.facebookButtonLabel == null) noLife.facebookButtonLabel = Label("facebookButtonLabel", noLife.noLifeWindow);
+		if (noLife.tweetButtonLabel == null) noLife.tweetButtonLabel = Label("tweetButtonLabel", noLife.noLifeWindow);
 		// the event window's play button, the ranking part's where it added one
 		foreach (TouchMessage t in ui.GetComponentsInChildren<TouchMessage>(true))
 			if (t.callMethodList.Exists(c => c != null && c.methodName == "PlayEndlessEvent")) ssm.playEventButton = t.gameObject;
@@ -76,8 +76,8 @@ public static partial class SceneTable
 	static EventRankingManager BuildEventWindow(Transform ui, StageSelectManager ssm)
 	{
 		EventRankingManager ranking = Obj("EventRankingManager", ui, typeof(EventRankingManager)).GetComponent<EventRankingManager>();
-		ranking.eventWindow = MakeWindow("eventWindow", ranking);
-		ranking.rankingWindow = MakeWindow("rankingWindow", ranking);
+		ranking.eventWindow = Window("eventWindow", ranking);
+		ranking.rankingWindow = Window("rankingWindow", ranking);
 		TouchMessage play = MakeButton("playEventButton", ranking.eventWindow, ssm, "PlayEndlessEvent");
 		ranking.playEventButtonCollider = play.GetComponent<BoxCollider>();
 		ranking.playEventButtonBreathMove = play.gameObject.AddComponent<BreathMove>();
@@ -107,26 +107,26 @@ public static partial class SceneTable
 
 	static void BuildReadyWindow(Transform ui, StageSelectManager ssm)
 	{
-		MessageWindow ready = ssm.readyWindow = MakeWindow("readyWindow", ui);
+		MessageWindow ready = ssm.readyWindow = Window("readyWindow", ui);
 		List<UISprite> stars = new List<UISprite>();
-		for (int i = 0; i < 3; i++) stars.Add(MakeSprite("star" + i, ready));
+		for (int i = 0; i < 3; i++) stars.Add(Sprite("star" + i, ready));
 		Set(ssm, "readyStars", stars);
-		Set(ssm, "stageNumLabel", MakeLabel("stageNumLabel", ready));
-		Set(ssm, "itemSelectLabel", MakeLabel("itemSelectLabel", ready));
-		ssm.itemHelpLabel = MakeLabel("itemHelpLabel", ready);
+		Set(ssm, "stageNumLabel", Label("stageNumLabel", ready));
+		Set(ssm, "itemSelectLabel", Label("itemSelectLabel", ready));
+		ssm.itemHelpLabel = Label("itemHelpLabel", ready);
 		ssm.allColorBubble = ItemSlot("allColorBubble", ready, ssm, BubbleManager.Item.AllColor, BuyDiamondButton.ItemType.AllColorBubble, "block_19_1");
 		ssm.bombBubble = ItemSlot("bombBubble", ready, ssm, BubbleManager.Item.Bomb, BuyDiamondButton.ItemType.BombBubble, "block_18_1");
 		ssm.sameColorBubble = ItemSlot("sameColorBubble", ready, ssm, BubbleManager.Item.SameColor, BuyDiamondButton.ItemType.SameColorBubble, "block_22_1");
 		ssm.reflection = ItemSlot("reflection", ready, ssm, BubbleManager.Item.Reflection, BuyDiamondButton.ItemType.Reflection, "reflect");
 
 		ssm.treasureWindow = Obj("treasureWindow", ready);
-		ssm.treasureSprite = MakeSprite("treasureSprite", ssm.treasureWindow.transform, "treasure");
-		ssm.treasureItem = MakeSprite("treasureItem", ssm.treasureWindow.transform);
-		ssm.treasureNum = MakeLabel("treasureNum", ssm.treasureWindow.transform);
-		ssm.treasureCheck = MakeSprite("treasureCheck", ssm.treasureWindow.transform, "check");
+		ssm.treasureSprite = Sprite("treasureSprite", ssm.treasureWindow.transform, "treasure");
+		ssm.treasureItem = Sprite("treasureItem", ssm.treasureWindow.transform);
+		ssm.treasureNum = Label("treasureNum", ssm.treasureWindow.transform);
+		ssm.treasureCheck = Sprite("treasureCheck", ssm.treasureWindow.transform, "check");
 		ssm.descriptionWindow = Obj("descriptionWindow", ready);
-		ssm.descriptionLabel = MakeLabel("descriptionLabel", ssm.descriptionWindow.transform);
-		ssm.catSprite = MakeSprite("catSprite", ssm.descriptionWindow.transform);
+		ssm.descriptionLabel = Label("descriptionLabel", ssm.descriptionWindow.transform);
+		ssm.catSprite = Sprite("catSprite", ssm.descriptionWindow.transform);
 
 		TouchMessage play = MakeButton("playButton", ready, ssm, "Play");
 		play.transform.localPosition = new Vector3(0, -250, 0);
@@ -137,10 +137,10 @@ public static partial class SceneTable
 	static StageItem ItemSlot(string name, Component parent, StageSelectManager ssm, BubbleManager.Item item, BuyDiamondButton.ItemType type, string sprite)
 	{
 		StageItem slot = MakeButton(name, parent, ssm, "UseItem", item.ToString()).gameObject.AddComponent<StageItem>();
-		slot.numLabel = MakeLabel("numLabel", slot);
-		slot.itemSprite = MakeSprite("itemSprite", slot, sprite);
-		slot.lockSprite = MakeSprite("lockSprite", slot, "lock");
-		slot.checkSprite = MakeSprite("checkSprite", slot, "check");
+		slot.numLabel = Label("numLabel", slot);
+		slot.itemSprite = Sprite("itemSprite", slot, sprite);
+		slot.lockSprite = Sprite("lockSprite", slot, "lock");
+		slot.checkSprite = Sprite("checkSprite", slot, "check");
 		slot.checkSprite.gameObject.SetActive(false);
 		slot.buyButton = Obj("buyButton", slot, typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
 		slot.buyButton.itemType = type;
@@ -151,37 +151,37 @@ public static partial class SceneTable
 	/// <summary>The lock on the Ready window, its window with the time, star, ticket and stroke unlocks, and the short-of text.</summary>
 	static void BuildPlayLock(Transform ui, StageSelectManager ssm)
 	{
-		MessageWindow window = ssm.playLockWindow = MakeWindow("playLockWindow", ui);
+		MessageWindow window = ssm.playLockWindow = Window("playLockWindow", ui);
 		ssm.playLock = Obj("playLock", ssm.readyWindow);
 		MakeButton("lockButton", ssm.playLock.transform, window, "Open");
-		ssm.unlockTitleLabel = MakeLabel("unlockTitleLabel", window);
-		ssm.unlockTimeTitleLabel = MakeLabel("unlockTimeTitleLabel", window);
-		ssm.unlockTimeLabel = MakeLabel("unlockTimeLabel", window);
-		ssm.unlockStarTitleLabel = MakeLabel("unlockStarTitleLabel", window);
-		ssm.unlockStarLabel = MakeLabel("unlockStarLabel", window);
-		ssm.unlockTicketTitleLabel = MakeLabel("unlockTicketTitleLabel", window);
-		ssm.unlockTicketLabel = MakeLabel("unlockTicketLabel", window);
-		ssm.unlockStrokeLabel = MakeLabel("unlockStrokeLabel", window);
-		ssm.unlockStrokeTargetLabel = MakeLabel("unlockStrokeTargetLabel", window);
+		ssm.unlockTitleLabel = Label("unlockTitleLabel", window);
+		ssm.unlockTimeTitleLabel = Label("unlockTimeTitleLabel", window);
+		ssm.unlockTimeLabel = Label("unlockTimeLabel", window);
+		ssm.unlockStarTitleLabel = Label("unlockStarTitleLabel", window);
+		ssm.unlockStarLabel = Label("unlockStarLabel", window);
+		ssm.unlockTicketTitleLabel = Label("unlockTicketTitleLabel", window);
+		ssm.unlockTicketLabel = Label("unlockTicketLabel", window);
+		ssm.unlockStrokeLabel = Label("unlockStrokeLabel", window);
+		ssm.unlockStrokeTargetLabel = Label("unlockStrokeTargetLabel", window);
 		MakeButton("timeUnlockButton", window, ssm, "StageUnlockTimeButton");
 		MakeButton("starUnlockButton", window, ssm, "StageUnlockStarButton");
 		MakeButton("strokeUnlockButton", window, ssm, "StageUnlockStrokeButton");
 		BuyDiamondButton ticket = Obj("buyLockStageButton", window, typeof(BoxCollider), typeof(BuyDiamondButton)).GetComponent<BuyDiamondButton>();
 		ticket.itemType = BuyDiamondButton.ItemType.StagePlayUnlock;
 		ssm.buyLockStageButton = ticket.GetComponent<BoxCollider>();
-		ssm.playLockTextWindow = MakeWindow("playLockTextWindow", ui);
+		ssm.playLockTextWindow = Window("playLockTextWindow", ui);
 	}
 
 	static NoLifeWindow BuildNoLifeWindow(Transform ui)
 	{
 		NoLifeWindow noLife = Obj("NoLifeWindow", ui, typeof(NoLifeWindow)).GetComponent<NoLifeWindow>();
-		MessageWindow window = noLife.noLifeWindow = MakeWindow("noLifeWindow", noLife);
+		MessageWindow window = noLife.noLifeWindow = Window("noLifeWindow", noLife);
 		noLife.titleLabel = window.textLabel;
 		MakeButton("lifeButton", window, noLife, "Life");
 		noLife.moreObject = Obj("moreObject", window, typeof(BoxCollider));
 		noLife.tapJoyObject = Obj("tapJoyObject", window, typeof(BoxCollider));
 		noLife.appButton = Obj("appButton", window, typeof(BoxCollider));
-		noLife.adIcon = MakeSprite("adIcon", noLife.appButton.transform, "ad_icon").gameObject;
+		noLife.adIcon = Sprite("adIcon", noLife.appButton.transform, "ad_icon").gameObject;
 		return noLife;
 	}
 
@@ -189,11 +189,11 @@ public static partial class SceneTable
 	static UnlockManager BuildUnlockManager(Transform ui)
 	{
 		UnlockManager unlock = Obj("UnlockManager", ui, typeof(UnlockManager)).GetComponent<UnlockManager>();
-		MessageWindow window = unlock.unlockWindow = MakeWindow("unlockWindow", unlock, false);
-		unlock.unlockTitleSprite = MakeSprite("unlockTitleSprite", window);
-		unlock.unlockItemSprite = MakeSprite("unlockItemSprite", window);
-		unlock.unlockItemName = MakeLabel("unlockItemName", window);
-		unlock.unlockPowerText = MakeLabel("unlockPowerText", window);
+		MessageWindow window = unlock.unlockWindow = Window("unlockWindow", unlock, false);
+		unlock.unlockTitleSprite = Sprite("unlockTitleSprite", window);
+		unlock.unlockItemSprite = Sprite("unlockItemSprite", window);
+		unlock.unlockItemName = Label("unlockItemName", window);
+		unlock.unlockPowerText = Label("unlockPowerText", window);
 		unlock.okButton = MakeButton("okButton", window, window, "Close").gameObject;
 		unlock.strokeButton = MakeButton("strokeButton", window, unlock, "GoCage").gameObject;
 		unlock.strokeButton.SetActive(false);
