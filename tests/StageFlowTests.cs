@@ -344,4 +344,32 @@ public class StageFlowTests
 			Assert.Equal(1, SaveData.instance.data.eventContinueTicket);
 		}
 	}
+
+	[Fact]
+	public void AdContinueGivesThreeShotsOnce()
+	{
+		using (Play play = new Play())
+		{
+			StageModeManager manager = Stage(play, 1);
+			DiamondShop.UnityAdsContinueParcent = 100;
+			DiamondShop.UnityAdsGameOverParcent = 0;
+			SaveData.instance.data.continuePoint = 0;
+			manager.restTouch = 1;
+			ShootAndMiss(play, manager);
+			Until(play, () => manager.continueWindow.openFlag);
+			play.Run("click no");
+			Until(play, () => manager.unityAdsContinueWindow.openFlag);
+			Assert.Contains("ad: movieAd Interstitial shown and watched", play.Run("click unityAdsContinueWindow/movieButton", "wait 1"));
+			Assert.Equal(3, manager.restTouch);
+			Assert.False(manager.unityAdsContinueWindow.gameObject.activeSelf || manager.bubbleManager.stopFlag);
+
+			manager.restTouch = 1;
+			ShootAndMiss(play, manager);
+			Until(play, () => manager.continueWindow.openFlag);
+			play.Run("click no");
+			Until(play, () => manager.resultWindow.window.gameObject.activeSelf);
+			Assert.False(manager.unityAdsContinueWindow.gameObject.activeSelf);
+			Assert.Contains("resultLogo [efect_5]", Show(play, "resultWindow"));
+		}
+	}
 }
