@@ -80,7 +80,7 @@ public static partial class SceneTable
 		error.textLabel = errorLabel;
 		Button("closeButton", error, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(error.gameObject, "Close"));
 		LineSendMessageButtonCustom line = Button("LineTalkButton", social, typeof(LineSendMessageButtonCustom)).GetComponent<LineSendMessageButtonCustom>();
-		line.message = "いっしょにあそぼう！！\n#bubblecat_game";
+		line.message = "いっしょにあそぼう！！";
 		Set(line, "limit", 3);
 		Set(line, "type", 0);
 		line.buttonLabel = Obj("label", line, typeof(UILabel)).GetComponent<UILabel>();
@@ -97,7 +97,7 @@ public static partial class SceneTable
 			noLife.facebookButtonLabel = Invite("FacebookInviteButton", noLife.noLifeWindow).GetComponent<SocialLoginButton>().facebookLabel;
 			NormalTweetButton tweet = Button("TweetButton", noLife.noLifeWindow, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
 			tweet.InputFlag = false;
-			tweet.text = "いっしょにあそぼう！！\nLet's play together.\n#bubblecat_game";
+			tweet.text = "いっしょにあそぼう！！\nLet's play together.";
 			tweet.errorWindow = error;
 			tweet.errorLabel = errorLabel;
 			noLife.tweetButtonLabel = Obj("label", tweet, typeof(UILabel)).GetComponent<UILabel>();
