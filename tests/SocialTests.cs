@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -15,7 +16,7 @@ public class SocialTests
 	}
 
 	/// <summary>The scene, loaded as its buttons load it.</summary>
-	static System.Collections.Generic.List<string> Go(Play play, string scene)
+	static List<string> Go(Play play, string scene)
 	{
 		SceneManager2.instance.Load(scene);
 		return play.Run("wait 1");
@@ -83,7 +84,7 @@ public class SocialTests
 			using (Play play = new Play())
 			{
 				play.Run("wait 1");
-			Go(play, "StageSelect000");
+				Go(play, "StageSelect000");
 				int lives = SaveData.instance.data.chancePoint;
 				for (int i = 0; i < 4; i++)
 					Assert.Contains("http: POST /bubble4_2web/rest/line/sendMessage 200", play.Run("click LineTalkButton"));
@@ -91,10 +92,41 @@ public class SocialTests
 				With("LINE_INSTALLED", "0", () =>
 				{
 					Assert.DoesNotContain(play.Run("click LineTalkButton"), l => l.StartsWith("line: "));
-					Assert.Contains("errorLabel \"インストールしてないよ！\"", string.Join("\n", play.Run("show socialErrorWindow")));
+					Assert.Contains("socialErrorWindow (open)\n  text \"インストールしてないよ！\"", string.Join("\n", play.Run("show socialErrorWindow")));
 				});
 			}
 		});
+	}
+
+	/// <summary>Stage 1 cleared with one shot at its diamond pieces, up to the result's end buttons.</summary>
+	static StageModeManager ClearStageOne(Play play)
+	{
+		WorldManager.SetStageNumber(1);
+		Go(play, "Stage");
+		StageModeManager manager = UnityEngine.Object.FindObjectOfType<StageModeManager>();
+		manager.bubbleManager.nextBubble.ChangeBubbleColor(2);
+		play.Run("tap 380 600");
+		for (int i = 0; i < 900 && !manager.resultEndButtonList[0].activeInHierarchy; i++)
+			play.Run(manager.levelUpManager.levelUpWindow.openFlag ? "click okButton" : "frames 1");
+		return manager;
+	}
+
+	[Fact]
+	public void PlayGamesLogInHidesItsButtonAndClearsReportTheAchievementsReached()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			Assert.Contains(play.Run("click PlayGamesLoginButton"), l => l.StartsWith("playgames: login"));
+			Assert.False(Active("PlayGamesLoginButton"));
+			// 30 stages played, 24 stars (level 9): stage 1 cleared with 3 stars makes level 10.
+			SaveData.instance.data.stageStars.AddRange(new[] { 0, 3, 3, 3, 3, 3, 3, 3, 3 }.Concat(Enumerable.Repeat(0, 21)));
+			SaveData.instance.SetLevelFromStar(true);
+			int from = play.Lines.Count;
+			ClearStageOne(play);
+			var reports = play.Lines.Skip(from).Where(l => l.StartsWith("playgames: achievement")).Distinct().ToList();
+			Assert.Equal(new[] { "playgames: achievement ACHIEVEMENT_ID_LEVEL_10 100", "playgames: achievement ACHIEVEMENT_ID_STAGE_CLEAR_30 100" }, reports.OrderBy(l => l));
+		}
 	}
 
 	[Fact]
@@ -124,6 +156,44 @@ public class SocialTests
 			Assert.Equal(1, lines.Count(l => l == "ad: titleInterstitial Interstitial shown and watched"));
 			Assert.Contains("ad: quitDialog Dialog shown and watched", play.Run("key Escape"));
 			Assert.Contains("quit", play.Run("send quitDialog Positive yes"));
+		}
+	}
+
+	[Fact]
+	public void ClearShowsTheResultInterstitialAndSharesOnTwitterOrLine()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.stageStars.AddRange(Enumerable.Repeat(3, 10));
+			int from = play.Lines.Count;
+			ClearStageOne(play);
+			Assert.Contains("ad: resultInterstitial Interstitial shown and watched", play.Lines.Skip(from));
+			Assert.Contains("twitter: tweet Stage 1 I was clear.\\nLet's play together.\\nhttps://studio.example/game\\n\\n#bubblecat_game", play.Run("frames 1", "click snsButton"));
+			DiamondShop.ResultSocialLineFlag = true;
+			Assert.Contains(play.Run("click snsButton"), l => l.StartsWith("line: send Stage 1 I was clear."));
+		}
+	}
+
+	[Fact]
+	public void GameOverVideoGivesALifeAndTheResultGoesOn()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			WorldManager.SetStageNumber(1);
+			Go(play, "Stage");
+			StageModeManager manager = UnityEngine.Object.FindObjectOfType<StageModeManager>();
+			DiamondShop.UnityAdsContinueParcent = 0;
+			DiamondShop.UnityAdsGameOverParcent = 100;
+			manager.restTouch = 1;
+			manager.bubbleManager.nextBubble.ChangeBubbleColor(2);
+			play.Run("tap 180 670", "wait 4", "click no", "wait 6");
+			Assert.True(manager.unityAdsGameOverWindow.openFlag);
+			int lives = SaveData.instance.data.chancePoint;
+			Assert.Contains("ad: movieAd Interstitial shown and watched", play.Run("click movieButton", "wait 1"));
+			Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
+			Assert.True(manager.resultEndButtonList[0].activeInHierarchy);
 		}
 	}
 

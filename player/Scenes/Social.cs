@@ -1,10 +1,11 @@
-// The social and service parts: log-in buttons, push and the title ad (Title, ModeSelect), invite,
-// feed, LINE and the offer wall (StageSelect000, the no-life popup), the Facebook checkbox
-// (settings window), the result share and the ad buttons (Stage).
+// The social and service parts: log-in buttons, push and the quit dialog ad (Title, ModeSelect),
+// invite, feed, LINE, the offer wall and the banner (StageSelect000, the no-life popup), the Facebook
+// checkbox (settings window), the result share, the result interstitial and the video ad buttons (Stage).
 using System.Collections.Generic;
 using UnityEngine;
 using Cross;
 using Cross.Android.Ad;
+using static SceneTable.SelectUI;
 
 public static partial class SceneTable
 {
@@ -59,13 +60,12 @@ public static partial class SceneTable
 		login.successMethodList.Add(new CallMethod(mode.gameObject, "FacebookLoginFinish"));
 	}
 
-	/// <summary>Log-in with its bonus balloon, log-out, invite, feed, LINE talk, the offer wall, and the no-life popup's invite and tweet.</summary>
+	/// <summary>Log-in with its bonus balloon, log-out, invite, feed, LINE talk, the offer wall, the banner, and the no-life popup's invite and tweet.</summary>
 	static void AddSocialStageSelect(Transform ui)
 	{
 		Transform social = Obj("Social", ui).transform;
 		FacebookLoginButtonCustom login = Button("FacebookLoginButton", social, typeof(FacebookLoginButtonCustom)).GetComponent<FacebookLoginButtonCustom>();
-		login.baloon = Obj("baloon", login, typeof(UILabel));
-		login.baloon.GetComponent<UILabel>().text = "+3";
+		login.baloon = Label("baloon", login, "+3").gameObject;
 		login.loginActiveOffList = new List<GameObject> { login.gameObject };
 		FacebookLoginLogoutButtonCustom logout = Button("FacebookLogoutButton", social, typeof(FacebookLoginLogoutButtonCustom)).GetComponent<FacebookLoginLogoutButtonCustom>();
 		logout.loginActiveOffList = new List<GameObject> { logout.gameObject };
@@ -75,33 +75,27 @@ public static partial class SceneTable
 		feed.linkDescription = "Let's play together.";
 		feed.imageUrl = "https://studio.example/game/icon.png";
 
-		MessageWindow error = Obj("socialErrorWindow", ui, typeof(MessageWindow)).GetComponent<MessageWindow>();
-		UILabel errorLabel = Obj("errorLabel", error, typeof(UILabel)).GetComponent<UILabel>();
-		error.textLabel = errorLabel;
-		Button("closeButton", error, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(error.gameObject, "Close"));
+		MessageWindow error = Window("socialErrorWindow", ui);
 		LineSendMessageButtonCustom line = Button("LineTalkButton", social, typeof(LineSendMessageButtonCustom)).GetComponent<LineSendMessageButtonCustom>();
 		line.message = "いっしょにあそぼう！！";
 		Set(line, "limit", 3);
 		Set(line, "type", 0);
-		line.buttonLabel = Obj("label", line, typeof(UILabel)).GetComponent<UILabel>();
+		line.buttonLabel = Label("label", line);
 		line.errorWindow = error;
-		line.errorLabel = errorLabel;
-		error.gameObject.SetActive(false);
+		line.errorLabel = error.textLabel;
 
 		AddOfferWall(ui, social);
 		Ad("banner", ui, AdController.AdType.Banner);
 
 		NoLifeWindow noLife = Of<NoLifeWindow>();
-		if (noLife != null)
-		{
-			noLife.facebookButtonLabel = Invite("FacebookInviteButton", noLife.noLifeWindow).GetComponent<SocialLoginButton>().facebookLabel;
-			NormalTweetButton tweet = Button("TweetButton", noLife.noLifeWindow, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
-			tweet.InputFlag = false;
-			tweet.text = "いっしょにあそぼう！！\nLet's play together.";
-			tweet.errorWindow = error;
-			tweet.errorLabel = errorLabel;
-			noLife.tweetButtonLabel = Obj("label", tweet, typeof(UILabel)).GetComponent<UILabel>();
-		}
+		noLife.facebookButtonLabel = Invite("FacebookInviteButton", noLife.noLifeWindow).GetComponent<SocialLoginButton>().facebookLabel;
+		NormalTweetButton tweet = Button("TweetButton", noLife.noLifeWindow, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
+		tweet.InputFlag = false;
+		tweet.text = "いっしょにあそぼう！！\nLet's play together.";
+		tweet.errorWindow = error;
+		tweet.errorLabel = error.textLabel;
+		noLife.tweetButtonLabel = Label("label", tweet);
+		CloseWindows(error.transform);
 	}
 
 	/// <summary>The result's share button and interstitial, the video ad buttons of the ad windows and of the stage-start reward.</summary>
@@ -110,12 +104,11 @@ public static partial class SceneTable
 		StageModeManager manager = Of<StageModeManager>();
 		manager.social = Obj("social", ui);
 		NormalTweetButton share = manager.snsButton = Button("snsButton", manager.social.transform, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
-		share.textLabel = Obj("text", share, typeof(UILabel)).GetComponent<UILabel>();
+		share.textLabel = Label("text", share);
 		share.input = Obj("input", share, typeof(UIInput)).GetComponent<UIInput>();
-		share.socialIconList.Add(Obj("icon", share, typeof(UISprite)).GetComponent<UISprite>());
-		share.errorWindow = Obj("socialErrorWindow", ui, typeof(MessageWindow)).GetComponent<MessageWindow>();
-		share.errorLabel = share.errorWindow.textLabel = Obj("text", share.errorWindow, typeof(UILabel)).GetComponent<UILabel>();
-		Button("closeButton", share.errorWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(share.errorWindow.gameObject, "Close"));
+		share.socialIconList.Add(Sprite("icon", share));
+		share.errorWindow = Window("socialErrorWindow", ui);
+		share.errorLabel = share.errorWindow.textLabel;
 		AdController result = Obj("resultInterstitial", ui, typeof(AdController)).GetComponent<AdController>();
 		result.adType = AdController.AdType.Interstitial;
 		Set(manager, "adResultInterstitial", result);
@@ -125,22 +118,18 @@ public static partial class SceneTable
 		manager.unityAdsGameOverWindow.closeFinishMethodList.Add(new CallMethod(manager.gameObject, "CloseUnityAdsContinue"));
 		VideoButton(manager.unityAdsContinueWindow, movie, BuyDiamondWindow.Category.AdsContinueTicket, manager, "AdsContinue");
 		manager.unityAdsContinueWindow.transform.Find("noButton").GetComponent<TouchMessage>().callMethodList.Insert(0, new CallMethod(manager.gameObject, "Stalemate"));
-		UnityAdsButtonStage reward = manager.rewardButton = Button("movieButton", manager.rewardWindow, typeof(UnityAdsButtonStage)).GetComponent<UnityAdsButtonStage>();
-		reward.category = BuyDiamondWindow.Category.StarBubble;
-		reward.adController = movie;
-		reward.callMethodList.Add(new CallMethod(manager.rewardWindow.gameObject, "Close"));
-		Button("noButton", manager.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(manager.rewardWindow.gameObject, "Close"));
+		manager.rewardButton = (UnityAdsButtonStage)VideoButton(manager.rewardWindow, movie, BuyDiamondWindow.Category.StarBubble, manager.rewardWindow, "Close", typeof(UnityAdsButtonStage));
 		manager.rewardWindow.closeFinishMethodList.Add(new CallMethod(manager.gameObject, "StopFinishWindowClose"));
 	}
 
 	/// <summary>A video ad button in the window that sends the method after the ad, and the window's button to refuse.</summary>
-	static UnityAdsButtonSend VideoButton(MessageWindow window, AdController ad, BuyDiamondWindow.Category category, Component target, string method)
+	static UnityAdsButtonSend VideoButton(MessageWindow window, AdController ad, BuyDiamondWindow.Category category, Component target, string method, System.Type type = null)
 	{
-		UnityAdsButtonSend button = Button("movieButton", window, typeof(UnityAdsButtonSend)).GetComponent<UnityAdsButtonSend>();
+		UnityAdsButtonSend button = (UnityAdsButtonSend)Button("movieButton", window, type ?? typeof(UnityAdsButtonSend)).GetComponent(type ?? typeof(UnityAdsButtonSend));
 		button.category = category;
 		button.adController = ad;
 		button.callMethodList.Add(new CallMethod(target.gameObject, method));
-		Button("noButton", window, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(window.gameObject, "Close"));
+		MakeButton("noButton", window, window, "Close");
 		return button;
 	}
 
@@ -156,7 +145,7 @@ public static partial class SceneTable
 	static GameObject Invite(string name, Component parent)
 	{
 		GameObject invite = Button(name, parent, typeof(FacebookAppRequestButtonCustom), typeof(SocialLoginButton));
-		invite.GetComponent<SocialLoginButton>().facebookLabel = Obj("label", invite.transform, typeof(UILabel)).GetComponent<UILabel>();
+		invite.GetComponent<SocialLoginButton>().facebookLabel = Label("label", invite.transform);
 		return invite;
 	}
 
@@ -165,49 +154,39 @@ public static partial class SceneTable
 	{
 		RewardWindow wall = Obj("OfferWall", ui, typeof(RewardWindow)).GetComponent<RewardWindow>();
 		wall.uiCamera = Obj("uiCamera", wall, typeof(Camera), typeof(UICamera)).GetComponent<UICamera>();
-		wall.rewardWindow = Obj("rewardWindow", wall, typeof(MessageWindow)).GetComponent<MessageWindow>();
-		wall.messageWindow = Obj("messageWindow", wall, typeof(MessageWindow)).GetComponent<MessageWindow>();
-		Button("closeButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.rewardWindow.gameObject, "Close"));
-		Button("howToButton", wall.rewardWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Open"));
-		wall.title = Obj("title", wall.messageWindow, typeof(UILabel)).GetComponent<UILabel>();
-		wall.title.text = "もらい方";
-		wall.description = Obj("description", wall.messageWindow, typeof(UILabel)).GetComponent<UILabel>();
-		wall.description.text = "アプリをはじめて起動してから、\nこのページのGetボタンを押すと\n報酬がもらえます。";
-		Button("closeButton", wall.messageWindow, typeof(TouchMessage)).GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.messageWindow.gameObject, "Close"));
+		wall.rewardWindow = Window("rewardWindow", wall);
+		wall.messageWindow = Window("messageWindow", wall);
+		MakeButton("howToButton", wall.rewardWindow, wall.messageWindow, "Open");
+		wall.title = Label("title", wall.messageWindow, "もらい方");
+		wall.description = Label("description", wall.messageWindow, "アプリをはじめて起動してから、\nこのページのGetボタンを押すと\n報酬がもらえます。");
 
 		RewardBox box = Button("rewardBox", wall.rewardWindow, typeof(RewardBox), typeof(TouchMessage), typeof(MeshRenderer)).GetComponent<RewardBox>();
 		box.transform.localPosition = new Vector3(0, 200, 0);
-		box.name = Obj("name", box, typeof(UILabel)).GetComponent<UILabel>();
+		box.name = Label("name", box);
 		foreach (string label in new[] { "description", "install_Data", "rewardTitleLabel", "rewardNumLabel", "buttonTitle" })
-			Set(box, label, Obj(label, box, typeof(UILabel)).GetComponent<UILabel>());
+			Set(box, label, Label(label, box));
 		box.touchMessage = box.GetComponent<TouchMessage>();
 		box.touchMessage.callMethodList.Add(new CallMethod(box.gameObject, "GoMarket"));
 		box.renderer = box.GetComponent<MeshRenderer>();
 		wall.rewardBox = box.gameObject;
 		wall.rewardBoxZero = Obj("rewardBoxZero", wall.rewardWindow);
-		wall.rewardZerotext = Obj("rewardZerotext", wall.rewardBoxZero.transform, typeof(UILabel)).GetComponent<UILabel>();
-		wall.rewardZerotext.text = "現在ご利用いただけるアプリはありません。";
-
-		wall.rewardWindow.gameObject.SetActive(false);
-		wall.messageWindow.gameObject.SetActive(false);
+		wall.rewardZerotext = Label("rewardZerotext", wall.rewardBoxZero.transform, "現在ご利用いただけるアプリはありません。");
 		box.gameObject.SetActive(false);
 		wall.rewardBoxZero.SetActive(false);
+		CloseWindows(wall.transform);
 
-		GameObject button = Button("OfferWallButton", social, typeof(TouchMessage));
-		button.GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(wall.gameObject, "InitReward"));
+		GameObject button = MakeButton("OfferWallButton", social, wall, "InitReward").gameObject;
 		wall.rewardButtonList = new List<GameObject> { button };
-		wall.newLogoList = new List<GameObject> { Obj("new", button.transform, typeof(UISprite)) };
-		wall.newLogoList[0].GetComponent<UISprite>().spriteName = "new";
+		wall.newLogoList = new List<GameObject> { Sprite("new", button.transform, "new").gameObject };
 	}
 
 	/// <summary>The Facebook checkbox row of the settings window: the check shows the log-in, a tap logs in or out.</summary>
 	static void AddSocialSetting(Setting setting)
 	{
 		Transform row = Obj("facebook", setting.window).transform;
-		Obj("label", row, typeof(UILabel)).GetComponent<UILabel>().text = "Facebook";
-		ToggleFacebook toggle = Button("facebookButton", row, typeof(ToggleFacebook), typeof(TouchMessage)).GetComponent<ToggleFacebook>();
-		toggle.FacebookCheckSprite = Obj("check", toggle, typeof(UISprite)).GetComponent<UISprite>();
-		toggle.FacebookCheckSprite.spriteName = "check";
+		Label("label", row, "Facebook");
+		ToggleFacebook toggle = MakeButton("facebookButton", row, null, null).gameObject.AddComponent<ToggleFacebook>();
+		toggle.FacebookCheckSprite = Sprite("check", toggle, "check");
 		toggle.GetComponent<TouchMessage>().callMethodList.Add(new CallMethod(toggle.gameObject, "ToggleFacebookLoginCheckBox"));
 	}
 }
