@@ -175,25 +175,48 @@ public class SocialTests
 		}
 	}
 
+	/// <summary>Stage 1 out of shots, the continue refused: the game-over video window opens on the result.</summary>
+	static StageModeManager GameOverVideoWindow(Play play)
+	{
+		WorldManager.SetStageNumber(1);
+		Go(play, "Stage");
+		StageModeManager manager = UnityEngine.Object.FindObjectOfType<StageModeManager>();
+		DiamondShop.UnityAdsContinueParcent = 0;
+		DiamondShop.UnityAdsGameOverParcent = 100;
+		manager.restTouch = 1;
+		manager.bubbleManager.nextBubble.ChangeBubbleColor(2);
+		play.Run("tap 180 670", "wait 4", "click no", "wait 6");
+		Assert.True(manager.unityAdsGameOverWindow.openFlag);
+		return manager;
+	}
+
 	[Fact]
 	public void GameOverVideoGivesALifeAndTheResultGoesOn()
 	{
 		using (Play play = new Play())
 		{
 			play.Run("wait 1");
-			WorldManager.SetStageNumber(1);
-			Go(play, "Stage");
-			StageModeManager manager = UnityEngine.Object.FindObjectOfType<StageModeManager>();
-			DiamondShop.UnityAdsContinueParcent = 0;
-			DiamondShop.UnityAdsGameOverParcent = 100;
-			manager.restTouch = 1;
-			manager.bubbleManager.nextBubble.ChangeBubbleColor(2);
-			play.Run("tap 180 670", "wait 4", "click no", "wait 6");
-			Assert.True(manager.unityAdsGameOverWindow.openFlag);
+			StageModeManager manager = GameOverVideoWindow(play);
 			int lives = SaveData.instance.data.chancePoint;
 			Assert.Contains("ad: movieAd Interstitial shown and watched", play.Run("click movieButton", "wait 1"));
 			Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
+			Assert.Equal(1, SaveData.instance.data.unityAdsHeartNum);
 			Assert.True(manager.resultEndButtonList[0].activeInHierarchy);
+		}
+	}
+
+	[Fact]
+	public void VideoLivesStopAtTheDailyLimitAndCountAgainTheNextDay()
+	{
+		using (Play play = new Play())
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.unityAdsDaily = int.Parse(DateTime.Now.ToString("yyyyMMdd"));
+			SaveData.instance.data.unityAdsHeartNum = UnityAdsButtonSend.HeartDailyLimit;
+			Assert.False(GameOverVideoWindow(play).lifeupads.gameObject.activeSelf);
+			SaveData.instance.data.unityAdsDaily = int.Parse(DateTime.Now.AddDays(-1).ToString("yyyyMMdd"));
+			Assert.True(GameOverVideoWindow(play).lifeupads.gameObject.activeSelf);
+			Assert.Equal(0, SaveData.instance.data.unityAdsHeartNum);
 		}
 	}
 
