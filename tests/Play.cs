@@ -73,6 +73,12 @@ public sealed class Play : IDisposable
 		return v;
 	}
 
+	/// <summary>From Title through mode select to stage select, as a player taps.</summary>
+	public List<string> ToStageSelect()
+	{
+		return Run("click StartButton", "wait 0.5", "click stageButton", "wait 1");
+	}
+
 	/// <summary>Runs the commands, one a line, and returns the lines they printed.</summary>
 	public List<string> Run(params string[] commands)
 	{

@@ -65,7 +65,8 @@ public class RankingTests
 			SaveData.instance.StageSave(0, 1, 3);
 			play.Run("pause");
 			play.Restart();
-			play.Run("wait 1", "click StartButton", "wait 0.5", "click stageButton", "wait 1");
+			play.Run("wait 1");
+			play.ToStageSelect();
 			Assert.False(GameObject.Find("eventButton/lock"));
 			Assert.NotEmpty(GameObject.Find("baloonLabel").GetComponent<UILabel>().text);
 
@@ -92,7 +93,7 @@ public class RankingTests
 		{
 			play.Run("wait 1");
 			SaveData.instance.StageSave(0, 1, 3);
-			play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1");
+			play.ToStageSelect();
 			EventRankingManager erm = UnityEngine.Object.FindObjectOfType<EventRankingManager>();
 			erm.rankList.EventUserRankDtoList = new[] { Rank("Zero", 0), Rank("Mike", 500), Rank("Tama", 300) };
 			erm.rankingWindow.Open();

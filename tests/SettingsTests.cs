@@ -48,7 +48,8 @@ public class SettingsTests
 		{
 			play.Run("wait 2");
 			SaveData.instance.data.stageStars.AddRange(new[] { 3, 3, 3 });
-			play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1", "click gearButton", "wait 0.3");
+			play.ToStageSelect();
+			play.Run("click gearButton", "wait 0.3");
 			Assert.Equal(("・LANGUAGE", "tx_setting", "tx_change", "Change"), (Text("language/label"), Sprite("settingWindow/title"), Sprite("nameChangeButton"), Text("nameChangeButton/label")));
 			play.Run("click textJpButton");
 			Assert.Equal(("・言語", "tx_setting_jp", "tx_publish_jp", "tx_change", "Change"),
@@ -122,7 +123,9 @@ public class SettingsTests
 	{
 		using (Play play = new Play())
 		{
-			play.Run("wait 2", "click StartButton", "wait 0.5", "click stageButton", "wait 1", "click helpButton");
+			play.Run("wait 2");
+			play.ToStageSelect();
+			play.Run("click helpButton");
 			HelpManager help = Object.FindObjectOfType<Header>().helpManager;
 			Assert.Equal(("1/8", false, false), (Text("pageIndex"), Shown("helpPaper/prevButton"), Shown("skipButton")));
 			for (int i = 0; i < 7; i++) play.Run("click nextButton");

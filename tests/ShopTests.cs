@@ -11,7 +11,7 @@ public class ShopTests
 		play.Run("wait 1");
 		SaveData.instance.data.diamondPoint = diamonds;
 		SaveData.instance.data.stageStars.AddRange(Enumerable.Repeat(3, cleared));
-		play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1");
+		play.ToStageSelect();
 	}
 
 	const string ItemLog = "http: POST /bubble4_2web/rest/history/insertUserItems 200";

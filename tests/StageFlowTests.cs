@@ -10,7 +10,8 @@ public class StageFlowTests
 	{
 		play.Run("wait 1");
 		while (SaveData.instance.data.stageStars.Count < stage - 1) SaveData.instance.data.stageStars.Add(3);
-		play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1", "click stage" + stage, "wait 0.5", "click playButton", "wait 1");
+		play.ToStageSelect();
+		play.Run("click stage" + stage, "wait 0.5", "click playButton", "wait 1");
 		return Object.FindObjectOfType<StageModeManager>();
 	}
 
@@ -287,7 +288,8 @@ public class StageFlowTests
 	/// <summary>The event from the server stand-in, through the header's event window and the Ready window; one stage cleared before.</summary>
 	static StageModeManager EventStage(Play play)
 	{
-		play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1", "click eventButton", "wait 0.5", "click playEventButton", "wait 0.5", "click playButton", "wait 1");
+		play.ToStageSelect();
+		play.Run("click eventButton", "wait 0.5", "click playEventButton", "wait 0.5", "click playButton", "wait 1");
 		return Object.FindObjectOfType<StageModeManager>();
 	}
 

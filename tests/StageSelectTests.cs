@@ -8,7 +8,7 @@ public class StageSelectTests
 	/// <summary>From the title to stage select as a player taps, after the state the test arranged.</summary>
 	static List<string> ToStageSelect(Play play)
 	{
-		return play.Run("click StartButton", "wait 0.5", "click stageButton", "wait 1");
+		return play.ToStageSelect();
 	}
 
 	static void Cleared(int stages, int stars = 3)
