@@ -36,6 +36,8 @@ public class StageIcon : MonoBehaviour
 			starList[i].spriteName = star > i ? "result_star_1" : "result_star_2";
 		}
 		lockObject.SetActive(stageIndex > stars.Count + 1);
+		// ステージ表にないステージは出しません
+		gameObject.SetActive(stageIndex <= WorldManager.GetStageTotal());
 	}
 
 	public void SetStageData()

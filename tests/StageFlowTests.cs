@@ -241,7 +241,17 @@ public class StageFlowTests
 	{
 		using (Play play = new Play())
 		{
-			StageModeManager manager = Stage(play, 5);
+			play.Run("wait 1");
+			SaveData.instance.data.stageStars.AddRange(Enumerable.Repeat(3, 200));
+			SaveData.instance.data.playLockStage = 215;
+			play.ToStageSelect();
+			// the last stage (the first of world 2) with a break bubble as its treasure
+			StageIcon last = Object.FindObjectsOfType<StageIcon>().Single(i => i.stageIndex == 201);
+			last.catFlag = false;
+			last.treasureCategory = BuyDiamondWindow.Category.StarBubble;
+			DiamondShop.StageRewardParcent = 0;
+			play.Run("click stage1", "wait 0.5", "click playButton", "wait 1");
+			StageModeManager manager = Object.FindObjectOfType<StageModeManager>();
 			int starBubbles = SaveData.instance.data.starBubblePoint;
 			manager.bubbleManager.diamondNum = 0;
 			play.Run("tap 240 700");
@@ -251,18 +261,18 @@ public class StageFlowTests
 			Assert.Contains("name \"Event reward\"", Show(play, "itemGetWindow"));
 			Assert.Equal(starBubbles + 1, SaveData.instance.data.starBubblePoint);
 			Assert.Contains("text \"Last stage is cleared!\\nPlease wait until \\naddition of more stages.\"", Show(play, "lastStageClearWindow"));
-			Assert.Equal(5, WorldManager.GetStageNumber());
+			Assert.Equal(201, WorldManager.GetStageNumber());
 
 			play.Run("click closeButton", "wait 0.5", "click replayButton", "wait 1");
 			manager = Object.FindObjectOfType<StageModeManager>();
-			Assert.Equal("5", manager.stageNumberText.text);
+			Assert.Equal("201", manager.stageNumberText.text);
 			manager.bubbleManager.diamondNum = 0;
 			manager.restTouch = 7;
 			play.Run("tap 240 700");
 			Until(play, () => manager.resultEndButtonList[0].activeInHierarchy, 20);
 			Assert.Equal(2, manager.starManager.starTotal);
 			Assert.False(manager.starManager.newStarFlag || manager.levelUpManager.levelUpWindow.gameObject.activeSelf);
-			Assert.Equal(3, SaveData.instance.data.stageStars[4]);
+			Assert.Equal(3, SaveData.instance.data.stageStars[200]);
 			Assert.False(manager.itemGetWindow.gameObject.activeSelf);
 			Assert.Equal(starBubbles + 1, SaveData.instance.data.starBubblePoint);
 

@@ -67,16 +67,19 @@ public class StageSelectTests
 			Assert.Contains("  lock [lock]", map.SkipWhile(l => l != "stage5 [stage_icon]"));
 			Assert.Equal("stageStarNum \"6\"", map.Last());
 
-			Cleared(250);
+			// world 2 holds the table's last stage, 201, and no stage past it
+			Cleared(200);
 			WorldManager.SetWorldNumber(1);
-			WorldManager.SetStageNumber(230);
+			WorldManager.SetStageNumber(201);
 			List<string> lines = play.Run("click backButton", "wait 1", "click stageButton", "wait 1");
 			Assert.Contains("scene: StageMap2", lines);
-			Assert.Equal("num \"230\"", play.Run("show stage30/num").Single());
+			Assert.Equal("num \"201\"", play.Run("show stage1/num").Single());
+			Assert.Contains("not found: stage2", play.Run("show stage2"));
 			lines = play.Run("click prevWorldButton", "wait 1");
 			Assert.Equal(0, WorldManager.GetWorldNumber());
 			Assert.Contains("scene: StageMap1", lines);
 			Assert.Contains("not found: prevWorldButton", play.Run("click prevWorldButton"));
+			Assert.Equal("nextWorldButton", play.Run("show nextWorldButton").Single());
 		}
 	}
 
