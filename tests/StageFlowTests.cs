@@ -282,6 +282,10 @@ public class StageFlowTests
 			Assert.Contains("  check", Show(play, "starBubble"));
 			play.Run("tap 240 500", "wait 1.5");
 			Assert.DoesNotContain("  check", Show(play, "starBubble"));
+			play.Run("click starBubble");
+			Assert.True(manager.diamondShopWindow.openFlag);
+			play.Run("click diamondShopWindow/closeButton", "wait 0.5");
+			Assert.False(manager.diamondShopWindow.gameObject.activeSelf || manager.bubbleManager.stopFlag);
 		}
 	}
 

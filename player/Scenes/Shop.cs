@@ -39,6 +39,7 @@ public static partial class SceneTable
 		StageModeManager manager = Of<StageModeManager>();
 		manager.diamondShopWindow = diamondShop;
 		manager.shopDiamondList = new List<UILabel> { Label("diamondNum", diamondShop) };
+		ShopButton("closeButton", diamondShop, new CallMethod(diamondShop.gameObject, "Close"), new CallMethod(manager.gameObject, "BuyStopUse"));
 		Cross.Android.BillingControllerCustom ticket = Obj("continueTicketButton", manager.continueWindow, typeof(BoxCollider), typeof(Cross.Android.BillingControllerCustom)).GetComponent<Cross.Android.BillingControllerCustom>();
 		ticket.productId = ProductList.CONTINUE_TICKET;
 		ticket.target = manager.gameObject;
