@@ -104,8 +104,8 @@ public static partial class SceneTable
 		StageModeManager manager = Of<StageModeManager>();
 		manager.social = Obj("social", ui);
 		NormalTweetButton share = manager.snsButton = Button("snsButton", manager.social.transform, typeof(NormalTweetButton)).GetComponent<NormalTweetButton>();
-		share.textLabel = Label("text", share);
 		share.input = Obj("input", share, typeof(UIInput)).GetComponent<UIInput>();
+		share.textLabel = share.input.label = Label("label", share.input);
 		share.socialIconList.Add(Sprite("icon", share));
 		share.errorWindow = Window("socialErrorWindow", ui);
 		share.errorLabel = share.errorWindow.textLabel;
