@@ -253,7 +253,7 @@ public class SocialTests
 		{
 			using (Play play = new Play())
 			{
-				Assert.Contains("ad: referrerInterstitial Interstitial shown and watched", play.Run("wait 1"));
+				Assert.Single(play.Run("wait 1"), "ad: referrerInterstitial Interstitial shown and watched");
 				play.Restart();
 				Assert.DoesNotContain(play.Run("wait 1"), l => l.StartsWith("ad: referrerInterstitial"));
 			}
