@@ -171,7 +171,7 @@ public sealed class Host : IDisposable
 		Frames(1);
 	}
 
-	/// <summary>The active objects under the path (or every root), with label texts, sprite names and open windows.</summary>
+	/// <summary>The active objects under the path (or every root), with label texts, sprite names, open windows, cameras and playing sounds.</summary>
 	void Show(string path)
 	{
 		List<GameObject> roots = path == null ? Engine.Roots().Where(r => r.activeSelf).ToList() : new List<GameObject> { Find(path) };
@@ -187,6 +187,8 @@ public sealed class Host : IDisposable
 			if (c is UILabel) line.Append(" \"").Append(((UILabel)c).text.Replace("\n", "\\n")).Append('"');
 			else if (c is UISprite && ((UISprite)c).spriteName != "") line.Append(" [").Append(((UISprite)c).spriteName).Append(']');
 			else if (c is UIInput) line.Append(" <").Append(((UIInput)c).text).Append('>');
+			else if (c is Camera) line.Append(' ').Append(t.localPosition).Append(" size ").Append(((Camera)c).orthographicSize.ToString("0.##", CultureInfo.InvariantCulture));
+			else if (c is AudioSource && ((AudioSource)c).isPlaying) line.Append(" (playing)");
 			FieldInfo field = c.GetType().GetField("openFlag");
 			PropertyInfo property = c.GetType().GetProperty("openFlag");
 			object open = field != null ? field.GetValue(c) : property != null ? property.GetValue(c) : null;
