@@ -68,36 +68,6 @@ public class BoardTests
 	}
 
 	[Fact]
-	public void PoppingTheLastDiamondPieceStartsTheClear()
-	{
-		using (Play play = new Play())
-		{
-			BubbleManager board = Stage(play, 1);
-			StageModeManager manager = Object.FindObjectOfType<StageModeManager>();
-			board.nextBubble.ChangeBubbleColor(2);
-			play.Run(Tap(140, 200), "wait 1.5");
-			Assert.Equal(0, board.diamondNum);
-			Assert.True(manager.resultFlag);
-			Assert.Equal("efect_6", manager.resultWindow.resultLogo.spriteName);
-		}
-	}
-
-	[Fact]
-	public void OutOfShotsBringsTheTurnEndAndTheContinueWindow()
-	{
-		using (Play play = new Play())
-		{
-			BubbleManager board = Stage(play, 1);
-			StageModeManager manager = Object.FindObjectOfType<StageModeManager>();
-			manager.restTouch = 1;
-			play.Run(Tap(-60, 270), "wait 1.5");
-			Assert.True(manager.turnEndSprite.gameObject.activeSelf);
-			Assert.Contains("  continueWindow (open)", play.Run("wait 1", "show UIRoot"));
-			Assert.True(board.stopFlag);
-		}
-	}
-
-	[Fact]
 	public void BombChosenBeforePlayBreaksAroundTheNextShot()
 	{
 		using (Play play = new Play())
@@ -138,22 +108,6 @@ public class BoardTests
 			Assert.Same(nextNext, board.nextBubble);
 			Assert.Same(next, board.nextNextBubble);
 			Assert.True(board.swapFlag);
-		}
-	}
-
-	[Fact]
-	public void BreakBubbleBreaksTheBubbleItHits()
-	{
-		using (Play play = new Play())
-		{
-			BubbleManager board = Stage(play, 1);
-			SaveData.instance.data.starBubblePoint = 1;
-			play.Run("click starBubble");
-			Assert.Equal("block_26_1", board.nextBubble.sprite.spriteName);
-			play.Run(Tap(0, 100), "wait 1.5");
-			Assert.False(board.bubbles[1, 5].gameObject.activeSelf);
-			Assert.Equal(0, SaveData.instance.data.starBubblePoint);
-			Assert.False(board.starBubbleFlag);
 		}
 	}
 

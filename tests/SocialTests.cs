@@ -154,6 +154,7 @@ public class SocialTests
 			var lines = play.Run("frames 1");
 			lines.AddRange(Go(play, "Title"));
 			Assert.Equal(1, lines.Count(l => l == "ad: titleInterstitial Interstitial shown and watched"));
+			Assert.DoesNotContain(play.Run("click StartButton", "wait 0.5", "click backButton", "wait 1"), l => l.StartsWith("ad: titleInterstitial"));
 			Assert.Contains("ad: quitDialog Dialog shown and watched", play.Run("key Escape"));
 			Assert.Contains("quit", play.Run("send quitDialog Positive yes"));
 		}

@@ -50,6 +50,7 @@ public class StageFlowTests
 			int diamonds = SaveData.instance.data.diamondPoint;
 			ShootAtThePieces(play, manager);
 			Until(play, () => manager.plusScoreLabel.gameObject.activeSelf);
+			Assert.True(manager.resultFlag && manager.bubbleManager.diamondNum == 0);
 			Assert.Contains("plusScore \"+3000\"", Show(play, "plusScore"));
 			play.Run("wait 3");
 			Assert.Equal(300 + 19 * 3000, manager.score.currentValue);
@@ -98,6 +99,7 @@ public class StageFlowTests
 			Until(play, () => manager.turnEndSprite.gameObject.activeSelf);
 			Until(play, () => manager.continueWindow.openFlag);
 			play.Run("frames 1");
+			Assert.True(manager.bubbleManager.stopFlag);
 			string window = Show(play, "continueWindow");
 			Assert.Contains("label \"I use the ticket\"", window);
 			Assert.Contains("count \"x1\"", window);
@@ -272,20 +274,24 @@ public class StageFlowTests
 	}
 
 	[Fact]
-	public void BreakBubbleCheckMarkGoesWhenItIsFired()
+	public void BreakBubbleBreaksWhatItHitsAndWithTooFewDiamondsOpensTheShop()
 	{
 		using (Play play = new Play())
 		{
 			StageModeManager manager = Stage(play, 1);
+			BubbleManager board = manager.bubbleManager;
 			SaveData.instance.data.starBubblePoint = 1;
 			play.Run("click starBubble");
 			Assert.Contains("  check", Show(play, "starBubble"));
+			Assert.Equal("block_26_1", board.nextBubble.sprite.spriteName);
 			play.Run("tap 240 500", "wait 1.5");
 			Assert.DoesNotContain("  check", Show(play, "starBubble"));
+			Assert.False(board.bubbles[1, 5].gameObject.activeSelf || board.starBubbleFlag);
+			Assert.Equal(0, SaveData.instance.data.starBubblePoint);
 			play.Run("click starBubble");
 			Assert.True(manager.diamondShopWindow.openFlag);
 			play.Run("click diamondShopWindow/closeButton", "wait 0.5");
-			Assert.False(manager.diamondShopWindow.gameObject.activeSelf || manager.bubbleManager.stopFlag);
+			Assert.False(manager.diamondShopWindow.gameObject.activeSelf || board.stopFlag);
 		}
 	}
 

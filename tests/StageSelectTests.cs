@@ -42,18 +42,6 @@ public class StageSelectTests
 	}
 
 	[Fact]
-	public void TitleInterstitialOncePerRunWithTenStages()
-	{
-		using (Play play = new Play())
-		{
-			play.Run("wait 1");
-			Cleared(10);
-			play.Run("click StartButton", "wait 0.5", "click backButton", "wait 1", "click StartButton", "wait 0.5");
-			Assert.Single(play.Lines, "ad: titleInterstitial Interstitial shown and watched");
-		}
-	}
-
-	[Fact]
 	public void MapShowsIconsStarsAndWorlds()
 	{
 		using (Play play = new Play())
