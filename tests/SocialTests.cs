@@ -154,6 +154,7 @@ public class SocialTests
 			var lines = play.Run("frames 1");
 			lines.AddRange(Go(play, "Title"));
 			Assert.Equal(1, lines.Count(l => l == "ad: titleInterstitial Interstitial shown and watched"));
+			Assert.DoesNotContain(play.Run("click StartButton", "wait 0.5", "click backButton", "wait 1"), l => l.StartsWith("ad: titleInterstitial"));
 			Assert.Contains("ad: quitDialog Dialog shown and watched", play.Run("key Escape"));
 			Assert.Contains("quit", play.Run("send quitDialog Positive yes"));
 		}
@@ -171,7 +172,7 @@ public class SocialTests
 			Assert.Contains("ad: resultInterstitial Interstitial shown and watched", play.Lines.Skip(from));
 			Assert.Contains("twitter: tweet Stage 1 I was clear.\\nLet's play together.\\nhttps://studio.example/game\\n\\n#bubblecat_game", play.Run("frames 1", "click snsButton"));
 			DiamondShop.ResultSocialLineFlag = true;
-			Assert.Contains(play.Run("click snsButton"), l => l.StartsWith("line: send Stage 1 I was clear."));
+			Assert.Contains("line: send Stage 1 cleared!", play.Run("type snsButton/input Stage 1 cleared!", "click snsButton"));
 		}
 	}
 
@@ -253,7 +254,7 @@ public class SocialTests
 		{
 			using (Play play = new Play())
 			{
-				Assert.Contains("ad: referrerInterstitial Interstitial shown and watched", play.Run("wait 1"));
+				Assert.Single(play.Run("wait 1"), "ad: referrerInterstitial Interstitial shown and watched");
 				play.Restart();
 				Assert.DoesNotContain(play.Run("wait 1"), l => l.StartsWith("ad: referrerInterstitial"));
 			}
