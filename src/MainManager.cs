@@ -1649,6 +1649,7 @@ public class MainManager : MonoBehaviour
         }
         else
         {
+            informationDialogPositiveObject.SetActive(true);
             informationDialogPositiveLabel.text = item.textOk;
         }
         if (string.IsNullOrEmpty(item.textNg) ||
@@ -1662,6 +1663,7 @@ public class MainManager : MonoBehaviour
         }
         else
         {
+            informationDialogNegativeObject.SetActive(true);
             informationDialogNegativeLabel.text = item.textNg;
         }
 

@@ -139,6 +139,24 @@ public class StartTests
 	}
 
 	[Fact]
+	public void InformationDialogShowsTheButtonsEachDialogNames()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "server"));
+		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), "{\"incentives\":[" +
+			"{\"id\":1,\"activeFlg\":1,\"dispType\":3,\"intervalType\":47,\"title\":\"Update\",\"textOk\":\"Update\",\"url\":\"market://update\"}," +
+			"{\"id\":2,\"activeFlg\":1,\"dispType\":2,\"intervalType\":-1,\"title\":\"Rate us\",\"textOk\":\"Rate\",\"textNg\":\"No thanks\"}]}");
+		using (Play play = new Play(dir))
+		{
+			play.Run("wait 1");
+			Assert.DoesNotContain("  no", play.Run("show informationDialog"));
+			play.Run("click ok");
+			MainManager.instance.OpenInformationDialog(2);
+			Assert.Contains("    label \"No thanks\"", play.Run("wait 1", "show informationDialog"));
+		}
+	}
+
+	[Fact]
 	public void PauseSchedulesNotificationsAndResumeCancelsThem()
 	{
 		using (Play play = new Play())
