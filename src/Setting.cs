@@ -74,6 +74,7 @@ public class Setting : MonoBehaviour {
 	public UISprite ButtonLanguageEnCheckSprite = null;
 
 	private void Start () {
+		MainManager.instance.AllSpriteTranslationInit();
 		InitSetting();
 		InitLanguage();
 		InitButtonLanguage();

@@ -17,6 +17,7 @@ public class SettingsTests
 		using (Play play = new Play())
 		{
 			play.Run("wait 2", "click settingButton", "wait 0.3");
+			Assert.Equal(("・NOTIFICATION", "tx_setting", "tx_change"), (Text("notification/label"), Sprite("settingWindow/title"), Sprite("nameChangeButton")));
 			AudioSource bgm = MainManager.instance.bgm;
 			AudioSource star = MainManager.instance.soundList[(int)MainManager.SoundType.Star];
 			Assert.True(bgm.isPlaying);
