@@ -38,9 +38,8 @@ public class NormalTweetButton : MonoBehaviour
 			return;
 		}
 
-		// The Twitter app check gates both paths, so a LINE post is also refused when Twitter is
-		// missing.
-		if(!Cross.Android.TwitterManager.IsExistApplication)
+		// The app the share uses must be installed: LINE for a LINE post, Twitter otherwise.
+		if(!(DiamondShop.ResultSocialLineFlag ? Cross.Android.LineManager.IsExistApplication : Cross.Android.TwitterManager.IsExistApplication))
 		{
 			errorLabel.text = (MainManager.instance.GetLanguageIsJapanese(false))?"インストールしてないよ！":"Not installed!";
 			errorWindow.openFlag = true;

@@ -171,7 +171,7 @@ public class SocialTests
 			Assert.Contains("ad: resultInterstitial Interstitial shown and watched", play.Lines.Skip(from));
 			Assert.Contains("twitter: tweet Stage 1 I was clear.\\nLet's play together.\\nhttps://studio.example/game\\n\\n#bubblecat_game", play.Run("frames 1", "click snsButton"));
 			DiamondShop.ResultSocialLineFlag = true;
-			Assert.Contains(play.Run("click snsButton"), l => l.StartsWith("line: send Stage 1 I was clear."));
+			With("TWITTER_INSTALLED", "0", () => Assert.Contains(play.Run("click snsButton"), l => l.StartsWith("line: send Stage 1 I was clear.")));
 		}
 	}
 
