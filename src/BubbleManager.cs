@@ -448,7 +448,7 @@ public partial class BubbleManager : MonoBehaviour
 	//================================================
 	private void UpdateTouch()
 	{
-		if (stopGearFlag || bShoot || releaseCheckFlag || gameManager.resultFlag || Input.touchCount == 0)
+		if (stopGearFlag || bShoot || releaseCheckFlag || gameManager.resultFlag || Time.timeScale == 0.0f || Input.touchCount == 0)
 		{
 			aimFlag = false;
 			HideRay();

@@ -137,8 +137,9 @@ public class StageFlowTests
 			Assert.Equal(Vector3.one, manager.menuWindow.transform.localScale);
 			Assert.Contains("menuWindow (open)", Show(play, "menuWindow"));
 			float rest = manager.timeGauge.restTime;
-			play.Run("wait 2");
+			play.Run("tap 380 600", "wait 2");
 			Assert.Equal(rest, manager.timeGauge.restTime);
+			Assert.False(manager.bubbleManager.bShoot);
 			play.Run("click closeButton", "wait 2");
 			Assert.True(manager.timeGauge.restTime < rest - 1.5f);
 			Assert.False(manager.menuWindow.gameObject.activeSelf);
