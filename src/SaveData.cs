@@ -302,6 +302,8 @@ public class SaveData : MonoBehaviour {
 		if( initFlag ) {
 			InitGlobal();
 			InitData();
+			// 手に入れた直後に終了した場合に備えて
+			CheckSendGetCatData();
 
 			initFlag = false;
 		}
@@ -368,8 +370,6 @@ public class SaveData : MonoBehaviour {
 		GetDefaultItem(ORMAccess.CategoryType.Food);
 		GetDefaultItem(ORMAccess.CategoryType.Wall);
         GetDefaultItem(ORMAccess.CategoryType.Floor);
-		// 手に入れた直後に終了した場合に備えて
-		CheckSendGetCatData();
 		LoadUserCat();
 		LoadCouplingCat();
 	}

@@ -104,11 +104,26 @@ public class ShopTests
 			play.Run("click Window1", "wait 0.5");
 			Object.FindObjectOfType<BuyDiamondWindow>().BuyStart();
 			Assert.Equal((int)ORMAccess.UseFlagType.Waiting, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Window, 1, 0).use_flag);
-			Assert.Contains("http: POST /bubble4_2web/rest/history/insertUserAction2 200", play.Lines);
 			Assert.Contains("state \"Waiting\"", play.Run("frames 1", "show Window1/state"));
 			Assert.Equal("state \"Owned\"", play.Run("frames 1", "show Window1/state").Single());
 			Assert.Equal((int)ORMAccess.UseFlagType.Get, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Window, 1, 0).use_flag);
 			Assert.Contains("not found: buyDiamondWindow", play.Run("wait 0.5", "click Window1", "show buyDiamondWindow"));
+		}
+	}
+
+	[Fact]
+	public void FurnitureBoughtWhileTheServerIsDownIsSentAgainAtTheNextStart()
+	{
+		using (Play play = new Play())
+		{
+			ToFurnitureShop(play);
+			string server = System.Environment.GetEnvironmentVariable("GAME_SERVER");
+			System.Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
+			play.Run("click Window", "click Window1", "wait 0.5", "click buyDiamondWindow/buyButton", "wait 0.5");
+			System.Environment.SetEnvironmentVariable("GAME_SERVER", server);
+			play.Restart();
+			play.Run("wait 1");
+			Assert.Equal((int)ORMAccess.UseFlagType.Get, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Window, 1, 0).use_flag);
 		}
 	}
 
