@@ -30,7 +30,7 @@ public sealed class FacebookEventController : MonoBehaviour {
 	
 	// Login / logout
 	public void doLogin() {
-		FB.Login( "email,publish_actions", loginCallback);
+		Cross.FacebookManager.SetActive( true, loginCallback );
 	}
 
 	private void loginCallback(FBResult result) {
@@ -59,7 +59,7 @@ public sealed class FacebookEventController : MonoBehaviour {
 	}
 	
 	public void doLogout() {
-		FB.Logout ();
+		Cross.FacebookManager.SetActive( false, null );
 
 		Debug.Log("##### Logout called."); 
 		LocaleUtil.printNativeIOS ("Logout called.");

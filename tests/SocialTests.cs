@@ -50,6 +50,7 @@ public class SocialTests
 			Assert.Contains("    check [check]", play.Run("click gearButton", "wait 1", "show settingWindow/facebook"));
 			Assert.Contains("facebook: logout", play.Run("click facebookButton"));
 			Assert.DoesNotContain("    check [check]", play.Run("show settingWindow/facebook"));
+			Assert.True(Active("FacebookLoginButton"));
 		}
 	}
 
