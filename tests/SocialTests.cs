@@ -50,6 +50,7 @@ public class SocialTests
 			Assert.Contains("    check [check]", play.Run("click gearButton", "wait 1", "show settingWindow/facebook"));
 			Assert.Contains("facebook: logout", play.Run("click facebookButton"));
 			Assert.DoesNotContain("    check [check]", play.Run("show settingWindow/facebook"));
+			Assert.True(Active("FacebookLoginButton"));
 		}
 	}
 
@@ -172,7 +173,7 @@ public class SocialTests
 			Assert.Contains("ad: resultInterstitial Interstitial shown and watched", play.Lines.Skip(from));
 			Assert.Contains("twitter: tweet Stage 1 I was clear.\\nLet's play together.\\nhttps://studio.example/game\\n\\n#bubblecat_game", play.Run("frames 1", "click snsButton"));
 			DiamondShop.ResultSocialLineFlag = true;
-			Assert.Contains("line: send Stage 1 cleared!", play.Run("type snsButton/input Stage 1 cleared!", "click snsButton"));
+			With("TWITTER_INSTALLED", "0", () => Assert.Contains("line: send Stage 1 cleared!", play.Run("type snsButton/input Stage 1 cleared!", "click snsButton")));
 		}
 	}
 
