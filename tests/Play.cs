@@ -23,6 +23,15 @@ public sealed class Play : IDisposable
 		Start();
 	}
 
+	/// <summary>A start on a new data folder whose server stand-in holds these settings.</summary>
+	public static Play WithServerSettings(string json)
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "server"));
+		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), json);
+		return new Play(dir);
+	}
+
 	void Start()
 	{
 		ResetStatics();

@@ -225,10 +225,7 @@ public class SocialTests
 	[Fact]
 	public void StageStartVideoGivesItsItemAndTheStageGoesOn()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "server"));
-		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), "{\"productInfo\":{\"stageRewardStart\":1,\"stageRewardParcent\":100}}");
-		using (Play play = new Play(dir))
+		using (Play play = Play.WithServerSettings("{\"productInfo\":{\"stageRewardStart\":1,\"stageRewardParcent\":100}}"))
 		{
 			play.Run("wait 1");
 			WorldManager.SetStageNumber(1);

@@ -110,12 +110,9 @@ public class StartTests
 	[Fact]
 	public void InformationDialogGrantsOnceAndCountsRefusals()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "server"));
-		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), "{\"incentives\":[" +
+		using (Play play = Play.WithServerSettings("{\"incentives\":[" +
 			"{\"id\":1,\"activeFlg\":1,\"dispType\":3,\"intervalType\":47,\"isOneTimeOnly\":-1,\"incentiveType\":21,\"incentiveVolume\":5," +
-			"\"title\":\"New version\",\"message\":\"Update for 5 diamonds\",\"textOk\":\"Update\",\"textNg\":\"Later\",\"url\":\"market://update\"}]}");
-		using (Play play = new Play(dir))
+			"\"title\":\"New version\",\"message\":\"Update for 5 diamonds\",\"textOk\":\"Update\",\"textNg\":\"Later\",\"url\":\"market://update\"}]}"))
 		{
 			play.Run("wait 1");
 			string shown = string.Join("\n", play.Run("show informationDialog"));
@@ -141,12 +138,9 @@ public class StartTests
 	[Fact]
 	public void InformationDialogShowsTheButtonsEachDialogNames()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(Path.Combine(dir, "server"));
-		File.WriteAllText(Path.Combine(dir, "server", "settings.json"), "{\"incentives\":[" +
+		using (Play play = Play.WithServerSettings("{\"incentives\":[" +
 			"{\"id\":1,\"activeFlg\":1,\"dispType\":3,\"intervalType\":47,\"title\":\"Update\",\"textOk\":\"Update\",\"url\":\"market://update\"}," +
-			"{\"id\":2,\"activeFlg\":1,\"dispType\":2,\"intervalType\":-1,\"title\":\"Rate us\",\"textOk\":\"Rate\",\"textNg\":\"No thanks\"}]}");
-		using (Play play = new Play(dir))
+			"{\"id\":2,\"activeFlg\":1,\"dispType\":2,\"intervalType\":-1,\"title\":\"Rate us\",\"textOk\":\"Rate\",\"textNg\":\"No thanks\"}]}"))
 		{
 			play.Run("wait 1");
 			Assert.DoesNotContain("  no", play.Run("show informationDialog"));
