@@ -104,6 +104,7 @@ public class ShopTests
 			play.Run("click Window1", "wait 0.5");
 			Object.FindObjectOfType<BuyDiamondWindow>().BuyStart();
 			Assert.Equal((int)ORMAccess.UseFlagType.Waiting, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Window, 1, 0).use_flag);
+			Assert.Contains("http: POST /bubble4_2web/rest/history/insertUserAction2 200", play.Lines);
 			Assert.Contains("state \"Waiting\"", play.Run("frames 1", "show Window1/state"));
 			Assert.Equal("state \"Owned\"", play.Run("frames 1", "show Window1/state").Single());
 			Assert.Equal((int)ORMAccess.UseFlagType.Get, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Window, 1, 0).use_flag);
