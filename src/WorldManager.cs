@@ -168,7 +168,8 @@ public static class WorldManager
 		}
 
 		table = new List<string[]>();
-		TextAsset asset = Resources.Load("Stage/" + worldMode, typeof(TextAsset)) as TextAsset;
+		// 旧マップイベントは通常マップのステージを遊びます
+		TextAsset asset = Resources.Load("Stage/" + (worldMode == Mode.Event1 ? Mode.Normal : worldMode), typeof(TextAsset)) as TextAsset;
 		if (asset != null)
 		{
 			foreach (string line in asset.text.Split('\n'))

@@ -350,6 +350,36 @@ public class StageFlowTests
 	}
 
 	[Fact]
+	public void OldMapEventPlaysTheNormalStagesWithItsOwnStars()
+	{
+		using (Play play = Play.WithServerSettings("{\"events\": [{\"eventId\": 1, \"activeFlag\": 1, \"rankingType02\": 1, \"rankingType03\": 1, \"eventName\": \"Map\", \"eventNameEn\": \"Map\"}]}"))
+		{
+			play.Run("wait 1");
+			SaveData.instance.data.stageStars.AddRange(Enumerable.Repeat(3, 12));
+			play.ToStageSelect();
+			play.Run("click eventButton", "wait 1", "click playEventButton", "wait 1");
+			Assert.Equal(WorldManager.Mode.Event1, WorldManager.worldMode);
+			Assert.Equal("stageStarNum \"0\"", Show(play, "stageStarNum"));
+			Assert.Contains("  lock [lock]", Show(play, "stage2"));
+			play.Run("click stage1", "wait 0.5", "click playButton", "wait 1");
+			StageModeManager manager = Object.FindObjectOfType<StageModeManager>();
+			ShootAtThePieces(play, manager);
+			Until(play, () => manager.levelUpManager.levelUpWindow.openFlag, 20);
+			play.Run("click okButton", "wait 1");
+			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			Assert.Contains("\"action_state01\": \"20001\",\n      \"action_state02\": \"3\"", server);
+
+			Assert.Contains("scene: StageSelect000", play.Run("click backButton", "wait 2"));
+			Assert.Equal("stageStarNum \"3\"", Show(play, "stageStarNum"));
+			Assert.Contains("star2 [result_star_1]", Show(play, "stage1"));
+			Assert.DoesNotContain("lock", Show(play, "stage2"));
+			play.Run("click eventMapBackButton", "wait 2");
+			Assert.Equal(WorldManager.Mode.Normal, WorldManager.worldMode);
+			Assert.Equal("stageStarNum \"36\"", Show(play, "stageStarNum"));
+		}
+	}
+
+	[Fact]
 	public void EventContinueIsOnlyOnce()
 	{
 		using (Play play = new Play())

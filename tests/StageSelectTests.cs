@@ -86,13 +86,6 @@ public class StageSelectTests
 			play.Run("click difficultWorldButton", "wait 1");
 			Assert.Equal(WorldManager.Mode.Normal, WorldManager.worldMode);
 			Assert.Equal("cloud1 [object_1]", play.Run("show cloud1").Single());
-
-			// the event map: the old-map event's play button, and back
-			EventRankingManager.OldMapEventFlag = true;
-			Assert.Contains("scene: StageMap1", play.Run("send StageSelectManager PlayEndlessEvent", "wait 1"));
-			Assert.Equal(WorldManager.Mode.Event1, WorldManager.worldMode);
-			play.Run("click eventMapBackButton", "wait 1");
-			Assert.Equal(WorldManager.Mode.Normal, WorldManager.worldMode);
 		}
 	}
 
