@@ -41,6 +41,12 @@ public class StageFlowTests
 		return string.Join("\n", play.Run("show " + path));
 	}
 
+	/// <summary>The server stand-in's record of this device.</summary>
+	static string ServerRecord(Play play)
+	{
+		return File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+	}
+
 	[Fact]
 	public void ClearPaysTheShotsLeftRatesTheStarsSavesThemAndLevelsUp()
 	{
@@ -60,7 +66,7 @@ public class StageFlowTests
 			string result = Show(play, "resultWindow");
 			Assert.Contains("resultLogo [efect_6]", result);
 			Assert.Equal(new[] { 3 }, SaveData.instance.data.stageStars.ToArray());
-			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			string server = ServerRecord(play);
 			Assert.Contains("\"action_state02\": \"3\"", server);
 
 			Until(play, () => manager.levelUpManager.levelUpWindow.openFlag);
@@ -124,7 +130,7 @@ public class StageFlowTests
 			Assert.Contains("resultLogo [efect_5]", Show(play, "resultWindow"));
 			Assert.True(manager.gameOver);
 			Until(play, () => manager.resultEndButtonList[0].activeInHierarchy);
-			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			string server = ServerRecord(play);
 			Assert.Contains("\"action_category\": \"5\"", server);
 		}
 	}
@@ -339,7 +345,7 @@ public class StageFlowTests
 			string result = Show(play, "resultWindow");
 			Assert.Contains("  resultLogo [efect_17]", result);
 			Assert.Contains("bestRecord \"Best " + (score + bonus) + "\"", result);
-			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			string server = ServerRecord(play);
 			Assert.Contains("\"1\": " + (score + bonus), server);
 			Assert.Equal(new[] { 3 }, SaveData.instance.data.stageStars.ToArray());
 
@@ -366,7 +372,7 @@ public class StageFlowTests
 			ShootAtThePieces(play, manager);
 			Until(play, () => manager.levelUpManager.levelUpWindow.openFlag, 20);
 			play.Run("click okButton", "wait 1");
-			string server = File.ReadAllText(Directory.GetFiles(Path.Combine(play.Dir, "server", "devices"))[0]);
+			string server = ServerRecord(play);
 			Assert.Contains("\"action_state01\": \"20001\",\n      \"action_state02\": \"3\"", server);
 
 			Assert.Contains("scene: StageSelect000", play.Run("click backButton", "wait 2"));
