@@ -157,10 +157,11 @@ public class Bubble : MonoBehaviour
 
 	/// <summary>
 	/// Static, so it is shared by every Bubble. OnCollisionEnter sets it, and the first LateUpdate
-	/// that runs afterwards clears it and handles the hit.
+	/// that runs afterwards clears it and handles the hit on the shot kept in shotBubble.
 	/// </summary>
 	private static bool hitCollectFlag = false;		// Whether to hit
 	private static Bubble collBubble;				// Bubbles hit
+	private static Bubble shotBubble;				// The shot that hit
 
 	[HideInInspector]
 	public Release releaseType;			// For release
@@ -350,8 +351,8 @@ public class Bubble : MonoBehaviour
 		if (hitCollectFlag)
 		{	// When hit
 			hitCollectFlag = false;
-			posMoveX = 0;
-			posMoveY = 0;
+			shotBubble.posMoveX = 0;
+			shotBubble.posMoveY = 0;
 
 			// If there is a star, release it and check it
 			if (bubbleManager.starBubbleFlag)
@@ -392,7 +393,7 @@ public class Bubble : MonoBehaviour
 				// If there is no star, snap it!
 				bubbleManager.correctBubble(collBubble.indexX, collBubble.indexY, collBubble.isSameLine, collBubble.isRight);
             }
-			Destroy(gameObject.GetComponent<Rigidbody>());
+			Destroy(shotBubble.GetComponent<Rigidbody>());
 		}
 	}
 
@@ -407,6 +408,7 @@ public class Bubble : MonoBehaviour
 			collBubble = collision.gameObject.GetComponent<Bubble>();
 			if (collBubble != null)
 			{
+				shotBubble = this;
                 // Keeps the shot's colour so the colour bomb that was hit can take it on in
                 // LateUpdate.
                 collNextBubbleColor = bubbleColor;
