@@ -791,9 +791,9 @@ public class BuyDiamondButton : MonoBehaviour {
     /// </summary>
     /// <param name="item"></param>
     public static void SetAtlas(Item item, UISprite sprite) {
-        // Only the exact name "Atlas" selects the shop atlas. Any other value, including an empty
+        // Only the exact name "Shop" selects the shop atlas. Any other value, including an empty
         // name, selects the normal sprite atlas.
-        if (item.itemAtlasName == "Atlas") {
+        if (item.itemAtlasName == "Shop") {
             sprite.atlas = MainManager.instance.catAtlasList.shopAtlas;
         } else {
             sprite.atlas = MainManager.instance.catAtlasList.normalSprite.atlas;
@@ -909,8 +909,8 @@ public class BuyDiamondButton : MonoBehaviour {
                 SaveData.instance.AddPlayLockStage(SaveData.PlayUnlockType.Diamond);
                 BuyDiamondWindow.SendUserItemsData((int)itemList[itemTypeIndex].category, 0, 0,
                     openStage,
+                    SaveData.instance.data.playLockStage - openStage,
                     SaveData.instance.data.playLockStage,
-                    SaveData.instance.data.playLockStage + openStage,
                     itemList[itemTypeIndex].itemPrice,
                     SaveData.instance.data.diamondPoint + itemList[itemTypeIndex].itemPrice, 
 					SaveData.instance.data.diamondPoint);

@@ -102,6 +102,7 @@ public class ShopTests
 
 			// the buy button's own call, without the frame a click runs, so the piece is seen before the server answers
 			play.Run("click Window1", "wait 0.5");
+			Assert.Same(MainManager.instance.catAtlasList.shopAtlas, Object.FindObjectOfType<BuyDiamondWindow>().itemSprite.atlas);
 			Object.FindObjectOfType<BuyDiamondWindow>().BuyStart();
 			Assert.Equal((int)ORMAccess.UseFlagType.Waiting, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Window, 1, 0).use_flag);
 			Assert.Contains("http: POST /bubble4_2web/rest/history/insertUserAction2 200", play.Lines);
