@@ -64,8 +64,8 @@ public class DeviceChangeCode : MonoBehaviour {
     /// 引き継ぎコード取得
     /// </summary>
     public void DeviceLoadChangeCode() {
-        // Blocks repeat taps while the save and code requests are in flight. The code-request
-        // success and failure handlers clear it.
+        // Blocks repeat taps while the save and code requests are in flight. The save failure and
+        // the code-request success and failure handlers clear it.
         if ( load ) { return; }
 
         load = true;
@@ -87,6 +87,7 @@ public class DeviceChangeCode : MonoBehaviour {
         MainManager.instance.SaveUserStatusFailure( jo );
 
         Debug.Log( "セーブ失敗" );
+        load = false;
     }
 
     /// <summary>

@@ -71,7 +71,12 @@ public class SettingsTests
 			first.Run("wait 2");
 			File.WriteAllText(Path.Combine(first.Dir, "server", "settings.json"), "{\"changeCodeHours\": " + hours + "}");
 			SaveData.instance.data.stageStars.AddRange(new[] { 3, 2 });
+			// a publish whose status save fails leaves the button for the next tap
+			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+			Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:9");
 			first.Run("click settingButton", "wait 0.3", "click publishButton", "wait 0.5");
+			Environment.SetEnvironmentVariable("GAME_SERVER", server);
+			first.Run("click publishButton", "wait 0.5");
 			Assert.Equal(8, Text("changeCode").Length);
 			Assert.Equal(SaveData.instance.data.resisteredId, Text("invitationCode"));
 			Assert.Equal(hours > 0, DateTime.Parse(Text("expirationDate")) > DateTime.Now);
