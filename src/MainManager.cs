@@ -951,7 +951,7 @@ public class MainManager : MonoBehaviour
                 }
                 if (eatNum > tblDataItem.state02)
                 {
-                    SaveData.instance.oRMAccess.AddDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)CatStatusType.Eat, eatNum);
+                    SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)CatStatusType.Eat, eatNum);
                 }
 
                 SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, 4, scale); // オートマチック養成連携
@@ -1023,7 +1023,7 @@ public class MainManager : MonoBehaviour
             if (tblItem == null || tblItem.Count <= 0)
             {
                 SaveData.instance.oRMAccess.InsertDataItem(category, itemNo, 0, 0, 0, scale, 0, ORMAccess.UseFlagType.Waiting);
-                SaveData.instance.SendGetCatData(itemNo, 0, 0, category);
+                SaveData.instance.SendGetCatData(itemNo, 0, scale, category);
 
             }
             else

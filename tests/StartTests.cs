@@ -90,14 +90,18 @@ public class StartTests
 				play.Run("wait 1");
 				SaveData.instance.data.stageStars.AddRange(new[] { 3, 2 });
 				SaveData.instance.data.diamondPoint = 7;
+				SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 1, 3, 5, 0, 100, 0, ORMAccess.UseFlagType.Using);
 				Assert.Contains("http: POST /bubble4_2web/rest/history/insertUserLogin 200", play.Run("pause"));
 				Assert.Contains("http: POST /bubble4_2web/rest/user/updateUserStatus 200", play.Lines);
 			}
 			using (Play other = new Play())
 			{
+				// the same cat kept here with fewer meals takes the server's count
+				SaveData.instance.oRMAccess.InsertDataItem(ORMAccess.CategoryType.Cat, 1, 3, 2, 0, 100, 0, ORMAccess.UseFlagType.Using);
 				other.Run("wait 1");
 				Assert.Equal(new[] { 3, 2 }, SaveData.instance.data.stageStars.ToArray());
 				Assert.Equal(7, SaveData.instance.data.diamondPoint);
+				Assert.Equal(5, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state02);
 			}
 		}
 		finally
