@@ -14,9 +14,11 @@ public class UnlockManager : MonoBehaviour
 	
 	public GameObject okButton;
 	public GameObject strokeButton;
+	private Vector3 okPosition;
 
 	void Awake()
 	{
+		okPosition = okButton.transform.localPosition;
 	}
 
 	void Start()
@@ -66,6 +68,9 @@ public class UnlockManager : MonoBehaviour
 		
 		string title = string.Empty;
 		string text = string.Empty;
+		// The stroke button and the moved OK belong to the cat window only.
+		strokeButton.SetActive(false);
+		okButton.transform.localPosition = okPosition;
 		
 		// Stages 5, 10, 20 and 30 add one point each time this runs and set the default item.
 		// Stage 2 only announces the house, and only when catFlag is set.
@@ -177,9 +182,9 @@ public class UnlockManager : MonoBehaviour
 	public void UnlockCat(int catNo)
 	{
 		strokeButton.SetActive(true);
-		// Moves OK 94 units left to make room for the stroke button. Nothing here moves it back,
-		// so each call shifts it again.
-		okButton.transform.localPosition += Vector3.left * 94;
+		// Puts OK 94 units left of its place to make room for the stroke button. The item and
+		// achievement windows put it back.
+		okButton.transform.localPosition = okPosition + Vector3.left * 94;
 		
 		string text = string.Empty;
 		string title = string.Empty;
@@ -208,6 +213,8 @@ public class UnlockManager : MonoBehaviour
 		// The returned name is passed on as the sprite name. An empty one leaves what
 		// SetSpriteName set.
 		string atlas = BuyDiamondWindow.SetSpriteName(unlockItemSprite, category, itemId);
+		strokeButton.SetActive(false);
+		okButton.transform.localPosition = okPosition;
 		
 		// The title sprite is not switched back here for later item or cat windows.
 		unlockTitleSprite.spriteName = !MainManager.instance.GetLanguageIsJapanese() ? "tx_achieve" : "tx_achieve_jp";

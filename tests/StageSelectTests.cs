@@ -238,7 +238,15 @@ public class StageSelectTests
 			Cleared(4);
 			StageMapManager.SetNextStageMotion();
 			ToStageSelect(play);
+			// two new-cat windows before the item notice: OK moves aside once, and the notice has it back without the stroke button
+			UnlockManager unlock = Object.FindObjectOfType<UnlockManager>();
+			Vector3 ok = unlock.okButton.transform.localPosition;
+			unlock.UnlockCat(1);
+			unlock.UnlockCat(1);
+			Assert.Equal(ok + Vector3.left * 94, unlock.okButton.transform.localPosition);
 			play.Run("wait 1.5");
+			Assert.Equal(ok, unlock.okButton.transform.localPosition);
+			Assert.False(unlock.strokeButton.activeSelf);
 			Assert.Contains("  unlockItemName \"AllColorBubble\"", play.Run("show unlockWindow"));
 			Assert.Equal(1, SaveData.instance.data.allColorBubblePoint);
 			Assert.Contains("  stageNumLabel \"STAGE:5\"", play.Run("show readyWindow"));
