@@ -393,8 +393,8 @@ public class CatManager : MonoBehaviour
 
 	public void ChangeCatCage()
 	{
-		int catNo = 1;
-		int identityNo = 0;
+		catNo = 1;
+		identityNo = 0;
 		int collectType = 0;
 		List<Tbl_User_Item> Cats =
 				CageManager.GetCageCats(collectType);

@@ -209,6 +209,7 @@ public class StageFlowTests
 			StageModeManager manager = Stage(play, 1);
 			Assert.True(MainManager.instance.catFlag);
 			Assert.Equal(0.8f, manager.catIcon.scale);
+			Assert.Equal((1, 7), (manager.catIcon.catNo, manager.catIcon.identityNo));
 			ShootAtThePieces(play, manager);
 			Until(play, () => manager.catObject.activeSelf);
 			Until(play, () => manager.catIcon.motionType == CatManager.MotionType.Eat);
