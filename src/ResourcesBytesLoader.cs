@@ -16,6 +16,9 @@ public class ResourcesBytesLoader : MonoBehaviour
 
     public UIPanel uiPanel;
 
+    /// <summary>The copy of the material made by the last Set.</summary>
+    private Material copy;
+
     void Start()
     {
         if ( this.init )
@@ -37,8 +40,13 @@ public class ResourcesBytesLoader : MonoBehaviour
         if ( textAsset != null )
         {
             // Each call instantiates a fresh copy of the material, so the texture never lands on
-            // the shared template.
-            this.gameObject.GetComponent<Renderer>().sharedMaterial = Instantiate( this.material ) as Material;
+            // the shared template. The previous copy and its texture are destroyed.
+            if ( this.copy != null )
+            {
+                Destroy( this.copy.mainTexture );
+                Destroy( this.copy );
+            }
+            this.gameObject.GetComponent<Renderer>().sharedMaterial = this.copy = Instantiate( this.material ) as Material;
             this.gameObject.GetComponent<Renderer>().sharedMaterial.mainTexture = textAsset.ToTexture2D( FilterMode.Bilinear );
             this.gameObject.SetActive( true );
         }
