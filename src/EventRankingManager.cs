@@ -241,7 +241,7 @@ public class EventRankingManager : MonoBehaviour {
 			indexSelf.countrySprite.spriteName = rankList.SelfUserRankDto.countryCode.ToUpper();
 			indexSelf.gameObject.SetActive(false);
 		}else{
-			indexSelf.playerName.text = rankList.SelfUserRankDto.userName;
+			indexSelf.playerName.text = rankList.SelfUserRankDto != null ? rankList.SelfUserRankDto.userName : SaveData.instance.data.userName;
 			indexSelf.rank.text = "";
 			indexSelf.date.text = "";
 			indexSelf.point.text = "" + CurrentScore;
@@ -344,7 +344,7 @@ public class EventRankingManager : MonoBehaviour {
 
 		rankList = jo.GetJson<RankListEvent>();
 
-		selfRank = rankList.SelfUserRankDto.userRank;
+		selfRank = rankList.SelfUserRankDto != null ? rankList.SelfUserRankDto.userRank : -1;
 		if (MainManager.instance.GetLanguageIsJapanese(false)){
 			// A rank of 0 or less is shown as outside the ranking.
 			if (selfRank > 0){

@@ -59,7 +59,6 @@ public class RankingTests
 			play.Run("wait 1");
 			Post("user/updateUserStatus", "device_id", "other", "user_name", "Mike", "country_code", "JP");
 			Post("battle/insertEventUserScore", "device_id", "other", "user_value01", "500");
-			Post("battle/insertEventUserScore", "device_id", Global.deviceId, "user_value01", "300");
 			SaveData.instance.data.userName = "Tama";
 			SaveData.instance.data.strokeNum = 1;
 			SaveData.instance.StageSave(0, 1, 3);
@@ -74,6 +73,13 @@ public class RankingTests
 			Assert.Contains(shown, l => l.Contains("[cat1_1]"));
 			Assert.Contains(shown, l => l.Contains("[bed_1]"));
 			Assert.False(GameObject.Find("playEventButton/lock"));
+			EventRankingManager erm = UnityEngine.Object.FindObjectOfType<EventRankingManager>();
+			Assert.DoesNotContain(play.Run("click rankingTab", "wait 1"), l => l.StartsWith("error:"));
+			Assert.Equal(new[] { "1th Mike 500" }, Rows("rankingWindow"));
+			Assert.EndsWith(MainManager.instance.GetLanguageIsJapanese() ? "圏外" : "out of range", erm.selfRankLabel.text);
+			Assert.False(erm.messageWindow.activeSelf);
+			Post("battle/insertEventUserScore", "device_id", Global.deviceId, "user_value01", "300");
+			play.Run("key Escape", "wait 1");
 			play.Run("click howToTab", "wait 1");
 			Assert.Contains("2020-01-01 00:00:00 ～ 2099-12-31 23:59:59", GameObject.Find("informationLabel").GetComponent<UILabel>().text);
 			play.Run("click rankingTab", "wait 1");

@@ -289,8 +289,7 @@ namespace GameServerStub {
 				if (i < 100) list.Add(Row(rows[i], rank));
 				if (rows[i].id == self) mine = Row(rows[i], rank);
 			}
-			// the game reads the own entry even when it has no score
-			mine ??= new JsonObject { ["deviceId"] = null, ["userRank"] = 0, ["userName"] = Status(r.Server.Load(self), "user_name") ?? "", ["countryCode"] = "", ["updateDatetime"] = "", ["userValue"] = 0 };
+			// a device with no score has no own entry
 			return new JsonObject { ["SelfUserRankDto"] = mine, ["EventUserRankDtoList"] = list };
 		}
 
