@@ -339,6 +339,7 @@ public class EventRankingManager : MonoBehaviour {
 	/// <param name="jo">Jo.</param>
 	private void LoadWebDataSuccess(JsonOperation jo){
 		if (jo.GetJson<RankListEvent>() == null){
+			LoadWebDataFailure(jo);
 			return;
 		}
 
@@ -489,6 +490,7 @@ public class EventRankingManager : MonoBehaviour {
 	/// <param name="jo">Jo.</param>
 	private void LoadWebDataRewardSuccess(JsonOperation jo){
 		if (jo.GetJson<EventReward>() == null){
+			LoadWebDataRewardFailure(jo);
 			return;
 		}
 		eventReward = jo.GetJson<EventReward>();

@@ -16,6 +16,38 @@ public class RankingTests
 			Assert.True(http.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER") + "/bubble4_2web/rest/" + path, new FormUrlEncodedContent(pairs)).Result.IsSuccessStatusCode);
 	}
 
+	/// <summary>Runs the commands while the server answers every request with a page that is not JSON, as one under maintenance.</summary>
+	static void WithPageServer(Play play, params string[] commands)
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		using (System.Net.HttpListener page = new System.Net.HttpListener())
+		{
+			page.Prefixes.Add(url);
+			page.Start();
+			System.Threading.Tasks.Task.Run(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						System.Net.HttpListenerResponse r = page.GetContext().Response;
+						byte[] body = System.Text.Encoding.UTF8.GetBytes("<html>Under maintenance</html>");
+						r.OutputStream.Write(body, 0, body.Length);
+						r.Close();
+					}
+				}
+				catch (Exception) { }
+			});
+			Environment.SetEnvironmentVariable("GAME_SERVER", url);
+			try { play.Run(commands); }
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", server); }
+		}
+	}
+
 	/// <summary>The shown rows from the top: rank, name, points.</summary>
 	static string[] Rows(string window)
 	{
@@ -74,6 +106,8 @@ public class RankingTests
 			Assert.Contains(shown, l => l.Contains("[bed_1]"));
 			Assert.False(GameObject.Find("playEventButton/lock"));
 			EventRankingManager erm = UnityEngine.Object.FindObjectOfType<EventRankingManager>();
+			WithPageServer(play, "click rankingTab", "wait 1");
+			Assert.False(erm.messageWindow.activeSelf);
 			Assert.DoesNotContain(play.Run("click rankingTab", "wait 1"), l => l.StartsWith("error:"));
 			Assert.Equal(new[] { "1th Mike 500" }, Rows("rankingWindow"));
 			Assert.EndsWith(MainManager.instance.GetLanguageIsJapanese() ? "圏外" : "out of range", erm.selfRankLabel.text);
@@ -82,6 +116,9 @@ public class RankingTests
 			play.Run("key Escape", "wait 1");
 			play.Run("click howToTab", "wait 1");
 			Assert.Contains("2020-01-01 00:00:00 ～ 2099-12-31 23:59:59", GameObject.Find("informationLabel").GetComponent<UILabel>().text);
+			WithPageServer(play, "click giftTab", "wait 1");
+			Assert.Equal("Network error", erm.messageText.text);
+			Assert.False(erm.touchFillter.activeSelf);
 			play.Run("click rankingTab", "wait 1");
 			Assert.Equal(new[] { "1th Mike 500", "2th Tama 300" }, Rows("rankingWindow"));
 
