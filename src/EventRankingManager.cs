@@ -271,7 +271,9 @@ public class EventRankingManager : MonoBehaviour {
 			LoadWebDataInformationSuccess(null);
 			break;
 		case "Star" :
-			if(tabMode == TabMode.Star)return;
+			if(tabMode == TabMode.Star && rankingWindow && rankingWindow.openFlag)return;
+			tabMode = TabMode.Star;
+			hideOtherTab(rankTabSprite.gameObject);
 			InitPanel();
 			LoadWebDataStar();
 			break;

@@ -113,7 +113,11 @@ public class RankingTests
 			Assert.EndsWith(MainManager.instance.GetLanguageIsJapanese() ? "圏外" : "out of range", erm.selfRankLabel.text);
 			Assert.False(erm.messageWindow.activeSelf);
 			Post("battle/insertEventUserScore", "device_id", Global.deviceId, "user_value01", "300");
-			play.Run("key Escape", "wait 1");
+			play.Run("key Escape", "wait 1", "click rankingTab", "wait 1");
+			Assert.Equal(new[] { "1th Mike 500", "2th Tama 300" }, Rows("rankingWindow"));
+			play.Run("click giftTab", "wait 1");
+			Assert.False(erm.rankingWindow.gameObject.activeSelf);
+			Assert.True(erm.rewardWindow.activeSelf);
 			play.Run("click howToTab", "wait 1");
 			Assert.Contains("2020-01-01 00:00:00 ～ 2099-12-31 23:59:59", GameObject.Find("informationLabel").GetComponent<UILabel>().text);
 			WithPageServer(play, "click giftTab", "wait 1");
