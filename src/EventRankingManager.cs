@@ -600,7 +600,7 @@ public class EventRankingManager : MonoBehaviour {
 			details = MainManager.instance.GetLanguageIsJapanese(false) ? string.Empty : "Rank.";
 			details2 = MainManager.instance.GetLanguageIsJapanese(false) ? "位" : string.Empty;
 		}
-		for (int i = 0; i < data.EventRewardBeanList.Length; i++){
+		for (int i = 0; data.EventRewardBeanList != null && i < data.EventRewardBeanList.Length; i++){
 			RewardIndex rewardIndex = Instantiate(rewardIndexOriginal) as RewardIndex;
 			rewardIndex.transform.parent = rewardIndexOriginal.transform.parent;
 			rewardIndex.transform.localScale = rewardIndexOriginal.transform.localScale;

@@ -127,7 +127,8 @@ public class RankingTests
 			Assert.Equal(new[] { "1th Mike 500", "2th Tama 300" }, Rows("rankingWindow"));
 
 			System.IO.File.WriteAllText(System.IO.Path.Combine(play.Dir, "server", "settings.json"), "{\"events\": [{\"eventId\": 2, \"activeFlag\": 1, \"rankingType02\": 1, \"rankingType03\": 2, \"eventName\": \"Map\", \"eventNameEn\": \"Map\"}]}");
-			play.Run("click backButton", "wait 1", "click stageButton", "wait 1", "click eventButton", "wait 1");
+			Assert.DoesNotContain(play.Run("click backButton", "wait 1", "click stageButton", "wait 1", "click eventButton", "wait 1"), l => l.StartsWith("error:"));
+			Assert.True(UnityEngine.Object.FindObjectOfType<EventRankingManager>().rewardWindow.activeSelf);
 			Assert.True(GameObject.Find("versionUpWindow"));
 			Assert.Contains("url: market://details?id=com.example.bubble", play.Run("click updateButton"));
 		}

@@ -270,8 +270,9 @@ namespace GameServerStub {
 			r.Get("device_id");
 			string id = r.Get("event_id");
 			var rows = r.List("eventRewards").Where(x => x?["eventId"]?.ToString() == id)
-				.Select(x => (JsonNode)Pick(x, "id $eventId rankingCatId rankingStatus01 ptNeededStart ptNeededEnd presentCatId presentId presentVolume $description $descriptionEn"));
-			return new JsonObject { ["EventRewardBeanList"] = new JsonArray(rows.ToArray()) };
+				.Select(x => (JsonNode)Pick(x, "id $eventId rankingCatId rankingStatus01 ptNeededStart ptNeededEnd presentCatId presentId presentVolume $description $descriptionEn")).ToArray();
+			// an event with no rewards has no list
+			return new JsonObject { ["EventRewardBeanList"] = rows.Length > 0 ? new JsonArray(rows) : null };
 		}
 
 		static JsonObject LoadEventUserRank(Req r) {
