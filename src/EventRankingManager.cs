@@ -241,7 +241,7 @@ public class EventRankingManager : MonoBehaviour {
 			indexSelf.countrySprite.spriteName = rankList.SelfUserRankDto.countryCode.ToUpper();
 			indexSelf.gameObject.SetActive(false);
 		}else{
-			indexSelf.playerName.text = rankList.SelfUserRankDto.userName;
+			indexSelf.playerName.text = rankList.SelfUserRankDto != null ? rankList.SelfUserRankDto.userName : SaveData.instance.data.userName;
 			indexSelf.rank.text = "";
 			indexSelf.date.text = "";
 			indexSelf.point.text = "" + CurrentScore;
@@ -271,7 +271,9 @@ public class EventRankingManager : MonoBehaviour {
 			LoadWebDataInformationSuccess(null);
 			break;
 		case "Star" :
-			if(tabMode == TabMode.Star)return;
+			if(tabMode == TabMode.Star && rankingWindow && rankingWindow.openFlag)return;
+			tabMode = TabMode.Star;
+			hideOtherTab(rankTabSprite.gameObject);
 			InitPanel();
 			LoadWebDataStar();
 			break;
@@ -339,12 +341,13 @@ public class EventRankingManager : MonoBehaviour {
 	/// <param name="jo">Jo.</param>
 	private void LoadWebDataSuccess(JsonOperation jo){
 		if (jo.GetJson<RankListEvent>() == null){
+			LoadWebDataFailure(jo);
 			return;
 		}
 
 		rankList = jo.GetJson<RankListEvent>();
 
-		selfRank = rankList.SelfUserRankDto.userRank;
+		selfRank = rankList.SelfUserRankDto != null ? rankList.SelfUserRankDto.userRank : -1;
 		if (MainManager.instance.GetLanguageIsJapanese(false)){
 			// A rank of 0 or less is shown as outside the ranking.
 			if (selfRank > 0){
@@ -489,6 +492,7 @@ public class EventRankingManager : MonoBehaviour {
 	/// <param name="jo">Jo.</param>
 	private void LoadWebDataRewardSuccess(JsonOperation jo){
 		if (jo.GetJson<EventReward>() == null){
+			LoadWebDataRewardFailure(jo);
 			return;
 		}
 		eventReward = jo.GetJson<EventReward>();
@@ -596,7 +600,7 @@ public class EventRankingManager : MonoBehaviour {
 			details = MainManager.instance.GetLanguageIsJapanese(false) ? string.Empty : "Rank.";
 			details2 = MainManager.instance.GetLanguageIsJapanese(false) ? "位" : string.Empty;
 		}
-		for (int i = 0; i < data.EventRewardBeanList.Length; i++){
+		for (int i = 0; data.EventRewardBeanList != null && i < data.EventRewardBeanList.Length; i++){
 			RewardIndex rewardIndex = Instantiate(rewardIndexOriginal) as RewardIndex;
 			rewardIndex.transform.parent = rewardIndexOriginal.transform.parent;
 			rewardIndex.transform.localScale = rewardIndexOriginal.transform.localScale;

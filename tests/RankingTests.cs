@@ -16,6 +16,38 @@ public class RankingTests
 			Assert.True(http.PostAsync(Environment.GetEnvironmentVariable("GAME_SERVER") + "/bubble4_2web/rest/" + path, new FormUrlEncodedContent(pairs)).Result.IsSuccessStatusCode);
 	}
 
+	/// <summary>Runs the commands while the server answers every request with a page that is not JSON, as one under maintenance.</summary>
+	static void WithPageServer(Play play, params string[] commands)
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		using (System.Net.HttpListener page = new System.Net.HttpListener())
+		{
+			page.Prefixes.Add(url);
+			page.Start();
+			System.Threading.Tasks.Task.Run(() =>
+			{
+				try
+				{
+					while (true)
+					{
+						System.Net.HttpListenerResponse r = page.GetContext().Response;
+						byte[] body = System.Text.Encoding.UTF8.GetBytes("<html>Under maintenance</html>");
+						r.OutputStream.Write(body, 0, body.Length);
+						r.Close();
+					}
+				}
+				catch (Exception) { }
+			});
+			Environment.SetEnvironmentVariable("GAME_SERVER", url);
+			try { play.Run(commands); }
+			finally { Environment.SetEnvironmentVariable("GAME_SERVER", server); }
+		}
+	}
+
 	/// <summary>The shown rows from the top: rank, name, points.</summary>
 	static string[] Rows(string window)
 	{
@@ -59,7 +91,6 @@ public class RankingTests
 			play.Run("wait 1");
 			Post("user/updateUserStatus", "device_id", "other", "user_name", "Mike", "country_code", "JP");
 			Post("battle/insertEventUserScore", "device_id", "other", "user_value01", "500");
-			Post("battle/insertEventUserScore", "device_id", Global.deviceId, "user_value01", "300");
 			SaveData.instance.data.userName = "Tama";
 			SaveData.instance.data.strokeNum = 1;
 			SaveData.instance.StageSave(0, 1, 3);
@@ -74,13 +105,30 @@ public class RankingTests
 			Assert.Contains(shown, l => l.Contains("[cat1_1]"));
 			Assert.Contains(shown, l => l.Contains("[bed_1]"));
 			Assert.False(GameObject.Find("playEventButton/lock"));
+			EventRankingManager erm = UnityEngine.Object.FindObjectOfType<EventRankingManager>();
+			WithPageServer(play, "click rankingTab", "wait 1");
+			Assert.False(erm.messageWindow.activeSelf);
+			Assert.DoesNotContain(play.Run("click rankingTab", "wait 1"), l => l.StartsWith("error:"));
+			Assert.Equal(new[] { "1th Mike 500" }, Rows("rankingWindow"));
+			Assert.EndsWith(MainManager.instance.GetLanguageIsJapanese() ? "圏外" : "out of range", erm.selfRankLabel.text);
+			Assert.False(erm.messageWindow.activeSelf);
+			Post("battle/insertEventUserScore", "device_id", Global.deviceId, "user_value01", "300");
+			play.Run("key Escape", "wait 1", "click rankingTab", "wait 1");
+			Assert.Equal(new[] { "1th Mike 500", "2th Tama 300" }, Rows("rankingWindow"));
+			play.Run("click giftTab", "wait 1");
+			Assert.False(erm.rankingWindow.gameObject.activeSelf);
+			Assert.True(erm.rewardWindow.activeSelf);
 			play.Run("click howToTab", "wait 1");
 			Assert.Contains("2020-01-01 00:00:00 ～ 2099-12-31 23:59:59", GameObject.Find("informationLabel").GetComponent<UILabel>().text);
+			WithPageServer(play, "click giftTab", "wait 1");
+			Assert.Equal("Network error", erm.messageText.text);
+			Assert.False(erm.touchFillter.activeSelf);
 			play.Run("click rankingTab", "wait 1");
 			Assert.Equal(new[] { "1th Mike 500", "2th Tama 300" }, Rows("rankingWindow"));
 
 			System.IO.File.WriteAllText(System.IO.Path.Combine(play.Dir, "server", "settings.json"), "{\"events\": [{\"eventId\": 2, \"activeFlag\": 1, \"rankingType02\": 1, \"rankingType03\": 2, \"eventName\": \"Map\", \"eventNameEn\": \"Map\"}]}");
-			play.Run("click backButton", "wait 1", "click stageButton", "wait 1", "click eventButton", "wait 1");
+			Assert.DoesNotContain(play.Run("click backButton", "wait 1", "click stageButton", "wait 1", "click eventButton", "wait 1"), l => l.StartsWith("error:"));
+			Assert.True(UnityEngine.Object.FindObjectOfType<EventRankingManager>().rewardWindow.activeSelf);
 			Assert.True(GameObject.Find("versionUpWindow"));
 			Assert.Contains("url: market://details?id=com.example.bubble", play.Run("click updateButton"));
 		}
