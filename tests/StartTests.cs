@@ -34,6 +34,12 @@ public class StartTests
 			JsonManager.Create(URL.DeviceLoadChangeCode, jo => seen += " ok", jo => seen += " ng " + jo.status, null, "unknown_field", "1").Start();
 			play.Run("frames 2");
 			Assert.Equal("ok 10 fin ng WWWError", seen);
+			// Keys removed from a request are not sent: the server keeps its stage count.
+			JsonOperation update = JsonManager.Create(URL.UpdateUserStatus, jo => seen = jo.www.text, Post.DeviceID, Global.deviceId, Post.UserState1, "5", Post.UserState2, "60");
+			update.RemoveAtWWWForm(Post.UserState1, Post.UserState2);
+			update.Start();
+			play.Run("frames 2");
+			Assert.Contains("\"user_state01\":\"0\"", seen);
 		}
 	}
 

@@ -280,8 +280,8 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 			}
 
 			// The form is rebuilt from the remaining post entries so removed keys no longer reach
-			// the request.
-			DictionaryToWWWForm(ref form, ref post, parameter);
+			// the request; the empty key merges nothing back into post.
+			DictionaryToWWWForm(ref form, ref post, string.Empty);
 		}
 
 
