@@ -460,13 +460,25 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		/// <returns>CoroutineのIEnumerator</returns>
 		public IEnumerator ConnectThread()
 		{
-			// Elapsed time is measured only after the request ends, so a timeout is recorded but
-			// never cuts the request short.
+			// Elapsed time is checked every frame while the request runs; past TimeLimit the request
+			// is aborted and ends as a failure with status TimeOut.
 			DateTime time = DateTime.Now;  // 開始時点の時刻
 
 			try
 			{
-				yield return www;
+				do
+				{
+					yield return null;
+
+					if(www.isDone == false && (DateTime.Now - time).TotalSeconds > TimeLimit)
+					{
+						www.Dispose();
+						mode = Mode.Failure;
+						status = Status.TimeOut;
+						yield break;
+					}
+				}
+				while(www.isDone == false);
 
 
 				try
