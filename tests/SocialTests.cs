@@ -37,8 +37,11 @@ public class SocialTests
 			SaveData.instance.data.stageStars.Add(3);
 			Go(play, "StageSelect000");
 			int diamonds = SaveData.instance.data.diamondPoint;
+			int called = 0;
+			Cross.FacebookLoginButtonCustom.CallbackAddRegister(result => called++);
 			Assert.Contains("facebook: login fb_" + Cross.Android.UserData.DeviceId, play.Run("click FacebookLoginButton"));
 			Assert.Equal(diamonds + 3, SaveData.instance.data.diamondPoint);
+			Assert.Equal(1, called);
 			Assert.False(Active("FacebookLoginButton"));
 			Assert.Contains("facebook: logout", play.Run("click FacebookLogoutButton"));
 			Assert.False(FB.IsLoggedIn);

@@ -11,7 +11,7 @@ namespace Cross
 	public class FacebookLoginButton : UnityEngine.MonoBehaviour
 	{
 		/// <summary>コールバック関数リスト</summary>
-		private static List<System.Action<FBResult>> callbackList;
+		protected static List<System.Action<FBResult>> callbackList;
 
 
 		/// <summary>主に切り替わるオブジェクトリスト</summary>

@@ -6,8 +6,6 @@ namespace Cross {
     public class FacebookLoginButtonCustom : FacebookLoginButton {
         public GameObject baloon;
 
-        private static List<Action<FBResult>> callbackList = null;
-
         private void OnEnable() {
             // Switch is registered for init, login and logout so visibility follows the login
             // state. It is also called now for the current state.

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace Cross {
     public class FacebookLoginLogoutButtonCustom : FacebookLoginLogoutButton {
 
-        private static List<Action<FBResult>> callbackList = null;
-
         /// <summary>
         /// Same registration as the login button, so visibility tracks init, login and logout.
         /// </summary>
