@@ -1,5 +1,6 @@
 /// <summary>
-/// Each member's value equals the number in its name, so stage and level members can share a value.
+/// Each member's value equals the number in its name, except Level30 and Level50 (below), so no two
+/// members share a value.
 /// </summary>
 public enum GooglePlayGamesAchievementId
 {
@@ -19,10 +20,10 @@ public enum GooglePlayGamesAchievementId
     [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_10")] Level10 = 10,
     [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_15")] Level15 = 15,
     /// <summary>
-    /// Level30 equals StageClear30 and Level50 equals StageClear50, so they compare equal, cannot
-    /// both be switch cases, and an int value alone cannot tell them apart.
+    /// Level30 and Level50 take 1000 more than their number, as StageClear30 and StageClear50 hold
+    /// 30 and 50; the threshold is the number in the name.
     /// </summary>
-    [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_30")] Level30 = 30,
-    [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_50")] Level50 = 50,
+    [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_30")] Level30 = 1030,
+    [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_50")] Level50 = 1050,
     [Cross.EnumLabel("ACHIEVEMENT_ID_LEVEL_70")] Level70 = 70,
 }

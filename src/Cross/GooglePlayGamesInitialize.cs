@@ -25,7 +25,7 @@ namespace Cross
 		}
 
 		/// <summary>
-		/// 列挙子の値がしきい値、ラベルが実績ID。StageClear30とLevel30は同じ値なので名前で分けます
+		/// 列挙子名の数字がしきい値、ラベルが実績ID。種類は名前の頭で分けます
 		/// </summary>
 		private static void Report(string kind, int count)
 		{
@@ -36,7 +36,7 @@ namespace Cross
 
 			foreach (FieldInfo field in typeof(global::GooglePlayGamesAchievementId).GetFields(BindingFlags.Public | BindingFlags.Static))
 			{
-				if (!field.Name.StartsWith(kind) || (int)field.GetValue(null) > count)
+				if (!field.Name.StartsWith(kind) || int.Parse(field.Name.Substring(kind.Length)) > count)
 				{
 					continue;
 				}
