@@ -100,18 +100,19 @@ namespace Cross
 
 				if (callbackList.Count >= 1)
 				{
-					try
+					//関数をすべて実行
+					for (int i = 0, imax = callbackList.Count; i < imax; ++i)
 					{
-						//関数をすべて実行
-						for (int i = 0, imax = callbackList.Count; i < imax; ++i)
+						// An exception in one callback is logged and the callbacks after it still
+						// run.
+						try
 						{
-							// An exception in one callback is swallowed and skips every callback
-							// after it.
 							callbackList[i].Invoke(result);
 						}
-					}
-					catch
-					{
+						catch (System.Exception e)
+						{
+							UnityEngine.Debug.LogException(e);
+						}
 					}
 				}
 			}

@@ -62,15 +62,16 @@ namespace Cross {
                 }
                 // 削除してまだ1つでも残っていたら
                 if ( callbackList.Count > 0 ) {
-                    // An exception from one listener is swallowed and stops the listeners after
-                    // it.
-                    try {
-                        // １つずつ呼び出し
-                        for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                    // An exception from one listener is logged and the listeners after it still
+                    // run.
+                    // １つずつ呼び出し
+                    for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                        try {
                             callbackList[i]( result );
                         }
-                    }
-                    catch {
+                        catch ( Exception e ) {
+                            Debug.LogException( e );
+                        }
                     }
 
                 }

@@ -53,14 +53,15 @@ namespace Cross {
                 }
                 // 削除してまだ1つでも残っていたら
                 if ( callbackList.Count > 0 ) {
-                    // An exception from one listener is swallowed and stops the rest.
-                    try {
-                        // １つずつ呼び出し
-                        for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                    // An exception from one listener is logged and the rest still run.
+                    // １つずつ呼び出し
+                    for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                        try {
                             callbackList[i]( result );
                         }
-                    }
-                    catch {
+                        catch ( Exception e ) {
+                            Debug.LogException( e );
+                        }
                     }
 
                 }
