@@ -94,13 +94,15 @@ public sealed class FacebookEventController : MonoBehaviour {
 		}
 		else
 		{
-			// sendingList must stay set until LoadFBListSuccess runs, which compares it against
-			// the server's list.
-			sendingList = LitJson.JsonMapper.ToObject<FBInvitationList>(result.Text);
+			// Each request keeps its own list, which LoadFBListSuccess compares against the
+			// server's list; with no recipient nothing is checked.
+			FBInvitationList sendingList = LitJson.JsonMapper.ToObject<FBInvitationList>(result.Text);
+			if (sendingList.to == null || sendingList.to.Length == 0)
+				return;
 			LocaleUtil.printNativeIOS("Sending List Id[0]: \n" + sendingList.to[0]);
 
 			checkOperation = JsonManager.Create ("https://api.game-server.example/bubble4_2web/rest/user/getFBInvitedFriendIdList",
-				LoadFBListSuccess,
+				jo => LoadFBListSuccess(jo, sendingList),
 				LoadFBListFailure,
 				null,
 				new string[]{"device_id", Global.deviceId}
@@ -109,10 +111,9 @@ public sealed class FacebookEventController : MonoBehaviour {
 		}
 	}
 
-	void LoadFBListSuccess(JsonOperation jo) {
-		// Reads the reply through checkOperation, not jo, so checkOperation must still hold this
-		// request.
-		FBAlreadyInvitedList alreadyList = LitJson.JsonMapper.ToObject<FBAlreadyInvitedList>(checkOperation.www.text);
+	void LoadFBListSuccess(JsonOperation jo, FBInvitationList sendingList) {
+		// Reads the reply through jo, so a later request replacing checkOperation does not matter.
+		FBAlreadyInvitedList alreadyList = LitJson.JsonMapper.ToObject<FBAlreadyInvitedList>(jo.www.text);
 		// Once the server lists three or more invited friends, no further diamonds are given.
 		if (alreadyList.id_list.Length >= 3)
 			return;
