@@ -17,6 +17,7 @@ namespace Cross
 				[SerializeField] private bool  			onDisable 				= false;
 				[SerializeField] private bool			dialogApplicationQuit	= false;
 				[SerializeField] private bool 			dialogOpenUrl			= false;
+				private Action<AdTable>					initialize				= null;
 				
 				private void OnValidate()
 				{
@@ -39,7 +40,7 @@ namespace Cross
 				{ 
 					if(onEnable) {
 						if(adController != null) {
-							Action<AdTable> initialize = delegate(AdTable adTable) {
+							initialize = delegate(AdTable adTable) {
 								if(adController != null) {
 									if(adController.IsLoaded) {
 										Show();
@@ -54,8 +55,8 @@ namespace Cross
 								initialize(null);
 							} else {								
 								// Removing before adding keeps repeated enables from subscribing
-								// the same callback twice, though a fresh delegate instance may
-								// not match the earlier one.
+								// the same callback twice; OnDisable removes it, so an action
+								// disabled or destroyed before loading plays nothing.
 								AdManager.StartExecute -= initialize;
 								AdManager.StartExecute += initialize;
 							}
@@ -78,6 +79,7 @@ namespace Cross
 				
 				private void OnDisable()
 				{ 
+					AdManager.StartExecute -= initialize;
 					if(onDisable) {
 						Close();
 					}
