@@ -397,10 +397,10 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 				json = JsonMapper.ToObject<T>(www.text);
 				jsonType = typeof(T);
 			}
-			catch{
+			catch(Exception e){
 				// A parse failure leaves json as it was, so the type test below decides the
 				// result.
-				Debug.Log("FormatException: Input string was not in the correct format");
+				Debug.Log(e.GetType().Name + ": " + e.Message);
 			}
 
 
