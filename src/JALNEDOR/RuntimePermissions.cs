@@ -73,6 +73,11 @@ namespace JALNEDOR
 		{
 			Debug.Log( "RuntimePermissions.OnAlreadyPermissionsRoot()" );
 
+			if ( _iRequestPermissionsEvent == null )
+			{
+				return;
+			}
+
 			_iRequestPermissionsEvent.Success( null );
 		}
 
