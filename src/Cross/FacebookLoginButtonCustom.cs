@@ -6,8 +6,6 @@ namespace Cross {
     public class FacebookLoginButtonCustom : FacebookLoginButton {
         public GameObject baloon;
 
-        private static List<Action<FBResult>> callbackList = null;
-
         private void OnEnable() {
             // Switch is registered for init, login and logout so visibility follows the login
             // state. It is also called now for the current state.
@@ -64,15 +62,16 @@ namespace Cross {
                 }
                 // 削除してまだ1つでも残っていたら
                 if ( callbackList.Count > 0 ) {
-                    // An exception from one listener is swallowed and stops the listeners after
-                    // it.
-                    try {
-                        // １つずつ呼び出し
-                        for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                    // An exception from one listener is logged and the listeners after it still
+                    // run.
+                    // １つずつ呼び出し
+                    for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                        try {
                             callbackList[i]( result );
                         }
-                    }
-                    catch {
+                        catch ( Exception e ) {
+                            Debug.LogException( e );
+                        }
                     }
 
                 }

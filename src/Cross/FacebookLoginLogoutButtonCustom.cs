@@ -5,8 +5,6 @@ using System.Collections.Generic;
 namespace Cross {
     public class FacebookLoginLogoutButtonCustom : FacebookLoginLogoutButton {
 
-        private static List<Action<FBResult>> callbackList = null;
-
         /// <summary>
         /// Same registration as the login button, so visibility tracks init, login and logout.
         /// </summary>
@@ -55,14 +53,15 @@ namespace Cross {
                 }
                 // 削除してまだ1つでも残っていたら
                 if ( callbackList.Count > 0 ) {
-                    // An exception from one listener is swallowed and stops the rest.
-                    try {
-                        // １つずつ呼び出し
-                        for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                    // An exception from one listener is logged and the rest still run.
+                    // １つずつ呼び出し
+                    for ( int i = 0, count = callbackList.Count; i < count; i++ ) {
+                        try {
                             callbackList[i]( result );
                         }
-                    }
-                    catch {
+                        catch ( Exception e ) {
+                            Debug.LogException( e );
+                        }
                     }
 
                 }

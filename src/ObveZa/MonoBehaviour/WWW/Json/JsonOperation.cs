@@ -280,8 +280,8 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 			}
 
 			// The form is rebuilt from the remaining post entries so removed keys no longer reach
-			// the request.
-			DictionaryToWWWForm(ref form, ref post, parameter);
+			// the request; the empty key merges nothing back into post.
+			DictionaryToWWWForm(ref form, ref post, string.Empty);
 		}
 
 
@@ -397,10 +397,10 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 				json = JsonMapper.ToObject<T>(www.text);
 				jsonType = typeof(T);
 			}
-			catch{
+			catch(Exception e){
 				// A parse failure leaves json as it was, so the type test below decides the
 				// result.
-				Debug.Log("FormatException: Input string was not in the correct format");
+				Debug.Log(e.GetType().Name + ": " + e.Message);
 			}
 
 
@@ -460,13 +460,25 @@ namespace ObveZa.MonoBehaviour.WWW.Json
 		/// <returns>CoroutineのIEnumerator</returns>
 		public IEnumerator ConnectThread()
 		{
-			// Elapsed time is measured only after the request ends, so a timeout is recorded but
-			// never cuts the request short.
+			// Elapsed time is checked every frame while the request runs; past TimeLimit the request
+			// is aborted and ends as a failure with status TimeOut.
 			DateTime time = DateTime.Now;  // 開始時点の時刻
 
 			try
 			{
-				yield return www;
+				do
+				{
+					yield return null;
+
+					if(www.isDone == false && (DateTime.Now - time).TotalSeconds > TimeLimit)
+					{
+						www.Dispose();
+						mode = Mode.Failure;
+						status = Status.TimeOut;
+						yield break;
+					}
+				}
+				while(www.isDone == false);
 
 
 				try
