@@ -18,7 +18,6 @@ public sealed class FacebookEventController : MonoBehaviour {
 
 	JsonOperation checkOperation;
 	JsonOperation sendOperation;
-	FBInvitationList sendingList;
 
 	// Use this for initialization
 	void Start () {
