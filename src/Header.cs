@@ -99,7 +99,7 @@ public class Header : MonoBehaviour {
 	public void UpdateLife(UILabel label)
     {
         // Lives are capped at 5. At the cap the timer is replaced by "FULL".
-        if (SaveData.instance.data.chancePoint >= 5)
+        if (SaveData.instance.data.chancePoint >= SaveData.chanceMax)
         {
             label.text = "FULL";
         }

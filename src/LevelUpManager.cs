@@ -75,9 +75,9 @@ public class LevelUpManager : MonoBehaviour
                     break;
             }
 			// A level up refills lives to at least 5. A higher count is kept.
-			if ( SaveData.instance.data.chancePoint < 5 )
+			if ( SaveData.instance.data.chancePoint < SaveData.chanceMax )
             {
-				SaveData.instance.data.chancePoint = 5;
+				SaveData.instance.data.chancePoint = SaveData.chanceMax;
 			}
             SaveData.instance.Save();
         }

@@ -553,7 +553,7 @@ public class MainManager : MonoBehaviour
         // at 1200.
         while (SaveData.instance.data.addChanceTimer < 0.0f)
         {
-            if (SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance)
+            if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance)
             {
                 SaveData.instance.data.chancePoint++;
                 SaveData.instance.data.addChanceTimer += 1200f;
@@ -573,7 +573,7 @@ public class MainManager : MonoBehaviour
     {
         // Live refill gives one point every 1200 s while under the cap. At or above the cap the
         // timer is held at 1200, so it starts full once a point is spent.
-        if (SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance)
+        if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance)
         {
             SaveData.instance.data.addChanceTimer -= Time.deltaTime;
 
@@ -1807,13 +1807,13 @@ public class MainManager : MonoBehaviour
         if (target != null)
         {
             // Skipped when notificationFlag is set or the points are already full.
-            if (!SaveData.instance.data.notificationFlag && SaveData.instance.data.chancePoint < 5 + SaveData.instance.data.addChance)
+            if (!SaveData.instance.data.notificationFlag && SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance)
             {// 全回復時に通知 秒からミリ秒を求める
                 // Seconds until the last missing point arrives. Each point still missing after the
                 // current one takes a full 1200 s, plus what is left on the running timer. E.g.
                 // cap 5, 3 points and 300 s left gives (5-3-1)*1200+300 = 1500 s, sent as 1500000
                 // ms. The cast to long drops fractional seconds before the multiply.
-                long when = (long)((5 + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * 1200f + SaveData.instance.data.addChanceTimer) * 1000L;
+                long when = (long)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * 1200f + SaveData.instance.data.addChanceTimer) * 1000L;
                 Cross.Android.Notification.SetNotificationSchedule(target.id, target.ticker, target.title, target.text, when);
             }
         }

@@ -68,7 +68,7 @@ public class SaveData : MonoBehaviour {
 
 		// 引継ぎ用
 
-		public int chancePoint = 5;
+		public int chancePoint = chanceMax;
 		public int continuePoint = 1;
 		public int catCapacityCurrent = 1;
 		public int level = 1;
