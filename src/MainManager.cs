@@ -556,11 +556,11 @@ public class MainManager : MonoBehaviour
             if (SaveData.instance.data.chancePoint < SaveData.chanceMax + SaveData.instance.data.addChance)
             {
                 SaveData.instance.data.chancePoint++;
-                SaveData.instance.data.addChanceTimer += 1200f;
+                SaveData.instance.data.addChanceTimer += SaveData.addChanceTime;
             }
             else
             {
-                SaveData.instance.data.addChanceTimer = 1200f;
+                SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
                 break;
             }
         }
@@ -580,12 +580,12 @@ public class MainManager : MonoBehaviour
             if (SaveData.instance.data.addChanceTimer < 0.0f)
             {
                 SaveData.instance.data.chancePoint++;
-                SaveData.instance.data.addChanceTimer = 1200f;
+                SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
             }
         }
         else
         {
-            SaveData.instance.data.addChanceTimer = 1200f;
+            SaveData.instance.data.addChanceTimer = SaveData.addChanceTime;
         }
     }
 
@@ -1813,7 +1813,7 @@ public class MainManager : MonoBehaviour
                 // current one takes a full 1200 s, plus what is left on the running timer. E.g.
                 // cap 5, 3 points and 300 s left gives (5-3-1)*1200+300 = 1500 s, sent as 1500000
                 // ms. The cast to long drops fractional seconds before the multiply.
-                long when = (long)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * 1200f + SaveData.instance.data.addChanceTimer) * 1000L;
+                long when = (long)((SaveData.chanceMax + SaveData.instance.data.addChance - SaveData.instance.data.chancePoint - 1) * SaveData.addChanceTime + SaveData.instance.data.addChanceTimer) * 1000L;
                 Cross.Android.Notification.SetNotificationSchedule(target.id, target.ticker, target.title, target.text, when);
             }
         }
