@@ -973,7 +973,7 @@ public class MainManager : MonoBehaviour
     private void LoadItemAsServer(int itemNo, int useFlagType, ORMAccess.CategoryType categoryType)
     {
         // カテゴリ最大数を決定
-        var category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+        var category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
         // CategoryType n maps to BuyDiamondWindow.Category 40 + n, e.g. 1 maps to 41. GetItemNum
         // of that value bounds the item numbers, and numbers outside 1..max are skipped.
         int max = BuyDiamondWindow.GetItemNum(category);
@@ -1008,7 +1008,7 @@ public class MainManager : MonoBehaviour
     public void GetCatGift(ORMAccess.CategoryType category, int itemNo, int scale)
     {
         // キャラクターの個数を頭に入れておく
-        int max = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + 41 - 1));
+        int max = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1));
 
         // 猫チェック
         if (category == ORMAccess.CategoryType.Cat)
@@ -1054,7 +1054,7 @@ public class MainManager : MonoBehaviour
     public int GetIdentityNo(ORMAccess.CategoryType category, int itemNo)
     {
         int identityNo = 0;
-        int max = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + 41 - 1));
+        int max = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1));
 
         if (category == ORMAccess.CategoryType.Cat)
         {
@@ -1316,7 +1316,7 @@ public class MainManager : MonoBehaviour
         var item = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
         if (item != null && item.Count > 0)
         {
-            BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+            BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
             int max = BuyDiamondWindow.GetItemNum(category);
             string post = BuyDiamondWindow.GetItemPost(category);
 
