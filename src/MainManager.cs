@@ -723,7 +723,7 @@ public class MainManager : MonoBehaviour
                     }
                     // ★スコアをSQLiteに反映する
                     if (check)
-                        SaveData.instance.StageSave(0, i + 1, SaveData.instance.data.stageStars[i]);
+                        SaveData.instance.StageSave((int)WorldManager.Mode.Normal, i + 1, SaveData.instance.data.stageStars[i]);
                 }
                 save = true;
             }
@@ -734,7 +734,7 @@ public class MainManager : MonoBehaviour
                 int star;
                 bool check;
                 // Event stars are stored under area 2, while normal stages use area 0.
-                int areaNo = 2;
+                int areaNo = (int)WorldManager.Mode.Event1;
                 for (int i = 0, max = items.userEvent.Length; i < max; i++)
                 {
                     star = int.Parse(items.userEvent[i].ToString()); // 何故か日本語文字入らないので確認
