@@ -708,8 +708,7 @@ public class MainManager : MonoBehaviour
                 bool check;
                 for (int i = 0, max = items.userAchieve.Length; i < max; i++)
                 {
-                    var c = items.userAchieve[i];
-                    star = int.Parse(c.ToString()); // 何故か日本語文字入らないので確認
+                    star = int.Parse(items.userAchieve[i].ToString()); // 何故か日本語文字入らないので確認
                     check = false;
                     if (SaveData.instance.data.stageStars.Count < i + 1)
                     {
