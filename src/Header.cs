@@ -109,8 +109,8 @@ public class Header : MonoBehaviour {
             // minutes show three digits.
             int addChanceTimer = (int)SaveData.instance.data.addChanceTimer;
             string str = string.Empty;
-            str += ((int)(addChanceTimer / 60)).ToString("00");
-            str += ":" + ((int)(addChanceTimer % 60)).ToString("00");
+            str += (addChanceTimer / 60).ToString("00");
+            str += ":" + (addChanceTimer % 60).ToString("00");
             label.text = str;
         }
     }
