@@ -429,11 +429,11 @@ public class SaveData : MonoBehaviour {
 				continue;
 			}
             // use_flag -3 marks a pair still breeding, and -4 marks one already finished.
-            if (tbl_user_catList[i].use_flag == -3)
+            if (tbl_user_catList[i].use_flag == (int)ORMAccess.UseFlagType.Coupling)
             {
 				couplingCatList.Add( new CouplingCat( tbl_user_catList[i].item_id, tbl_user_catList[i].state03, tbl_user_catList[i].state05 ) );
             }
-			else if( tbl_user_catList[i].use_flag == -4 ) {
+			else if( tbl_user_catList[i].use_flag == (int)ORMAccess.UseFlagType.CouplingEnd ) {
 				couplingFinish = true;
             }
         }
@@ -826,7 +826,7 @@ public class SaveData : MonoBehaviour {
 		for( int i = 0, max = list.Count; i < max; i++ ) {
 			// Items still at use_flag -2 were taken but never reported, for example when the app
 			// closed right after. They are sent again at startup.
-			if( list[i].use_flag == -2 ) {
+			if( list[i].use_flag == (int)ORMAccess.UseFlagType.Waiting ) {
                 SendGetCatData(list[i].item_id, list[i].state03, list[i].state04, categoryType);
 			}
 		}
