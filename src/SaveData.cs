@@ -811,7 +811,7 @@ public class SaveData : MonoBehaviour {
 	/// Categories 1 to 12 are checked.
 	/// </summary>
 	private void CheckSendGetCatData() {
-        for (int i = 1, max = 13; i < max; i++ ) {
+        for (int i = 1, max = (int)ORMAccess.CategoryType.Max; i < max; i++ ) {
             CheckSendGetItemData((ORMAccess.CategoryType)i);
         }
     }
