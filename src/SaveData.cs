@@ -993,10 +993,10 @@ public class SaveData : MonoBehaviour {
 		}
 		
 		var dataStrList = oRMAccess.GetDataStr();
-		var key2 = tbl_data_str_index.total; 
+		var strKey = tbl_data_str_index.total; 
 		for (int i = 0, max = dataStrList.Count; i < max; i++) {
-			key2 = (tbl_data_str_index)dataStrList[i].Id;
-			switch (key2) {
+			strKey = (tbl_data_str_index)dataStrList[i].Id;
+			switch (strKey) {
 			case tbl_data_str_index.deviceId:        	data.deviceId = dataStrList[i].Data; break;
 			case tbl_data_str_index.userName:        	data.userName = dataStrList[i].Data; break;
 			// Stored strings are parsed back. A malformed value makes Parse throw, and the rest of
