@@ -377,8 +377,8 @@ public class SaveData : MonoBehaviour {
 	private void GetDefaultItem(ORMAccess.CategoryType categoryType) {
 		// Ensures every listed category owns item 1. It becomes the item in use only when no
 		// existing row is at use_flag 0.
-		var group = instance.oRMAccess.GetDataItemOne(categoryType, 1, 0);
-		if(group == null) {
+		var defaultItem = instance.oRMAccess.GetDataItemOne(categoryType, 1, 0);
+		if(defaultItem == null) {
 			var list = instance.oRMAccess.GetDataItemList(categoryType);
 			var useFlag = false;
 			// えさに１をセット
