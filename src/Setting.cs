@@ -136,7 +136,7 @@ public class Setting : MonoBehaviour {
                 }
             }
 
-            int firstNum = 0;
+            int prevNum = 0;
 
             bool isFirst = true;
             for( int i = 0, max = contentsList.Count; i < max; i++ ) {
@@ -151,17 +151,17 @@ public class Setting : MonoBehaviour {
                 ||  (     contentsList[ i ].androidOnly && isAndroid != false ) ) {
                     contentsList[ i ].col.SetActive(false);
                 } else {
-                    // firstNum is still 0 here, so the first visible entry takes entry 0's
+                    // prevNum is still 0 here, so the first visible entry takes entry 0's
                     // original position.
                     if( isFirst ) {
                         isFirst = false;
-                        contentsList[ i ].col.transform.localPosition = contentsList[ firstNum ].col.transform.localPosition;
-                    } else if( i != firstNum && contentsList[ firstNum ] != null ) {
-                        contentsList[ i ].col.transform.localPosition = contentsList[ firstNum ].col.transform.localPosition + contentsList[ i ].distance;
+                        contentsList[ i ].col.transform.localPosition = contentsList[ prevNum ].col.transform.localPosition;
+                    } else if( i != prevNum && contentsList[ prevNum ] != null ) {
+                        contentsList[ i ].col.transform.localPosition = contentsList[ prevNum ].col.transform.localPosition + contentsList[ i ].distance;
                     }
-                    // firstNum tracks the last visible entry placed, which is the anchor for the
+                    // prevNum tracks the last visible entry placed, which is the anchor for the
                     // next one.
-                    firstNum = i;
+                    prevNum = i;
                 }
             }
         }
