@@ -80,14 +80,14 @@ public class TouchMove : MonoBehaviour
 	{
 		touchPos = Vector3.zero;
 		
-		bool f = false;
+		bool touched = false;
 		float dis = 0;
 		
 		if(Input.touchCount > 0)
 		{
 			touch = Input.GetTouch(0);
 			touchPos = touch.position;
-			f = true;
+			touched = true;
 
 			if(touch.phase == TouchPhase.Began)
 			{
@@ -141,7 +141,7 @@ public class TouchMove : MonoBehaviour
 			}
 		}
 		
-		if(f)
+		if(touched)
 		{
 			if(pinchFlag)
 			{
