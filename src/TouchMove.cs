@@ -172,7 +172,7 @@ public class TouchMove : MonoBehaviour
 	
 	private void CheckDisplay()
 	{
-		float tempValue;
+		float step;
 		
 		if(!pinchFlag)
 		{
@@ -180,9 +180,9 @@ public class TouchMove : MonoBehaviour
 			{
 				// Moves back 20% of the gap each frame and snaps to MinSize once the step drops
 				// below 0.00001.
-				tempValue = (MinSize - camera.orthographicSize) * Ineritia;
-				camera.orthographicSize = camera.orthographicSize + tempValue;
-				if(0.00001f > tempValue)
+				step = (MinSize - camera.orthographicSize) * Ineritia;
+				camera.orthographicSize = camera.orthographicSize + step;
+				if(0.00001f > step)
 					camera.orthographicSize = MinSize;
 			}
 		}
