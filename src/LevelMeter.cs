@@ -49,7 +49,6 @@ public class LevelMeter : MonoBehaviour
         }
         else
         {
-            string levelMaxLabelText = string.Empty;
             if( SaveData.instance.currentLevel != null && SaveData.instance.nextLevel != null )
             {
                 // Stars are counted from the current level's threshold. With current 10, next 30
@@ -65,7 +64,7 @@ public class LevelMeter : MonoBehaviour
 			}
 
             this.levelMeter.fillAmount = this.ratio;
-            this.levelMaxLabel.text = levelMaxLabelText;
+            this.levelMaxLabel.text = string.Empty;
         }
 
         this.ratioPlus = this.ratio;
