@@ -44,8 +44,7 @@ public static partial class SceneTable
 
 		cage.bowl = Obj("bowl", cage, typeof(FoodBowl)).GetComponent<FoodBowl>();
 		cage.bowl.transform.localPosition = new Vector3(-120, -180, 0);
-		FurnitureManager bowl = Furniture("bowlSprite", cage.bowl, ORMAccess.CategoryType.Bowl);
-		cage.bowl.bowlSprite = bowl.itemSprite;
+		cage.bowl.bowlSprite = Furniture("bowlSprite", cage.bowl, ORMAccess.CategoryType.Bowl).itemSprite;
 		cage.bowl.bowlSprite.SetDimensions(80, 60);
 		cage.bowl.foodSprite = Furniture("food", cage.bowl, ORMAccess.CategoryType.Food).itemSprite;
 
