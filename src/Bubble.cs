@@ -368,7 +368,7 @@ public class Bubble : MonoBehaviour
 				bubbleManager.playParticleNextBubble();
 			}
 			// Colorful
-			else if (collBubble.bubbleColor == 13)
+			else if (collBubble.bubbleColor == BubbleManager.ColorfulColor)
 			{
 				// Recolours to the shot colour saved in OnCollisionEnter. The entry at the same
 				// cell in fallBubbles is recoloured too, so both grids agree.
