@@ -373,7 +373,7 @@ public class Bubble : MonoBehaviour
 				// Recolours to the shot colour saved in OnCollisionEnter. The entry at the same
 				// cell in fallBubbles is recoloured too, so both grids agree.
 				collBubble.ChangeBubbleColor(collNextBubbleColor);
-				((SphereCollider)collBubble.transform.GetComponent<SphereCollider>()).radius = 20;
+				collBubble.transform.GetComponent<SphereCollider>().radius = 20;
                 bubbleManager.fallBubbles[collBubble.indexY, collBubble.indexX].ChangeBubbleColor(collNextBubbleColor);
 
                 bubbleManager.playParticle(collBubble.indexX, collBubble.indexY);
