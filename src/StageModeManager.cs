@@ -2036,7 +2036,7 @@ public class StageModeManager : GameManager
 		// 8. With 20 shots, the top segment holds 12.
 		starGauge1.setBubble(STAR_3_NUM - 3);
 		starGauge2.setBubble(STAR_3_NUM - STAR_2_NUM);
-		starGauge3.setBubble(restTouchTotal - 8);
+		starGauge3.setBubble(restTouchTotal - STAR_3_NUM);
 	}
 	
 	/// <summary>
@@ -2061,9 +2061,9 @@ public class StageModeManager : GameManager
 	private void UpdateStageGauge()
 	{
 		int restTouch = GetRestTouch();
-		// Each segment gets the shots above its threshold. The literal 8 equals STAR_3_NUM. With
+		// Each segment gets the shots above its threshold. With
 		// 10 shots left, the segments get 2, 5 and 10.
-		starGauge3.updateBubble(restTouch - 8);
+		starGauge3.updateBubble(restTouch - STAR_3_NUM);
 		starGauge2.updateBubble(restTouch - STAR_2_NUM);
 		starGauge1.updateBubble(restTouch);
 	}
