@@ -76,7 +76,7 @@ public class UnlockManager : MonoBehaviour
 		// Stage 2 only announces the house, and only when catFlag is set.
 		switch(stageNumber)
 		{
-		case 5: // 虹バブル
+		case StageSelectManager.UNLOCK_ALL_COLOR_BUBBLE: // 虹バブル
 			if(MainManager.instance.GetLanguageIsJapanese())
 			{
 				text = "虹バブル";
@@ -96,7 +96,7 @@ public class UnlockManager : MonoBehaviour
 			SaveData.instance.Save();
 			break;
 			
-		case 10: // ボムバブル
+		case StageSelectManager.UNLOCK_BOMB_BUBBLE: // ボムバブル
 			if(MainManager.instance.GetLanguageIsJapanese())
 			{
 				text = "ボムバブル";
@@ -113,7 +113,7 @@ public class UnlockManager : MonoBehaviour
 			SaveData.instance.Save();
 			break;
 			
-		case 20: // 同色破壊バブル
+		case StageSelectManager.UNLOCK_SAME_COLOR_BUBBLE: // 同色破壊バブル
 			if(MainManager.instance.GetLanguageIsJapanese())
 			{
 				text = "同色破壊バブル";
@@ -130,7 +130,7 @@ public class UnlockManager : MonoBehaviour
 			SaveData.instance.Save();
 			break;
 			
-		case 30: // 反射
+		case StageSelectManager.UNLOCK_REFLECTION: // 反射
 			if(MainManager.instance.GetLanguageIsJapanese())
 			{
 				text = "反射";
@@ -147,7 +147,7 @@ public class UnlockManager : MonoBehaviour
 			SaveData.instance.Save();
 			break;
 			
-		case 2: // おうち
+		case StageSelectManager.UNLOCK_CAGE: // おうち
 			if(MainManager.instance.catFlag)
 			{
 				if(MainManager.instance.GetLanguageIsJapanese())
