@@ -171,7 +171,7 @@ public class StageSelectManager : MonoBehaviour
         {
             // Map scenes cycle through four layouts: world 5 loads StageMap2. Outside normal mode
             // this branch loads no map.
-            if ((int)WorldManager.worldMode == (int)WorldManager.Mode.Normal)
+            if (WorldManager.worldMode == WorldManager.Mode.Normal)
                 Application.LoadLevelAdditive("StageMap" + (WorldManager.GetWorldNumber() % 4 + 1));
         }
         else
@@ -258,12 +258,12 @@ public class StageSelectManager : MonoBehaviour
 
         InitStageMap();
 
-        if ((int)WorldManager.worldMode == (int)WorldManager.Mode.Normal)
+        if (WorldManager.worldMode == WorldManager.Mode.Normal)
             Debug.Log("通常ステージ");
         else if (WorldManager.worldMode == WorldManager.Mode.Difficult)
             Debug.Log("極みステージ");
 
-        if ((int)WorldManager.worldMode == (int)WorldManager.Mode.Normal)
+        if (WorldManager.worldMode == WorldManager.Mode.Normal)
         {
             //エンドレスワールドが空いている、または、広告により解放していいパターンのみ、出てきます。
             if (SaveData.instance.data.stageStars.Count>=eventUnlockStage)
