@@ -244,17 +244,17 @@ public class StageSelectManager : MonoBehaviour
         }
 
         //＋１では表現できないワールドの埋まり方
-        int num = 200;
+        int worldStageTotal = 200;
         // Only the last, partly filled world has fewer than 200 stages. Total 450 on world 2 gives
         // 50.
         if (WorldManager.GetStageTotal() < 200 * (WorldManager.GetWorldNumber() + 1))
-            num = WorldManager.GetStageTotal() % 200;
+            worldStageTotal = WorldManager.GetStageTotal() % 200;
 
         Debug.Log("ステージトータル" + WorldManager.GetStageTotal());
         Debug.Log("ワールドトータル" + WorldManager.GetStageTotal() / 200);
         Debug.Log("ワールドナンバー" + WorldManager.GetWorldNumber());
         Debug.Log("スタートータル" + WorldManager.GetStageStarsCount());
-        Debug.Log("ワールドステージトータル" + num);
+        Debug.Log("ワールドステージトータル" + worldStageTotal);
 
         InitStageMap();
 
