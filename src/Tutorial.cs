@@ -120,8 +120,7 @@ public class Tutorial : MonoBehaviour
 	{
 		stockPos = bubbleManager.stock.transform.localPosition;
 		Vector3 vec = bubbleManager.stock.transform.localPosition;
-		Vector3 fillterPos = fillter.transform.localPosition;
-		vec.z = fillterPos.z + messageWindow.transform.localPosition.z - 100;
+		vec.z = fillter.transform.localPosition.z + messageWindow.transform.localPosition.z - 100;
 		bubbleManager.stock.transform.localPosition = vec;
 	}
 	
