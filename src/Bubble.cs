@@ -183,7 +183,6 @@ public class Bubble : MonoBehaviour
 	 */
 	void Update()
 	{
-		Vector3 vector;
         int indexXTemp, indexYTemp;
         float comparecorrectBubblePositionX;
         bool posLeftFlag;
@@ -272,10 +271,9 @@ public class Bubble : MonoBehaviour
             && soundFlag == true
             && fallSound.isPlaying == false)
             {
-                vector = sprite.transform.localPosition;
                 // The sprite's board y is below -295, within the last 10 units of the fall to
                 // -305. The random delay of 0 to 0.01 s staggers pieces that land together.
-                if ((vector.y <= -295f - base.transform.localPosition.y))
+                if ((sprite.transform.localPosition.y <= -295f - base.transform.localPosition.y))
                 {
                     fallSound.PlayDelayed(0.01f * Random.Range(0f, 1f));
                 }
