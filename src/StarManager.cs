@@ -19,7 +19,7 @@ public class StarManager : MonoBehaviour
 	private Vector3 pos;
 	private Vector3 rot;
 	private List<StarBase> starList = new List<StarBase>();
-	private List<UISprite> starLFrameist = new List<UISprite>();
+	private List<UISprite> starFrameList = new List<UISprite>();
 	private List<StarBase> newStarList = new List<StarBase>();
 	private float starDiray;
 	private float starTimer;
@@ -77,12 +77,12 @@ public class StarManager : MonoBehaviour
 			newStarList[i].transform.localPosition = pos;
 			newStarList[i].name = "NewStar_" + (i+1);
 			
-			starLFrameist.Add(Instantiate(starFrameBase) as UISprite);
-			starLFrameist[i].transform.parent = starFrameBase.transform.parent;
-			starLFrameist[i].transform.localScale = starFrameBase.transform.localScale;
-			starLFrameist[i].transform.localEulerAngles = rot;
-			starLFrameist[i].transform.localPosition = pos;
-			starLFrameist[i].name = "StarFrame_" + (i+1);
+			starFrameList.Add(Instantiate(starFrameBase) as UISprite);
+			starFrameList[i].transform.parent = starFrameBase.transform.parent;
+			starFrameList[i].transform.localScale = starFrameBase.transform.localScale;
+			starFrameList[i].transform.localEulerAngles = rot;
+			starFrameList[i].transform.localPosition = pos;
+			starFrameList[i].name = "StarFrame_" + (i+1);
 		}
 
 		// The frame template is hidden only after the loop, so the frame clones are made from an
