@@ -875,7 +875,7 @@ public class BuyDiamondButton : MonoBehaviour {
                     SaveData.instance.data.diamondPoint + itemList[itemNo].itemPrice, SaveData.instance.data.diamondPoint);
 
         // Called after the report on every coupling-shortening purchase.
-        SaveData.instance.InitCouplingCat(86400f);
+        SaveData.instance.InitCouplingCat(SaveData.CouplingTime);
     }
 
     /// <summary>

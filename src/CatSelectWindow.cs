@@ -570,7 +570,7 @@ public class CatSelectWindow : MonoBehaviour
                 ORMAccess.CategoryType.Cat,
                 couplingCatList[i].catManager.catNo,
                 couplingCatList[i].catManager.identityNo,
-                86400,
+                SaveData.CouplingTime,
                 ORMAccess.UseFlagType.Coupling);
 
             couplingCatList[i].useFlag = (int)ORMAccess.UseFlagType.Coupling;
@@ -716,7 +716,7 @@ public class CatSelectWindow : MonoBehaviour
    
     void BuySuccessCoupling()
     {
-        SaveData.instance.InitCouplingCat(86400f);
+        SaveData.instance.InitCouplingCat(SaveData.CouplingTime);
     }
 
     /// <summary>
