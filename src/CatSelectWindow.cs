@@ -434,7 +434,7 @@ public class CatSelectWindow : MonoBehaviour
             // At 20 or more kittens only the "full" message is shown. Below 20 but at the current
             // capacity, a capacity purchase is offered. Both cases return true so the caller
             // stops.
-            if(babyNum >= 20)
+            if(babyNum >= SaveData.babyCatCapacityMax)
                 cageManager.OpenCatOverWindow(!MainManager.instance.GetLanguageIsJapanese(false) ? "Kitten is full!" : "子猫がいっぱいです。\nこれ以上拡張出来ません。");
             else
             {
