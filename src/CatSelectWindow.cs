@@ -661,7 +661,7 @@ public class CatSelectWindow : MonoBehaviour
         else
         {
             // Range(0, 5) gives 0–4, so the scale is 0.5, 0.6, 0.7, 0.8 or 0.9.
-            scale = 0.5f + UnityEngine.Random.Range(0, BabyCatScaleMaxNum) * BabyCatScaleDistance;
+            scale = BabyCatScaleMin + UnityEngine.Random.Range(0, BabyCatScaleMaxNum) * BabyCatScaleDistance;
             // Each parent is picked with equal odds.
             if (UnityEngine.Random.Range(0, 2) == 0)
             {
