@@ -1011,7 +1011,7 @@ public class BuyDiamondButton : MonoBehaviour {
             // This is the full life cap rather than the purchased bonus: addChance 3 returns 8.
             case BuyDiamondButton.ItemType.LifeLimitPlus:
                 //実質増えたライフ分 + ライフ基本値(5)
-                return SaveData.instance.data.addChance + 5;
+                return SaveData.instance.data.addChance + SaveData.chanceMax;
             case BuyDiamondButton.ItemType.LifeUp:
                 return SaveData.instance.data.chancePoint;
             case BuyDiamondButton.ItemType.Reflection:
