@@ -550,7 +550,7 @@ public class EventRankingManager : MonoBehaviour {
 				// The play button stays locked here only if the list is non-empty, and no entry
 				// has presentId <= 0 or presentCatId 41 with presentId > 1. eventStageNo must also
 				// be 1 or less.
-				if ((eventReward.EventRewardBeanList[i].presentCatId == 41 && eventReward.EventRewardBeanList[i].presentId > 1) || eventReward.EventRewardBeanList[i].presentId <= 0){
+				if ((eventReward.EventRewardBeanList[i].presentCatId == (int)BuyDiamondWindow.Category.Cat && eventReward.EventRewardBeanList[i].presentId > 1) || eventReward.EventRewardBeanList[i].presentId <= 0){
 					playLock = false;
 					break;
 				}

@@ -32,7 +32,7 @@ public class FurnitureManager : MonoBehaviour
         this.itemNo = itemNo;
         itemSprite.gameObject.SetActive( itemNo != -1 );
         // Category is offset from itemType: itemType 1 maps to 41, itemType 2 to 42.
-        itemSprite.spriteName = BuyDiamondWindow.GetItemSpriteName( (BuyDiamondWindow.Category)( ( (int)this.itemType - 1 ) + 41 ), itemNo );
+        itemSprite.spriteName = BuyDiamondWindow.GetItemSpriteName( (BuyDiamondWindow.Category)( ( (int)this.itemType - 1 ) + (int)BuyDiamondWindow.Category.Cat ), itemNo );
         itemSprite.MakePixelPerfect();
     }
 }
