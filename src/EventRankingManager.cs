@@ -135,7 +135,7 @@ public class EventRankingManager : MonoBehaviour {
 	/// Must stay equal to indexHeight. A recycled row is placed exactly one row step away from the
 	/// current top or bottom row.
 	/// </summary>
-	private Vector3 offset = new Vector3(0f, -90f, 0f);
+	private Vector3 offset = new Vector3(0f, indexHeight, 0f);
 	[SerializeField] private UIPanel panel;
 	[SerializeField] private GameObject limitTop;
 	[SerializeField] private GameObject limitBottom;
