@@ -115,7 +115,7 @@ public class RewardWindow : MonoBehaviour
 	}
 	
 	void NewFlgSuccess(JsonOperation jo) {
-	    NewFlg newFlg = (NewFlg)newoperation.GetJson<NewFlg>();
+	    NewFlg newFlg = newoperation.GetJson<NewFlg>();
         if (newFlg.list_size <= 0) {
             gameObject.SetActive(false);
             return;
@@ -135,7 +135,7 @@ public class RewardWindow : MonoBehaviour
 	    }
 	}
 	void RewardSuccess2(JsonOperation jo) {
-        RewardFlg rewardFlg = (RewardFlg)submitreward.GetJson<RewardFlg>();
+        RewardFlg rewardFlg = submitreward.GetJson<RewardFlg>();
         for(int i = 0 ; i < rewardFlg.reward_list.Length ; i++){
             rewardBox.GetComponent<RewardBox>().RewordSuccess(rewardFlg.reward_list[i].push_type,rewardFlg.reward_list[i].app_id);
         }
@@ -163,7 +163,7 @@ public class RewardWindow : MonoBehaviour
 	
 	public void RewardSuccess(JsonOperation jo) {
 		// ここからbox生成するように
-		rewardList = (RewardList)operation.GetJson<RewardList>();
+		rewardList = operation.GetJson<RewardList>();
 		rewardBox.SetActive(true);
 		for(int i = 0 ; i < rewardBoxList.Count ; i ++)
 		{
