@@ -230,7 +230,6 @@ public class CatSelectWindow : MonoBehaviour
     public void SetCheckMark()
     {
         // 編成中マークを付ける
-        CatIcon tmp = null;
         // Icons in Coupling or CouplingEnd show a heart instead of a check mark; other icons are
         // left as they are.
         for (int i = 0, iMax = catIconList.Count; i < iMax;i++)
@@ -578,7 +577,6 @@ public class CatSelectWindow : MonoBehaviour
         // Reloaded after the rest-time writes so the in-memory lists show the new Coupling state.
         SaveData.instance.LoadUserCat();
         SaveData.instance.LoadCouplingCat();
-        CatIcon icon = null;
         // Queued on the check window, so the mix view reopens two Updates after that window
         // finishes closing.
         couplingCheckWindow.window.closeFinishMethodList.Add(new Cross.CallMethod(gameObject, "OpenCouplingReserve"));
