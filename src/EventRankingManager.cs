@@ -722,9 +722,9 @@ public class EventRankingManager : MonoBehaviour {
 			}
 			
 			int index = topIndex;
-			int num3 = rankList.EventUserRankDtoList.Length;
+			int listMax = rankList.EventUserRankDtoList.Length;
 			for (int i = 0, num = array.Length; i < num; i++){
-				if (num3 <= index){
+				if (listMax <= index){
 					break;
 				}
 				if (array[i] == null || !array[i].gameObject.activeSelf){
