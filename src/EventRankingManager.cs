@@ -655,7 +655,7 @@ public class EventRankingManager : MonoBehaviour {
 		if(moveDirection.y == 0){
 			return;
 		}
-		RankingIndex[] array = new RankingIndex[indexList.Count];
+		RankingIndex[] sortWork = new RankingIndex[indexList.Count];
 		for (int i = 0, num = indexList.Count; i < num; i++){
 			if (indexList[i] == null){
 				continue;
@@ -664,7 +664,7 @@ public class EventRankingManager : MonoBehaviour {
 			if (!indexList[i].gameObject.activeSelf){
 				return;
 			}
-			array[i] = indexList[i];
+			sortWork[i] = indexList[i];
 		}
 		// 最上段最下段で切り替えするオブジェクトを取得
 		for(int i = 0, num = indexList.Count; i < num; i++){
@@ -706,36 +706,36 @@ public class EventRankingManager : MonoBehaviour {
 		}
 	
 		// 画面上の昇順になるようにソート
-		if (array != null || array.Length > 0){
+		if (sortWork != null || sortWork.Length > 0){
 			// The swap happens when the left element is not higher, so the array ends up sorted
 			// from highest y to lowest. Row 0 is then the top row on screen and takes entry
 			// topIndex.
 			for (int i = 0, num = indexList.Count; i < num; i++){
 				for (int j = 0, num2 = num - 1; j < num2; j++){
-					if (array[j] == null || array[j + 1] == null || array[j].transform.localPosition.y > array[j + 1].transform.localPosition.y){
+					if (sortWork[j] == null || sortWork[j + 1] == null || sortWork[j].transform.localPosition.y > sortWork[j + 1].transform.localPosition.y){
 						continue;
 					}
-					RankingIndex swapIndex = array[j];
-					array[j] = array[j + 1];
-					array[j + 1] = swapIndex;
+					RankingIndex swapIndex = sortWork[j];
+					sortWork[j] = sortWork[j + 1];
+					sortWork[j + 1] = swapIndex;
 				}
 			}
 			
 			int index = topIndex;
 			int listMax = rankList.EventUserRankDtoList.Length;
-			for (int i = 0, num = array.Length; i < num; i++){
+			for (int i = 0, num = sortWork.Length; i < num; i++){
 				if (listMax <= index){
 					break;
 				}
-				if (array[i] == null || !array[i].gameObject.activeSelf){
+				if (sortWork[i] == null || !sortWork[i].gameObject.activeSelf){
 					continue;
 				}
-				array[i].playerName.text = rankList.EventUserRankDtoList[index].userName;
-				array[i].rank.text = (index + 1).ToString() + "th";
-				array[i].date.text = rankList.EventUserRankDtoList[index].updateDatetime;
-				array[i].point.text = rankList.EventUserRankDtoList[index].userValue.ToString() + "";
-				array[i].country.text = rankList.EventUserRankDtoList[index].countryCode;
-				array[i].countrySprite.spriteName = rankList.EventUserRankDtoList[index].countryCode.ToUpper();
+				sortWork[i].playerName.text = rankList.EventUserRankDtoList[index].userName;
+				sortWork[i].rank.text = (index + 1).ToString() + "th";
+				sortWork[i].date.text = rankList.EventUserRankDtoList[index].updateDatetime;
+				sortWork[i].point.text = rankList.EventUserRankDtoList[index].userValue.ToString() + "";
+				sortWork[i].country.text = rankList.EventUserRankDtoList[index].countryCode;
+				sortWork[i].countrySprite.spriteName = rankList.EventUserRankDtoList[index].countryCode.ToUpper();
 				index ++;
 			}
 		}
