@@ -182,36 +182,36 @@ public class RewardWindow : MonoBehaviour
                 obj.transform.parent = rewardBox.transform.parent;
 				obj.transform.localScale = rewardBox.transform.localScale;
                 obj.transform.localPosition = new Vector3(0, rewardBox.transform.localPosition.y - (ii* 100), 0);
-                RewardBox test = obj.GetComponent<RewardBox>();
-                test.name.text = (Global.country=="JP") ? rewardList.app_list[ii].name_jp : rewardList.app_list[ii].name_en;
-                test.description.text = (Global.country=="JP") ? rewardList.app_list[ii].desc_jp : rewardList.app_list[ii].desc_en;
-                test.install_Data.text = rewardList.app_list[ii].install_date;
-                test.package_name = rewardList.app_list[ii].pckg_name;
-                test.market_URL = rewardList.app_list[ii].market_url;
-                test.app_id = rewardList.app_list[ii].app_id;
+                RewardBox box = obj.GetComponent<RewardBox>();
+                box.name.text = (Global.country=="JP") ? rewardList.app_list[ii].name_jp : rewardList.app_list[ii].name_en;
+                box.description.text = (Global.country=="JP") ? rewardList.app_list[ii].desc_jp : rewardList.app_list[ii].desc_en;
+                box.install_Data.text = rewardList.app_list[ii].install_date;
+                box.package_name = rewardList.app_list[ii].pckg_name;
+                box.market_URL = rewardList.app_list[ii].market_url;
+                box.app_id = rewardList.app_list[ii].app_id;
                 if(rewardList.app_list[ii].push_type >= RewardBox.RewardLabel_jp.Length){
-                    test.push_type = RewardBox.RewardLabel_jp.Length;
+                    box.push_type = RewardBox.RewardLabel_jp.Length;
                 }else{
-                    test.push_type = rewardList.app_list[ii].push_type;
+                    box.push_type = rewardList.app_list[ii].push_type;
                 }
-                if (string.IsNullOrEmpty(test.install_Data.text))
+                if (string.IsNullOrEmpty(box.install_Data.text))
                 {
-                    test.touchMessage.sendObjects[0].methodName = "GoMarket";
-                    test.rewardTitleLabel.text = (Global.country=="JP") ? RewardBox.RewardTitle_jp[test.push_type -1]	: RewardBox.RewardTitle_en[test.push_type -1];
-                    test.rewardNumLabel.text = (Global.country=="JP") ? RewardBox.RewardLabel_jp[test.push_type -1]	: RewardBox.RewardLabel_en[test.push_type -1];
-                    test.buttonTitle.text = string.Empty;
+                    box.touchMessage.sendObjects[0].methodName = "GoMarket";
+                    box.rewardTitleLabel.text = (Global.country=="JP") ? RewardBox.RewardTitle_jp[box.push_type -1]	: RewardBox.RewardTitle_en[box.push_type -1];
+                    box.rewardNumLabel.text = (Global.country=="JP") ? RewardBox.RewardLabel_jp[box.push_type -1]	: RewardBox.RewardLabel_en[box.push_type -1];
+                    box.buttonTitle.text = string.Empty;
                 }
                 else
                 {
-                    test.touchMessage.sendObjects[0].methodName = "GetReword";
-                    test.buttonTitle.text = "Get";
-                    test.rewardTitleLabel.text = string.Empty;
-                    test.rewardNumLabel.text = string.Empty;
+                    box.touchMessage.sendObjects[0].methodName = "GetReword";
+                    box.buttonTitle.text = "Get";
+                    box.rewardTitleLabel.text = string.Empty;
+                    box.rewardNumLabel.text = string.Empty;
                 }
                  
                 // 非同期でテクスチャの読み込み
-                GetIcon(rewardList.app_list[ii].icon_path, test.renderer);
-                rewardBoxList.Add(test);
+                GetIcon(rewardList.app_list[ii].icon_path, box.renderer);
+                rewardBoxList.Add(box);
             }     
             rewardBox.SetActive(false); // テンプレートのため
         }
