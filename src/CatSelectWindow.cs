@@ -192,12 +192,12 @@ public class CatSelectWindow : MonoBehaviour
         // The ratio must be read before SetDimensions changes the width. A 200-wide sprite gives
         // 0.5, so the markers are halved. On a later call the width is already ScaleX, so the
         // ratio is 1 and the markers are not scaled again.
-        float width = CatSelectWindow.ScaleX / (float)(catIconBase.iconSprite.width);
+        float widthRatio = CatSelectWindow.ScaleX / (float)(catIconBase.iconSprite.width);
         catIconBase.iconSprite.SetDimensions(CatSelectWindow.ScaleX, CatSelectWindow.ScaleY);
-        catIconBase.checkSprite.transform.localScale *= width;
-        catIconBase.lockSprite.transform.localScale *= width;
-        catIconBase.heartSprite.transform.localScale *= width;
-        catIconBase.babySprite.transform.localScale *= width;
+        catIconBase.checkSprite.transform.localScale *= widthRatio;
+        catIconBase.lockSprite.transform.localScale *= widthRatio;
+        catIconBase.heartSprite.transform.localScale *= widthRatio;
+        catIconBase.babySprite.transform.localScale *= widthRatio;
 
         // The template is active only while this method runs.
         catIconBase.gameObject.SetActive(true);
