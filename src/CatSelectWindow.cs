@@ -243,9 +243,9 @@ public class CatSelectWindow : MonoBehaviour
             }
         }
 
-        bool flag = Setting.SettingNameDispFlag;
+        bool nameDispFlag = Setting.SettingNameDispFlag;
         for (int i = 0, iMax = catIconList.Count; i < iMax;i++)
-            catIconList[i].nameLabel.gameObject.SetActive(flag);
+            catIconList[i].nameLabel.gameObject.SetActive(nameDispFlag);
     }
 
     public void SetUseFlag(int catNo)
@@ -451,7 +451,7 @@ public class CatSelectWindow : MonoBehaviour
     /// </summary>
     public bool CheckCoupling()
     {
-        bool flag = false;
+        bool couplingCatFlag = false;
         couplingEnd = false;
         //配合中のにゃんこを探す
         for (int i = 0, iMax = catIconList.Count; i < iMax;i++)
@@ -460,18 +460,18 @@ public class CatSelectWindow : MonoBehaviour
 
             if (catIconList[i].useFlag == (int)ORMAccess.UseFlagType.Coupling)
             {
-                flag = true;
+                couplingCatFlag = true;
                 AddCouplingCatArray(catIconList[i]);
             }
             else if (catIconList[i].useFlag == (int)ORMAccess.UseFlagType.CouplingEnd)
             {
-                flag = true;
+                couplingCatFlag = true;
                 // True when any selected cat has reached CouplingEnd.
                 couplingEnd = true;
                 AddCouplingCatArray(catIconList[i]);
             }
         }
-        return (flag && couplingCatList != null && couplingCatList[0] != null && couplingCatList[1] != null);
+        return (couplingCatFlag && couplingCatList != null && couplingCatList[0] != null && couplingCatList[1] != null);
     }
 
     /// <summary>
@@ -614,7 +614,7 @@ public class CatSelectWindow : MonoBehaviour
     {
         //セーブデータをロードし、現在持っているねこの情報を取得する
         List<Tbl_User_Item> tbl_user_catList = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
-        bool flag = false;
+        bool ownedFlag = false;
 
         List<CatSelectWindow.MixCat> locusCatList = new List<CatSelectWindow.MixCat>();
 
@@ -623,19 +623,19 @@ public class CatSelectWindow : MonoBehaviour
             if (locusCatList[j] == null) { continue; }
 
             //新ねこを図鑑IDから探す
-            flag = false;
+            ownedFlag = false;
             for (int i = 0, iMax = tbl_user_catList.Count; i < iMax; i++)
             {
                 if (tbl_user_catList[i] == null) { continue; }
                 //図鑑から持ちねこに既に含まれているかどうか
                 if (locusCatList[j].catNo == tbl_user_catList[i].item_id)
                 {
-                    flag = true;
+                    ownedFlag = true;
                     break;
                 }
             }
             //図鑑から見つかった場合は抽選して成功ならそのにゃんこが産まれる
-            if (!flag && UnityEngine.Random.Range(0, 100) < locusCatList[j].percentage) { return locusCatList[j].catNo; }
+            if (!ownedFlag && UnityEngine.Random.Range(0, 100) < locusCatList[j].percentage) { return locusCatList[j].catNo; }
 
         }
 
