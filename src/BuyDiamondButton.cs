@@ -853,24 +853,23 @@ public class BuyDiamondButton : MonoBehaviour {
     /// </summary>
     private void BuySuccessCoupling(int itemNo) {
         //残りの値を話すときに使う
-        int firstNokoriDay = -1;
+        int firstCatNo = -1;
         // Both stay -1 unless at least two coupling cats exist.
-        int secondNokoriDay = -1;
+        int secondCatNo = -1;
 
         // Guards the reads of index 0 and 1. A null list or one with fewer than two cats leaves
         // both values at -1.
         if (SaveData.instance.couplingCatList != null && SaveData.instance.couplingCatList.Count >= 2) {
-            // These fields hold catNo values despite their names. They fill the before and after
-            // slots of the report.
-            firstNokoriDay = SaveData.instance.couplingCatList[0].catNo;
-            secondNokoriDay = SaveData.instance.couplingCatList[1].catNo;
+            // The two cats' catNo values fill the before and after slots of the report.
+            firstCatNo = SaveData.instance.couplingCatList[0].catNo;
+            secondCatNo = SaveData.instance.couplingCatList[1].catNo;
         }
 
         // Sent before InitCouplingCat so the report reads the coupling list as it was at purchase.
         BuyDiamondWindow.SendUserItemsData((int)itemList[itemNo].category, 0, 0,
                     itemList[itemNo].addNum,
-                    firstNokoriDay,
-                    secondNokoriDay,
+                    firstCatNo,
+                    secondCatNo,
                     itemList[itemNo].itemPrice,
                     SaveData.instance.data.diamondPoint + itemList[itemNo].itemPrice, SaveData.instance.data.diamondPoint);
 
