@@ -56,15 +56,15 @@ public class LineSendMessageButtonCustom: Cross.Android.LineSendMessageButton {
         if ( jo == null ) {
             return;
         }
-        Cross.UtilityJsonObject uf = jo.GetJson<Cross.UtilityJsonObject>();
+        Cross.UtilityJsonObject reply = jo.GetJson<Cross.UtilityJsonObject>();
 
-        if ( uf == null ) {
+        if ( reply == null ) {
             return;
         }
 
         // Rewards only when the server count is from 1 to limit inclusive. For example, with limit
         // 3, counts 1 to 3 reward; 0 or 4 do not.
-        if ( uf.count <= limit && uf.count >= 1 ) {
+        if ( reply.count <= limit && reply.count >= 1 ) {
             PresentIncentive();
         }
 
